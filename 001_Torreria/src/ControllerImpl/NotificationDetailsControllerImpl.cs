@@ -1,0 +1,116 @@
+using Torreria.Controllers;
+using Torreria.Models.Base;
+using Torreria.Models.Notification;
+using Torreria.Utils;
+using Torreria.Views;
+using Newtonsoft.Json;
+using System;
+using System.Net.Http;
+
+namespace Torreria.ControllerImpl
+{
+    /// <summary>
+    /// Controller for the detail screen. It serves notifications, events and quotes, and all three
+    /// report through the same pair of view callbacks.
+    /// </summary>
+    public class NotificationDetailsControllerImpl : NotificationDetailController
+    {
+        INotificationDetail mNotificationView;
+        HttpClientHelper mHttpClientHelper;
+
+        public NotificationDetailsControllerImpl(INotificationDetail mNotificationView)
+        {
+            this.mNotificationView = mNotificationView;
+            mHttpClientHelper = new HttpClientHelper();
+        }
+
+        /// <summary>
+        /// Loads one notification by id. Success requires code 200.
+        /// </summary>
+        public async void callNotificationDetailAPI(int NotificationId)
+        {
+            try
+            {
+                await mHttpClientHelper.GetNotificationDetail(NotificationId, (Result) =>
+                {
+                    // Deserialises a single Notification object.
+                    BaseModel<Models.Notification.Notification> response = JsonConvert.DeserializeObject<BaseModel<Models.Notification.Notification>>(Result.Content.ReadAsStringAsync().Result);
+                    if (response.code == 200)
+                    {
+                        mNotificationView.onNotificationSuccess(response.data);
+                    }
+                    else
+                    {
+                        mNotificationView.onNNotificationFailure(response.message);
+                    }
+                });
+            }
+            catch (Exception e)
+            {
+                // The exception is reduced to the fixed failure text.
+                var message = e.Message;
+                mNotificationView.onNNotificationFailure("Something went wrong");
+            }
+        }
+
+        /// <summary>
+        /// The parameter is named NotificationId but is passed as the event id. The result is
+        /// parsed as a Notification.
+        /// </summary>
+        public async void callEventDetailAPI(int NotificationId)
+        {
+            try
+            {
+                await mHttpClientHelper.GetEventDetail(NotificationId, (Result) =>
+                {
+                    // The event detail reuses the Notification model, so the view cannot tell
+                    // which endpoint answered.
+                    BaseModel<Models.Notification.Notification> response = JsonConvert.DeserializeObject<BaseModel<Models.Notification.Notification>>(Result.Content.ReadAsStringAsync().Result);
+                    if (response.code == 200)
+                    {
+                        mNotificationView.onNotificationSuccess(response.data);
+                    }
+                    else
+                    {
+                        mNotificationView.onNNotificationFailure(response.message);
+                    }
+                });
+            }
+            catch (Exception e)
+            {
+                // Every thrown error gives the fixed text.
+                var message = e.Message;
+                mNotificationView.onNNotificationFailure("Something went wrong");
+            }
+        }
+
+        /// <summary>
+        /// Loads a quote by id through the same Notification model and callbacks.
+        /// </summary>
+        public async void callQuoteDetailAPI(int NotificationId)
+        {
+            try
+            {
+                await mHttpClientHelper.GetQuoteDetail(NotificationId, (Result) =>
+                {
+                    // Any code other than 200 forwards the server message as a failure.
+                    BaseModel<Models.Notification.Notification> response = JsonConvert.DeserializeObject<BaseModel<Models.Notification.Notification>>(Result.Content.ReadAsStringAsync().Result);
+                    if (response.code == 200)
+                    {
+                        mNotificationView.onNotificationSuccess(response.data);
+                    }
+                    else
+                    {
+                        mNotificationView.onNNotificationFailure(response.message);
+                    }
+                });
+            }
+            catch (Exception e)
+            {
+                // The exception text is discarded in favour of the fixed message.
+                var message = e.Message;
+                mNotificationView.onNNotificationFailure("Something went wrong");
+            }
+        }
+    }
+}

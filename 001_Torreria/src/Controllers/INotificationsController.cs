@@ -1,0 +1,10 @@
+namespace Torreria.Controllers
+{
+    /// <summary>
+    /// Loads notifications without any paging argument.
+    /// </summary>
+    public interface INotificationsController
+    {
+        void callNotificationsAPI();
+    }
+}

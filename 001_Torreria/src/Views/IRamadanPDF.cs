@@ -1,0 +1,14 @@
+using Torreria.Models.Others;
+
+namespace Torreria.Views
+{
+    /// <summary>
+    /// On success gets the PDF file name as a string, not a model.
+    /// </summary>
+    public interface IRamadanPDF
+    {
+        void onRamadanPDFSuccess(string RamadanPDFModel);
+
+        void onRamadanPDFFailure(string message);
+    }
+}

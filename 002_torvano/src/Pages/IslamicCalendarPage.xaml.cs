@@ -1,0 +1,71 @@
+using System;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using FormsEssentials;
+using FormsEssentials.Pages;
+using torvano.ViewModels;
+using torvano.Views;
+using torvano.AppResources;
+using Plugin.DeviceOrientation;
+using Plugin.DeviceOrientation.Abstractions;
+
+namespace torvano.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class IslamicCalendarPage : BaseContentPage
+    {
+        public IslamicCalendarPage()
+        {
+            InitializeComponent();
+            // PageName takes the gregorianCalendar string, while the header title binds to
+            // islamiccalendar.
+            PageName = LocalizationResources.gregorianCalendar;
+            this.BindingContext = new IslamicCalendarViewModel();
+            // Applies the starting orientation before subscribing, so the correct view shows even
+            // if no rotation event ever fires.
+            ChangeUI(CrossDeviceOrientation.Current.CurrentOrientation);
+
+            // The handler is attached here and never detached in this class, so the page keeps
+            // receiving orientation events.
+            CrossDeviceOrientation.Current.OrientationChanged += Current_OrientationChanged;
+        }
+
+        void Current_OrientationChanged(object sender, OrientationChangedEventArgs e)
+        {
+            try
+            {
+                ChangeUI(e.Orientation);
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+
+        /// <summary>
+        /// Any orientation other than Portrait, including landscape variants and unknown values,
+        /// shows the landscape view, so exactly one of the two overlapping row-1 views is visible.
+        /// </summary>
+        private void ChangeUI(DeviceOrientations orientations)
+        {
+            try
+            {
+                if (orientations == DeviceOrientations.Portrait)
+                {
+                    portraitView.IsVisible = true;
+                    landscapeView.IsVisible = false;
+                }
+                else
+                {
+                    portraitView.IsVisible = false;
+                    landscapeView.IsVisible = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+    }
+}

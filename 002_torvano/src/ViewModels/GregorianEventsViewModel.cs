@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using FormsEssentials;
+using Torreria.Controllers;
+using Torreria.Models.Notification;
+using Torreria.Views;
+using torvano.AppResources;
+using torvano.Helpers;
+using Xamarin.Forms;
+
+namespace torvano.ViewModels
+{
+    /// <summary>
+    /// Same paging flow as the Hijri view model, but requests event type "2".
+    /// </summary>
+    public class GregorianEventsViewModel : FormsEssentials.BaseViewModel, INotification
+    {
+        List<Notification> notificationsList = new List<Notification>();
+        int page;
+        bool IsLastPage;
+        public ICommand RefreshCommand { get; private set; }
+        public ICommand LoadMoreCommand { get; private set; }
+        NotificationController mNotificationController;
+        ObservableCollection<Notification> _notificationLst;
+        bool _isRefreshing ;
+        bool _isListEmpty ;
+        bool _isPullRefreshing;
+        public GregorianEventsViewModel()
+        {
+            LoadMoreCommand = new Command(LoadMore);
+            RefreshCommand = new Command(RefreshData);
+
+            mNotificationController = new Torreria.ControllerImpl.NotificationControllerImpl(this);
+            page = 1;
+            LoadData();
+        }
+
+        /// <summary>
+        /// IsBusy is reset on an exception here, but offline it stays true after the alert, so
+        /// LoadMore is blocked until a successful reply.
+        /// </summary>
+        public async void LoadData()
+        {
+            try
+            {
+                IsBusy = true;
+                if (CommonUtils.IsConnected)
+                {
+
+                    mNotificationController.callEventAPI(page, CommonUtils.DeviceId, "2");
+                }
+                else
+                {
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", LocalizationResources.noInternet, LocalizationResources.ok);
+                }
+            }
+            catch (Exception ex)
+            {
+                IsBusy = false;
+                ex.LogException();
+            }
+
+        }
+
+        public void onNotificationsSuccess(List<Notification> notificationModel)
+        {
+            try
+            {
+
+
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    IsBusy = false;
+                    IsPullRefreshing = false;
+
+                    // Page 1 replaces the accumulated list; results from a stale later-page
+                    // request can still be appended after a refresh.
+                    if (page == 1)
+                    {
+                        notificationsList.Clear();
+                    }
+
+                    // An empty page stops LoadMore; the flag is never cleared, not even by
+                    // pull-to-refresh.
+                    if (notificationModel.Count == 0)
+                    {
+                        IsLastPage = true;
+                    }
+
+                    foreach (var obj in notificationModel)
+                    {
+
+
+                        obj.DisPlayTitle = $"{obj.Title} ({obj.Duration}{LocalizationResources.days})";
+
+                        string hijridate = obj.HijriDate;
+                        // Expects day/month/year; a malformed HijriDate throws inside the
+                        // main-thread callback, which the surrounding try does not catch.
+                        string[] dateArr = hijridate.Split('/');
+                        string dates = dateArr[0];
+                        string months = dateArr[1];
+                        string years = dateArr[2];
+
+                        var month = CommonUtils.Higrimonthtoletter(months);
+                        obj.EventHijriDate = $"{ dates} { month} {years}";
+
+
+                        // A failed parse yields DateTime.MinValue and shows "01 January 0001".
+                        DateTime.TryParse(obj.GeorgianDate, out var EventDateTime);
+                        obj.EventGregorianDate = EventDateTime.ToString("dd MMMM yyyy");
+                    }
+
+                    notificationsList.AddRange(notificationModel);
+                    // Rebuilt from the full list so the view receives one property change rather
+                    // than item inserts.
+                    NotificationLst = new ObservableCollection<Notification>(notificationsList);
+
+
+                });
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+
+        }
+
+        /// <summary>
+        /// Clears both busy flags before alerting, so a later refresh or load more is not blocked.
+        /// </summary>
+        public void onNotificationsFailure(string message)
+        {
+            try
+            {
+
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    IsBusy = false;
+                    IsPullRefreshing = false;
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", message, LocalizationResources.ok);
+                });
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+
+        }
+
+        public ObservableCollection<Notification> NotificationLst
+        {
+            get => _notificationLst;
+            set
+            {
+                _notificationLst = value;
+                OnPropertyChanged(nameof(NotificationLst));
+            }
+        }
+
+        public bool IsRefreshing
+        {
+            get => _isRefreshing;
+            set
+            {
+                _isRefreshing = value;
+                OnPropertyChanged(nameof(IsRefreshing));
+            }
+        }
+
+        public bool IsListEmpty
+        {
+            get => _isListEmpty;
+            set
+            {
+                _isListEmpty = value;
+                OnPropertyChanged(nameof(IsListEmpty));
+            }
+        }
+
+        public bool IsPullRefreshing
+        {
+            get => _isPullRefreshing;
+            set
+            {
+                _isPullRefreshing = value;
+                OnPropertyChanged(nameof(IsPullRefreshing));
+            }
+        }
+        /// <summary>
+        /// Resets to page 1; IsPullRefreshing clears in either callback.
+        /// </summary>
+        void RefreshData(object obj)
+        {
+            IsPullRefreshing = true;
+            page = 1;
+            LoadData();
+        }
+
+        void LoadMore(object obj)
+        {
+            try
+            {
+                // Stops while a page is in flight or after an empty page.
+                if (IsLastPage || IsBusy)
+                    return;
+
+                page += 1;
+
+                LoadData();
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+
+        }
+    }
+}

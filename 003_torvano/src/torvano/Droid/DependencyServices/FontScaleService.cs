@@ -1,0 +1,17 @@
+using Android.App;
+using Android.Content.Res;
+using torvano;
+
+namespace torvano.Droid.DependencyServices
+{
+	public class FontScaleService : torvano.DependencyServices.IFontScaleService
+	{
+		/// <summary>
+		/// Returns the system-wide font scale, formatted in the current culture, so the decimal
+		/// separator can differ by locale.
+		/// </summary>
+		public string getFontScale() {
+			return Resources.System.Configuration.FontScale.ToString();
+		}
+	}
+}

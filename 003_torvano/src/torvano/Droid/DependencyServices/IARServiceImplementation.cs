@@ -1,0 +1,116 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using FormsEssentials;
+using Google.AR.Core;
+using Google.AR.Core.Exceptions;
+using Torreria.Droid.Src.Activities;
+using Torreria.Droid.Src.Activities.AugmentedReality;
+using Torreria.Models.Weather;
+using torreria.Services;
+using torvano.DependencyServices;
+using Plugin.CurrentActivity;
+using Xamarin.Forms;
+using static System.Net.Mime.MediaTypeNames;
+
+namespace torvano.Droid.DependencyServices
+{
+    public class IARServiceImplementation : IARService
+    {
+        public void OpenAr()
+        {
+            try
+            {
+                MaybeEnableArButton(typeof(AugmentedrealityQuibla));
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+        /// <summary>
+        /// async void: exceptions after the first await are not caught by the callers' try blocks.
+        /// </summary>
+        private async void MaybeEnableArButton(Type activity)
+        {
+            ArCoreApk.Availability availability = ArCoreApk.Instance.CheckAvailability(global::Android.App.Application.Context);
+            // A transient result means ARCore is still checking; a recheck is scheduled one second
+            // later, yet this call still goes on to evaluate IsSupported right away.
+            if (availability.IsTransient)
+            {
+                var handler = new global::Android.OS.Handler();
+                Action action = new Action(() => { MaybeEnableArButton(activity); });
+                handler.PostDelayed(action, 1000);
+            }
+            if (availability.IsSupported)
+            {
+                OpenExternalApp(activity);
+
+            }
+            else
+            {
+                // Message language follows the app setting, not the device locale.
+                if (Helpers.GlobalSettings.Language == Models.AppLanguage.Arabic)
+                {
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", "لا يدعم جهازك خاصية الواقع الافتراضي", "حسناً");
+                }
+                else
+                {
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", "This device does not support the Augmented Reality application", "Ok");
+                }
+            }
+        }
+        /// <summary>
+        /// Starts the given activity only if the ARCore package is installed and enabled; otherwise
+        /// it offers the store page.
+        /// </summary>
+        public void OpenExternalApp(Type activity)
+        {
+            var packageManager = CrossCurrentActivity.Current.Activity.PackageManager;
+            string urlapp = "com.google.ar.core";
+            bool appInstalled = false;
+            try
+            {
+                // NameNotFoundException means the package is absent, which counts the same as
+                // disabled.
+                appInstalled = packageManager.GetApplicationInfo(urlapp, 0).Enabled;
+            }
+            catch (PackageManager.NameNotFoundException)
+            {
+                appInstalled = false;
+            }
+            if (appInstalled)
+            {
+                CrossCurrentActivity.Current.Activity.StartActivity(new Intent(CrossCurrentActivity.Current.Activity, activity));
+            }
+            else
+            {
+                var alert = new global::Android.App.AlertDialog.Builder(CrossCurrentActivity.Current.Activity);
+                alert.SetTitle("");
+                alert.SetMessage("");
+                alert.SetCancelable(false);
+                alert.SetPositiveButton("Yes", (senderAlert2, args2) =>
+                {
+                    Intent launchIntent = global::Android.App.Application.Context.PackageManager.GetLaunchIntentForPackage(urlapp);
+                    launchIntent = new Intent(Intent.ActionView);
+                    launchIntent.AddFlags(ActivityFlags.NewTask);
+                    launchIntent.SetData(Android.Net.Uri.Parse("market://details?id=" + urlapp));
+                    CrossCurrentActivity.Current.Activity.StartActivity(launchIntent);
+                });
+                alert.Create().Show();
+            }
+        }
+        public void OpenMoonAr()
+        {
+            try
+            {
+                MaybeEnableArButton(typeof(AugmentedRealityMoonActivity));
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+    }
+}
