@@ -5,8 +5,6 @@ using Newtonsoft.Json;
 using Torreria.Models.Others;
 using Torreria.Controllers;
 using Torreria.Models.Base;
-using Torreria.Models.Events;
-using Torreria.Models.Schedule;
 using Torreria.Views;
 
 namespace Torreria.ControllerImpl

@@ -2,8 +2,6 @@ using System.Net.Http;
 using Torreria.Utils;
 using Torreria.Models.Others;
 using Torreria.Models.Base;
-using Torreria.Models.Events;
-using Torreria.Models.Schedule;
 using Torreria.Views;
 
 namespace Torreria.Controllers

@@ -1,6 +1,5 @@
 using Torreria.Utils;
 using Torreria.Models.Others;
-using Torreria.Models.Events;
 using Torreria.Views;
 
 namespace Torreria.Controllers

@@ -1,3 +1,5 @@
+using System;
+
 namespace Torreria.Utils
 {
     /// <summary>
@@ -10,8 +12,15 @@ namespace Torreria.Utils
         /// The trailing slash lets endpoint paths, which have no leading slash, be appended
         /// directly, e.g. base + "User/login" gives ".../api/User/login".
         /// </summary>
-        public const string TORRERIA_BASE_URL = "https://pt.prayerportal.example/api/";
-        public const string TORRERIA_BASE_URL_BACK = "https://pt.prayerportal.example/admin/Document/";
+        public static readonly string TORRERIA_BASE_URL = SERVER_URL + "api/";
+        public static readonly string TORRERIA_BASE_URL_BACK = SERVER_URL + "admin/Document/";
+
+        /// <summary>
+        /// The prayer-portal server that every address below starts with. The TORRERIA_SERVER
+        /// environment variable points it at another server (the API stand-in on this machine);
+        /// it must end with a slash.
+        /// </summary>
+        public static string SERVER_URL => Environment.GetEnvironmentVariable("TORRERIA_SERVER") ?? "https://pt.prayerportal.example/";
 
         /// <summary>
         /// Const values are copied into every calling assembly at compile time, so changing one
@@ -87,13 +96,13 @@ namespace Torreria.Utils
         public const string API_CITYID = "CityId";
 
         // dynamic url
-        public static string MOON_IMAGE_URL = "https://pt.prayerportal.example/admin/Document/Moon/";
+        public static string MOON_IMAGE_URL = SERVER_URL + "admin/Document/Moon/";
         /// <summary>
         /// These are static fields, not const, so they can be reassigned at runtime and are read at
         /// each use. Note that this path uses lower-case "document".
         /// </summary>
-        public static string MOSQUE_IMAGE_URL = "https://pt.prayerportal.example/admin/document/Mosque/";
-        public static string TORRERIA_BASE_URL_PRAYERS = "https://pt.prayerportal.example/Document/Prayers/";
+        public static string MOSQUE_IMAGE_URL = SERVER_URL + "admin/document/Mosque/";
+        public static string TORRERIA_BASE_URL_PRAYERS = SERVER_URL + "Document/Prayers/";
 
         public const string API_NAME = "name";
         public const string API_EMAIL_ID = "email_id";

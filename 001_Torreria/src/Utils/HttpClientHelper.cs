@@ -87,7 +87,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("language", language),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/User/login", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_LOGIN, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             // The callback runs on a thread-pool thread because of ConfigureAwait(false). Callers
             // that touch the UI must marshal back to the main thread themselves.
             action(returnResult);
@@ -116,7 +116,7 @@ namespace Torreria.Utils
 
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Prayer/UserAlarmDetail", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_USER_PRAYER, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             // Exceptions from PostAsync, such as no network or a timeout, propagate out of the
             // awaited task and the callback is not called, so callers must catch them as well as
             // checking the response.
@@ -142,7 +142,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("language_id", getLanguageId(language)),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Mosque/NearByMosque", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_NEAR_BY_MOSQUE, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -165,7 +165,7 @@ namespace Torreria.Utils
             {
                 // The token source is disposed only after the callback returns, so the timeout
                 // stays active while the response is handed over.
-                var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Prayer/Prayer", new FormUrlEncodedContent(param), timeoutSource.Token).ConfigureAwait(false);
+                var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_PRAYER, new FormUrlEncodedContent(param), timeoutSource.Token).ConfigureAwait(false);
                 action(returnResult);
             }
         }
@@ -182,7 +182,7 @@ namespace Torreria.Utils
 
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Notification/AllNotifications", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_NOTIFICATIONS, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -199,7 +199,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("Page", Page.ToString()),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Notification/AllNotifications", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_NOTIFICATIONS, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -213,7 +213,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("date_type", date_type),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Event/AllEventsByType", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "Event/AllEventsByType", new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -226,7 +226,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("Page", Page.ToString()),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Quote/AllQuotes", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "Quote/AllQuotes", new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -238,7 +238,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("notification_id", NotificationId.ToString())
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Notification/Notification", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "Notification/Notification", new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -253,7 +253,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("event_id", NotificationId.ToString())
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Event/Event", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "Event/Event", new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -268,7 +268,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("quote_id", NotificationId.ToString())
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Quote/Quote", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "Quote/Quote", new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -285,7 +285,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("country_id", city_id.ToString()),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/City/AllCities", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "City/AllCities", new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -298,7 +298,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("city_id", city_id.ToString()),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/City/City", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "City/City", new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -317,7 +317,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("language", lang),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/User/LatLong", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_LOCATION_DETECTION, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -334,7 +334,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("user_id", userId),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Prayer/PrayerType", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_PRAYER_TYPE, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -353,7 +353,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("user_id", userId),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Prayer/PrayerNextDays", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_PRAYER_NEXT_DAYS, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -368,7 +368,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("user_id", userId),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/AllData/AllDataAccDate", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_CALENDAR_DETAIL, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -380,7 +380,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("useralaram_id", userAlarmId),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Prayer/DeleteUserAlarm", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_DELETE_USER_ALARM, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -399,7 +399,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("user_id", userId),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/AllData/AllDataAccDateV2", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_CALENDAR_DETAIL_V2, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -414,7 +414,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("user_id", userId),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/AllData/AllDataAccDateV2", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_CALENDAR_DETAIL_V2, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -427,7 +427,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("sound_id", soundId),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Prayer/UpdateUserAlarm", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_UPDATE_USER_ALARM, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -448,7 +448,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("time_format", time_format.ToString()),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Device/UpdateDeviceSettings", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "Device/UpdateDeviceSettings", new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -467,7 +467,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("user_id", userId),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Prayer/PrayerGraph", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_PRAYER_GRAPH, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -490,7 +490,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("description_arabic", desctiption),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/QuestionAnswer/SendQuestion", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_SEND_QUESTION, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -503,7 +503,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("language_id", getLanguageId(language)),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/QuestionAnswer/AllQuestionAnswer", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_ALL_QUESTION_ANSWERS, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -516,7 +516,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("language_id", getLanguageId(language)),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/QuestionAnswer/ConversationDetail", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + ApiConst.ENDPOINT_CONVERSATION_DETAIL, new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -536,7 +536,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("device_id", device_id),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Prayer/PrayerPDF", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "Prayer/PrayerPDF", new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -552,7 +552,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("device_id", device_id),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Prayer/PrayerYearlyPdf", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "Prayer/PrayerYearlyPdf", new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
 
@@ -570,7 +570,7 @@ namespace Torreria.Utils
                 new KeyValuePair<string, string>("device_id", device_id),
             };
             //making api call
-            var returnResult = await mHttpClient.PostAsync("https://prayer-portal.example/api/Prayer/RamadhanCalendar", new FormUrlEncodedContent(param)).ConfigureAwait(false);
+            var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "Prayer/RamadhanCalendar", new FormUrlEncodedContent(param)).ConfigureAwait(false);
             action(returnResult);
         }
     }

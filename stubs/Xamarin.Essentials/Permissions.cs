@@ -1,0 +1,7 @@
+// Stands in for Xamarin.Essentials.Permissions.
+namespace Xamarin.Essentials
+{
+    public static partial class Permissions
+    {
+    }
+}
