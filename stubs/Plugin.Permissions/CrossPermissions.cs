@@ -1,0 +1,30 @@
+// Stands in for Plugin.Permissions.CrossPermissions: answered by the device stand-in (Xamarin.Essentials.Permissions.SetDenied).
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Plugin.Permissions.Abstractions;
+
+namespace Plugin.Permissions
+{
+    public static class CrossPermissions
+    {
+        public static PermissionsImplementation Current { get; } = new PermissionsImplementation();
+    }
+
+    public class PermissionsImplementation
+    {
+        public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission) => Task.FromResult(Answer(permission));
+
+        public Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions) =>
+            Task.FromResult(permissions.Distinct().ToDictionary(p => p, Answer));
+
+        public Task<bool> ShouldShowRequestPermissionRationaleAsync(Permission permission) => Task.FromResult(false);
+
+        /// <summary>The three location permissions share the name "Location".</summary>
+        static PermissionStatus Answer(Permission permission)
+        {
+            string name = permission == Permission.LocationAlways || permission == Permission.LocationWhenInUse ? "Location" : permission.ToString();
+            return Xamarin.Essentials.Permissions.IsDenied(name) ? PermissionStatus.Denied : PermissionStatus.Granted;
+        }
+    }
+}

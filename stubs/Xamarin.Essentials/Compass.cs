@@ -1,0 +1,63 @@
+// Stands in for Xamarin.Essentials.Compass: the host reports headings with Report while it runs.
+using System;
+
+namespace Xamarin.Essentials
+{
+    public static class Compass
+    {
+        public static event EventHandler<CompassChangedEventArgs> ReadingChanged;
+
+        public static bool IsMonitoring { get; private set; }
+
+        /// <summary>The last heading the host reported (degrees from magnetic north).</summary>
+        public static double LastHeading { get; private set; }
+
+        public static void Start(SensorSpeed sensorSpeed) => Start(sensorSpeed, true);
+
+        /// <summary>As on the device, starting a running compass throws.</summary>
+        public static void Start(SensorSpeed sensorSpeed, bool applyLowPassFilter)
+        {
+            if (IsMonitoring)
+                throw new InvalidOperationException("Compass has already been started.");
+            IsMonitoring = true;
+        }
+
+        public static void Stop() => IsMonitoring = false;
+
+        /// <summary>Called by the host: a new reading; raised only while the compass runs.</summary>
+        public static void Report(double headingMagneticNorth)
+        {
+            LastHeading = headingMagneticNorth;
+            if (IsMonitoring)
+                ReadingChanged?.Invoke(null, new CompassChangedEventArgs(new CompassData(headingMagneticNorth)));
+        }
+    }
+
+    public struct CompassData
+    {
+        public CompassData(double headingMagneticNorth)
+        {
+            HeadingMagneticNorth = headingMagneticNorth;
+        }
+
+        public double HeadingMagneticNorth { get; }
+    }
+
+    public class CompassChangedEventArgs : EventArgs
+    {
+        public CompassChangedEventArgs(CompassData reading)
+        {
+            Reading = reading;
+        }
+
+        public CompassData Reading { get; }
+    }
+
+    public enum SensorSpeed
+    {
+        Default,
+        UI,
+        Game,
+        Fastest
+    }
+}

@@ -1,0 +1,25 @@
+// Stands in for Xamarin.Essentials.SecureStorage: kept in securestorage.txt under FileSystem.AppDataDirectory (no keystore here).
+using System.Threading.Tasks;
+
+namespace Xamarin.Essentials
+{
+    public static class SecureStorage
+    {
+        static readonly KeyValueFile store = new KeyValueFile("securestorage.txt");
+
+        public static Task<string> GetAsync(string key) => Task.FromResult(store.Get(key));
+
+        public static Task SetAsync(string key, string value)
+        {
+            store.Set(key, value);
+            return Task.CompletedTask;
+        }
+
+        public static bool Remove(string key)
+        {
+            bool had = store.Contains(key);
+            store.Set(key, null);
+            return had;
+        }
+    }
+}

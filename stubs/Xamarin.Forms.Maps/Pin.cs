@@ -1,0 +1,31 @@
+// Stands in for Xamarin.Forms.Maps.Pin: a marker; the host clicks it with SendMarkerClick.
+using System;
+
+namespace Xamarin.Forms.Maps
+{
+    public class Pin : Element
+    {
+        public static readonly BindableProperty LabelProperty = BindableProperty.Create(nameof(Label), typeof(string), typeof(Pin), default(string));
+        public static readonly BindableProperty AddressProperty = BindableProperty.Create(nameof(Address), typeof(string), typeof(Pin), default(string));
+        public static readonly BindableProperty PositionProperty = BindableProperty.Create(nameof(Position), typeof(Position), typeof(Pin), default(Position));
+        public static readonly BindableProperty TypeProperty = BindableProperty.Create(nameof(Type), typeof(PinType), typeof(Pin), PinType.Generic);
+
+        public string Label { get => (string)GetValue(LabelProperty); set => SetValue(LabelProperty, value); }
+
+        public string Address { get => (string)GetValue(AddressProperty); set => SetValue(AddressProperty, value); }
+
+        public Position Position { get => (Position)GetValue(PositionProperty); set => SetValue(PositionProperty, value); }
+
+        public PinType Type { get => (PinType)GetValue(TypeProperty); set => SetValue(TypeProperty, value); }
+
+        public event EventHandler<PinClickedEventArgs> MarkerClicked;
+
+        /// <summary>What a tap on the marker does; returns whether the info window stays hidden.</summary>
+        public bool SendMarkerClick()
+        {
+            var args = new PinClickedEventArgs();
+            MarkerClicked?.Invoke(this, args);
+            return args.HideInfoWindow;
+        }
+    }
+}

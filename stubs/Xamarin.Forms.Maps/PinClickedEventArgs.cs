@@ -1,0 +1,10 @@
+// Stands in for Xamarin.Forms.Maps.PinClickedEventArgs.
+using System;
+
+namespace Xamarin.Forms.Maps
+{
+    public class PinClickedEventArgs : EventArgs
+    {
+        public bool HideInfoWindow { get; set; }
+    }
+}

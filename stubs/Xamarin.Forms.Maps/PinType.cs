@@ -1,0 +1,11 @@
+// Stands in for Xamarin.Forms.Maps.PinType.
+namespace Xamarin.Forms.Maps
+{
+    public enum PinType
+    {
+        Generic,
+        Place,
+        SavedPin,
+        SearchResult
+    }
+}
