@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Text;
 using System.Threading.Tasks;
 using Torreria.ControllerImpl;
 using Torreria.Models.City;
@@ -20,35 +17,26 @@ namespace Torreria.Tests
             public void onCityPickFailure(string message) => Done.TrySetResult(message);
         }
 
-        static async Task<(object result, string form)> Call(string answer)
+        static Task<object> Call(int country)
         {
-            using var listener = new HttpListener();
-            listener.Prefixes.Add(TestSetup.Server + "api/City/");
-            listener.Start();
+            Portal.EnsureStarted();
             var view = new View();
-            new CityPickControllerImpl(view).callCityPickAPI("device-1", 3);
-            var context = await listener.GetContextAsync();
-            var form = new StreamReader(context.Request.InputStream).ReadToEnd();
-            var bytes = Encoding.UTF8.GetBytes(answer);
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
-            return (await view.Done.Task, context.Request.Url.AbsolutePath + "?" + form);
+            new CityPickControllerImpl(view).callCityPickAPI("device-1", country);
+            return view.Done.Task;
         }
 
         [Fact]
         public async Task CitiesReachTheView()
         {
-            var (result, form) = await Call("{\"code\":200,\"message\":\"ok\",\"data\":[{\"CityId\":7,\"CityName\":\"Doha\"}]}");
-            Assert.Equal("/api/City/AllCities?device_id=device-1&country_id=3", form);
-            var cities = Assert.IsType<List<CityPick>>(result);
-            Assert.Equal("Doha", Assert.Single(cities).CityName);
+            var cities = Assert.IsType<List<CityPick>>(await Call(1));
+            var dubai = Assert.Single(cities, c => c.CityName == "Dubai");
+            Assert.Contains(dubai.SubCities, s => s.CityName == "Hatta");
         }
 
         [Fact]
         public async Task ServerMessageReachesTheViewOnFailure()
         {
-            var (result, _) = await Call("{\"code\":404,\"message\":\"No cities\",\"data\":null}");
-            Assert.Equal("No cities", result);
+            Assert.Equal("No cities for this country", await Call(9));
         }
     }
 }
