@@ -1,0 +1,9 @@
+namespace FormsEssentials.Controls
+{
+    public enum GradientOrientation
+    {
+        Vertical,
+        Horizontal,
+        Diagonal
+    }
+}

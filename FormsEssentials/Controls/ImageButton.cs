@@ -1,0 +1,6 @@
+namespace FormsEssentials.Controls
+{
+    public class ImageButton : Xamarin.Forms.ImageButton
+    {
+    }
+}

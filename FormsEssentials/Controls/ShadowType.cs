@@ -1,0 +1,14 @@
+namespace FormsEssentials.Controls
+{
+    /// <summary>Where a card casts its shadow.</summary>
+    public enum ShadowType
+    {
+        None,
+        Bottom,
+        BottomOnly,
+        Outer,
+        Custom,
+        Single,
+        Rounded
+    }
+}

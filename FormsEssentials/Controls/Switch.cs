@@ -1,0 +1,6 @@
+namespace FormsEssentials.Controls
+{
+    public class Switch : Xamarin.Forms.Switch
+    {
+    }
+}
