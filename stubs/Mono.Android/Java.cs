@@ -1,0 +1,314 @@
+// Stands in for the Java.* and Javax.* bindings of Mono.Android and for Xamarin.Android.Net.AndroidClientHandler; dates run on .NET dates and the stand-in clock.
+using System;
+using System.Globalization;
+using System.Text;
+using Android.Runtime;
+
+namespace Java.Lang
+{
+    public class Object : IDisposable
+    {
+        public Object() { }
+        public Object(IntPtr handle, JniHandleOwnership transfer) { Handle = handle; }
+        public IntPtr Handle { get; }
+        public void Dispose() { Dispose(true); }
+        protected virtual void Dispose(bool disposing) { }
+        public Class Class => Class.FromType(GetType());
+    }
+
+    public class Throwable : System.Exception
+    {
+        public Throwable() { }
+        public Throwable(string message) : base(message) { }
+        public Throwable(string message, System.Exception inner) : base(message, inner) { }
+        public void PrintStackTrace() => System.Diagnostics.Debug.WriteLine(ToString());
+    }
+
+    public class Exception : Throwable
+    {
+        public Exception() { }
+        public Exception(string message) : base(message) { }
+    }
+
+    public class RuntimeException : Exception
+    {
+        public RuntimeException() { }
+        public RuntimeException(string message) : base(message) { }
+    }
+
+    public class Class : Object
+    {
+        Class(Type type) { Type = type; }
+        public Type Type { get; }
+        public static Class FromType(Type type) => new Class(type);
+        /// <summary>The class name, the .NET full name here; ComponentName and the widget manager use it as the key.</summary>
+        public string Name => Type.FullName;
+        public string SimpleName => Type.Name;
+    }
+
+    public static class JavaSystem
+    {
+        public static long CurrentTimeMillis() => Android.OS.SystemClock.CurrentTimeMillis;
+    }
+}
+
+namespace Java.IO
+{
+    public class File : Java.Lang.Object
+    {
+        public File(string path) { Path = path; }
+        public string Path { get; }
+        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
+        public string Name => System.IO.Path.GetFileName(Path);
+        public bool Exists() => System.IO.File.Exists(Path) || System.IO.Directory.Exists(Path);
+    }
+
+    public class IOException : Java.Lang.Exception
+    {
+        public IOException() { }
+        public IOException(string message) : base(message) { }
+    }
+}
+
+namespace Java.Util
+{
+    public class Date : Java.Lang.Object
+    {
+        public Date() : this(Java.Lang.JavaSystem.CurrentTimeMillis()) { }
+        public Date(long time) { Time = time; }
+        /// <summary>Milliseconds since 1970-01-01 UTC.</summary>
+        public long Time { get; set; }
+        internal DateTime Local => DateTimeOffset.FromUnixTimeMilliseconds(Time).LocalDateTime;
+        internal static Date FromLocal(DateTime local) => new Date(new DateTimeOffset(DateTime.SpecifyKind(local, DateTimeKind.Local)).ToUnixTimeMilliseconds());
+        public override string ToString() => Local.ToString("ddd MMM dd HH:mm:ss yyyy", CultureInfo.InvariantCulture);
+    }
+
+    public enum CalendarField { Era = 0, Year = 1, Month = 2, Date = 5, DayOfMonth = 5, DayOfYear = 6, DayOfWeek = 7, Hour = 10, HourOfDay = 11, Minute = 12, Second = 13, Millisecond = 14, MilliSecond = 14 }
+
+    /// <summary>A Gregorian calendar in local time; Month is 0-based and out-of-range values roll over, as in Java.</summary>
+    public class Calendar : Java.Lang.Object, IComparable<Calendar>
+    {
+        DateTime m_local;
+
+        Calendar(DateTime local) { m_local = local; }
+
+        public static Calendar Instance => new Calendar(new Date().Local);
+
+        public static Calendar GetInstance(Locale locale) => Instance;
+
+        public Date Time { get => Date.FromLocal(m_local); set => m_local = value.Local; }
+
+        public long TimeInMillis { get => Time.Time; set => m_local = new Date(value).Local; }
+
+        public int Get(CalendarField field)
+        {
+            switch (field)
+            {
+                case CalendarField.Year: return m_local.Year;
+                case CalendarField.Month: return m_local.Month - 1;
+                case CalendarField.Date: return m_local.Day;
+                case CalendarField.DayOfYear: return m_local.DayOfYear;
+                case CalendarField.DayOfWeek: return (int)m_local.DayOfWeek + 1;
+                case CalendarField.Hour: return m_local.Hour % 12;
+                case CalendarField.HourOfDay: return m_local.Hour;
+                case CalendarField.Minute: return m_local.Minute;
+                case CalendarField.Second: return m_local.Second;
+                case CalendarField.Millisecond: return m_local.Millisecond;
+                default: throw new ArgumentException(field.ToString());
+            }
+        }
+
+        public void Set(CalendarField field, int value)
+        {
+            int y = m_local.Year, mo = m_local.Month - 1, d = m_local.Day, h = m_local.Hour, mi = m_local.Minute, s = m_local.Second, ms = m_local.Millisecond;
+            switch (field)
+            {
+                case CalendarField.Year: y = value; break;
+                case CalendarField.Month: mo = value; break;
+                case CalendarField.Date: d = value; break;
+                case CalendarField.HourOfDay: h = value; break;
+                case CalendarField.Hour: h = (h >= 12 ? 12 : 0) + value; break;
+                case CalendarField.Minute: mi = value; break;
+                case CalendarField.Second: s = value; break;
+                case CalendarField.Millisecond: ms = value; break;
+                default: throw new ArgumentException(field.ToString());
+            }
+            m_local = new DateTime(y, 1, 1).AddMonths(mo).AddDays(d - 1).AddHours(h).AddMinutes(mi).AddSeconds(s).AddMilliseconds(ms);
+        }
+
+        public void Add(CalendarField field, int amount)
+        {
+            switch (field)
+            {
+                case CalendarField.Year: m_local = m_local.AddYears(amount); break;
+                case CalendarField.Month: m_local = m_local.AddMonths(amount); break;
+                case CalendarField.Date: case CalendarField.DayOfYear: case CalendarField.DayOfWeek: m_local = m_local.AddDays(amount); break;
+                case CalendarField.Hour: case CalendarField.HourOfDay: m_local = m_local.AddHours(amount); break;
+                case CalendarField.Minute: m_local = m_local.AddMinutes(amount); break;
+                case CalendarField.Second: m_local = m_local.AddSeconds(amount); break;
+                case CalendarField.Millisecond: m_local = m_local.AddMilliseconds(amount); break;
+                default: throw new ArgumentException(field.ToString());
+            }
+        }
+
+        public int CompareTo(Calendar other) => TimeInMillis.CompareTo(other.TimeInMillis);
+    }
+
+    public class Locale : Java.Lang.Object
+    {
+        public Locale(string language) : this(language, "") { }
+        public Locale(string language, string country) { Language = (language ?? "").ToLowerInvariant(); Country = (country ?? "").ToUpperInvariant(); }
+        public string Language { get; }
+        public string Country { get; }
+        public static Locale English { get; } = new Locale("en");
+        public static Locale Us { get; } = new Locale("en", "US");
+        public static Locale Default { get; set; } = new Locale(CultureInfo.CurrentCulture.TwoLetterISOLanguageName, "");
+        internal CultureInfo Culture
+        {
+            get
+            {
+                try { return CultureInfo.GetCultureInfo(Country.Length > 0 ? Language + "-" + Country : Language); }
+                catch (CultureNotFoundException) { return CultureInfo.InvariantCulture; }
+            }
+        }
+        public override string ToString() => Country.Length > 0 ? Language + "_" + Country : Language;
+    }
+}
+
+namespace Java.Util.Concurrent
+{
+    public class TimeUnit : Java.Lang.Object
+    {
+        readonly long m_millis;
+        TimeUnit(long millis) { m_millis = millis; }
+        public static TimeUnit Milliseconds { get; } = new TimeUnit(1);
+        public static TimeUnit Seconds { get; } = new TimeUnit(1000);
+        public static TimeUnit Minutes { get; } = new TimeUnit(60000);
+        public long ToSeconds(long duration) => duration * m_millis / 1000;
+        public long ToMillis(long duration) => duration * m_millis;
+    }
+}
+
+namespace Java.Text
+{
+    public class ParseException : Java.Lang.Exception
+    {
+        public ParseException(string message, int errorOffset) : base(message) { ErrorOffset = errorOffset; }
+        public int ErrorOffset { get; }
+    }
+
+    public abstract class DateFormat : Java.Lang.Object
+    {
+        public abstract Java.Util.Date Parse(string source);
+        public abstract string Format(Java.Util.Date date);
+    }
+
+    /// <summary>Java date patterns mapped onto .NET custom formats; "/" and ":" stay literal as in Java.</summary>
+    public class SimpleDateFormat : DateFormat
+    {
+        readonly string m_pattern;
+        readonly Java.Util.Locale m_locale;
+
+        public SimpleDateFormat(string pattern) : this(pattern, Java.Util.Locale.Default) { }
+        public SimpleDateFormat(string pattern, Java.Util.Locale locale) { m_pattern = pattern; m_locale = locale; }
+
+        public override Java.Util.Date Parse(string source)
+        {
+            if (source != null && DateTime.TryParseExact(source.Trim(), ToNet(m_pattern), m_locale.Culture, DateTimeStyles.AllowWhiteSpaces, out var d))
+                return Java.Util.Date.FromLocal(d);
+            throw new ParseException("Unparseable date: \"" + source + "\"", 0);
+        }
+
+        public override string Format(Java.Util.Date date) => Apply(m_pattern, date.Local, m_locale.Culture);
+
+        internal static string Apply(string pattern, DateTime value, CultureInfo culture)
+        {
+            // "u" (day number of week, Monday 1) has no .NET counterpart, so it is put in as a literal.
+            var dow = ((int)value.DayOfWeek + 6) % 7 + 1;
+            return value.ToString(ToNet(pattern, dow), culture);
+        }
+
+        internal static string ToNet(string pattern, int dayOfWeek = 0)
+        {
+            var sb = new StringBuilder();
+            for (int i = 0; i < pattern.Length; i++)
+            {
+                char c = pattern[i];
+                int run = 1;
+                while (i + run < pattern.Length && pattern[i + run] == c && c != '\'') run++;
+                switch (c)
+                {
+                    case '\'':
+                        int end = pattern.IndexOf('\'', i + 1);
+                        if (end < 0) end = pattern.Length;
+                        var lit = pattern.Substring(i + 1, end - i - 1);
+                        sb.Append(lit.Length == 0 ? "\\'" : "'" + lit + "'");
+                        i = end;
+                        continue;
+                    case 'S': sb.Append(new string('f', run)); break;
+                    case 'a': sb.Append("tt"); break;
+                    case 'E': sb.Append(run >= 4 ? "dddd" : "ddd"); break;
+                    case 'u': sb.Append("'" + dayOfWeek + "'"); break;
+                    case 'k': sb.Append(new string('H', run)); break;
+                    case 'y': case 'M': case 'd': case 'H': case 'h': case 'm': case 's': sb.Append(c, run); break;
+                    default:
+                        if (char.IsLetter(c) || char.IsWhiteSpace(c)) sb.Append(c, run);
+                        else for (int k = 0; k < run; k++) sb.Append('\\').Append(c);
+                        break;
+                }
+                i += run - 1;
+            }
+            return sb.ToString();
+        }
+    }
+}
+
+namespace Javax.Net.Ssl
+{
+    public interface ISSLSession
+    {
+        string PeerHost { get; }
+    }
+
+    public interface IHostnameVerifier
+    {
+        bool Verify(string hostname, ISSLSession session);
+    }
+
+    public class SSLSocketFactory : Java.Lang.Object
+    {
+        internal int HandshakeTimeoutMillis { get; set; }
+    }
+
+    public class HttpsURLConnection : Java.Lang.Object
+    {
+        /// <summary>Accepts a session whose peer is the host asked for.</summary>
+        public static IHostnameVerifier DefaultHostnameVerifier { get; } = new PeerHostVerifier();
+
+        class PeerHostVerifier : Java.Lang.Object, IHostnameVerifier
+        {
+            public bool Verify(string hostname, ISSLSession session) => session != null && string.Equals(hostname, session.PeerHost, StringComparison.OrdinalIgnoreCase);
+        }
+    }
+}
+
+namespace Javax.Microedition.Khronos.Opengles
+{
+    public interface IGL10 { }
+}
+
+namespace Javax.Microedition.Khronos.Egl
+{
+    public class EGLConfig : Java.Lang.Object { }
+}
+
+namespace Xamarin.Android.Net
+{
+    /// <summary>An HttpClientHandler, so requests really go out; .NET does the TLS, so the two SSL hooks are only overridable.</summary>
+    public class AndroidClientHandler : System.Net.Http.HttpClientHandler
+    {
+        protected virtual Javax.Net.Ssl.SSLSocketFactory ConfigureCustomSSLSocketFactory(Javax.Net.Ssl.HttpsURLConnection connection) => null;
+
+        protected virtual Javax.Net.Ssl.IHostnameVerifier GetSSLHostnameVerifier(Javax.Net.Ssl.HttpsURLConnection connection) => null;
+    }
+}

@@ -1,0 +1,349 @@
+// Stands in for the Android libraries the Android layer binds: AndroidX (core, appcompat), ARCore (an AR-capable device that finds no planes), Material's Snackbar, Picasso and Plugin.CurrentActivity.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+namespace AndroidX.Core.App
+{
+    public static class ActivityCompat
+    {
+        /// <summary>Permissions the user refuses; every other permission asked for is granted.</summary>
+        public static HashSet<string> DeniedPermissions { get; } = new HashSet<string>();
+
+        /// <summary>The answer comes to the activity's OnRequestPermissionsResult on the main thread.</summary>
+        public static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
+        {
+            var results = permissions.Select(p => DeniedPermissions.Contains(p) ? Permission.Denied : Permission.Granted).ToArray();
+            MainLoop.Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, results));
+        }
+
+        public static bool ShouldShowRequestPermissionRationale(Activity activity, string permission) => false;
+    }
+
+    public class Notification : Java.Lang.Object { }
+
+    public class NotificationCompat : Java.Lang.Object
+    {
+        public const int PriorityMax = 2;
+        public const int PriorityHigh = 1;
+        public const int PriorityDefault = 0;
+
+        public class Builder : Java.Lang.Object
+        {
+            readonly Android.App.Notification m_n = new Android.App.Notification();
+            public Builder(Context context, string channelId) { m_n.ChannelId = channelId; }
+            public Builder SetContentTitle(string title) { m_n.Title = title; return this; }
+            public Builder SetContentText(string text) { m_n.Text = text; return this; }
+            public Builder SetSmallIcon(int icon) { m_n.SmallIcon = icon; return this; }
+            public Builder SetSound(Android.Net.Uri sound) { m_n.Sound = sound; return this; }
+            public Builder SetAutoCancel(bool autoCancel) { m_n.AutoCancel = autoCancel; return this; }
+            public Builder SetPriority(int priority) { m_n.Priority = priority; return this; }
+            public Builder SetDefaults(int defaults) { m_n.Defaults = defaults; return this; }
+            public Builder SetContentIntent(PendingIntent intent) { m_n.ContentIntent = intent; return this; }
+            public Android.App.Notification Build() => m_n;
+        }
+    }
+
+    public class NotificationManagerCompat : Java.Lang.Object
+    {
+        readonly NotificationManager m_manager;
+        NotificationManagerCompat(NotificationManager manager) { m_manager = manager; }
+        public static NotificationManagerCompat From(Context context) => new NotificationManagerCompat((NotificationManager)context.GetSystemService(Context.NotificationService));
+        public void Notify(int id, Android.App.Notification notification) => m_manager.Notify(id, notification);
+        public void Cancel(int id) => m_manager.Cancel(id);
+        public void CancelAll() => m_manager.CancelAll();
+    }
+}
+
+namespace AndroidX.Core.Content
+{
+    public static class FileProvider
+    {
+        /// <summary>A content URI for the file under the provider's authority; it carries the file's full path.</summary>
+        public static Android.Net.Uri GetUriForFile(Context context, string authority, Java.IO.File file) =>
+            Android.Net.Uri.Parse("content://" + authority + "/" + file.AbsolutePath.TrimStart('/'));
+    }
+
+    public static class ContextCompat
+    {
+        public static Permission CheckSelfPermission(Context context, string permission) =>
+            AndroidX.Core.App.ActivityCompat.DeniedPermissions.Contains(permission) ? Permission.Denied : Permission.Granted;
+
+        public static Android.Graphics.Color GetColor(Context context, int id) => Android.Graphics.Color.Black;
+    }
+}
+
+namespace AndroidX.AppCompat.App
+{
+    public class AppCompatActivity : Activity
+    {
+        public AppCompatActivity() { }
+        public AppCompatActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
+    }
+}
+
+namespace AndroidX.AppCompat.Widget
+{
+    public class AppCompatTextView : TextView
+    {
+        public AppCompatTextView(Context context) : base(context) { }
+        public AppCompatTextView(Context context, IAttributeSet attrs) : base(context) { }
+        public AppCompatTextView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context) { }
+        public AppCompatTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+}
+
+namespace AndroidX.DrawerLayout.Widget
+{
+    public class DrawerLayout : ViewGroup
+    {
+        public DrawerLayout(Context context) : base(context) { }
+    }
+}
+
+namespace Google.AR.Core
+{
+    public enum TrackingState { Tracking = 0, Paused = 1, Stopped = 2 }
+
+    public class ArCoreApk : Java.Lang.Object
+    {
+        public static ArCoreApk Instance { get; } = new ArCoreApk();
+
+        /// <summary>The device is AR-capable and ARCore is installed.</summary>
+        public Availability CheckAvailability(Context context) => Availability.SupportedInstalled;
+
+        public sealed class Availability : Java.Lang.Object
+        {
+            Availability(string name, bool supported, bool transient) { Name = name; IsSupported = supported; IsTransient = transient; }
+            public string Name { get; }
+            public bool IsSupported { get; }
+            public bool IsTransient { get; }
+            public bool IsUnsupported => !IsSupported && !IsTransient;
+            public static Availability SupportedInstalled { get; } = new Availability("SUPPORTED_INSTALLED", true, false);
+            public static Availability UnsupportedDeviceNotCapable { get; } = new Availability("UNSUPPORTED_DEVICE_NOT_CAPABLE", false, false);
+            public static Availability UnknownChecking { get; } = new Availability("UNKNOWN_CHECKING", false, true);
+            public override string ToString() => Name;
+        }
+    }
+
+    public class Session : Java.Lang.Object
+    {
+        public Session(Context context) { }
+        public bool IsResumed { get; private set; }
+        public bool IsSupported(Config config) => true;
+        public void Resume() => IsResumed = true;
+        public void Pause() => IsResumed = false;
+        public void SetCameraTextureName(int textureId) { }
+        public void SetDisplayGeometry(int rotation, int widthPx, int heightPx) { }
+        public void Configure(Config config) { }
+        public Frame Update() => new Frame();
+        /// <summary>No plane or point is ever found.</summary>
+        public ICollection GetAllTrackables(Java.Lang.Class type) => new List<ITrackable>();
+    }
+
+    public class Config : Java.Lang.Object
+    {
+        public Config(Session session) { }
+    }
+
+    public class Frame : Java.Lang.Object
+    {
+        public Camera Camera { get; } = new Camera();
+        public LightEstimate LightEstimate { get; } = new LightEstimate();
+        public PointCloud AcquirePointCloud() => new PointCloud();
+        public IList<HitResult> HitTest(float xPx, float yPx) => new List<HitResult>();
+    }
+
+    public class LightEstimate : Java.Lang.Object
+    {
+        public float PixelIntensity => 0.5f;
+    }
+
+    public class Camera : Java.Lang.Object
+    {
+        public TrackingState TrackingState => TrackingState.Tracking;
+        public Pose DisplayOrientedPose => Pose.Identity;
+        public Pose Pose => Pose.Identity;
+
+        public void GetProjectionMatrix(float[] dest, int offset, float near, float far)
+        {
+            Array.Clear(dest, offset, 16);
+            dest[offset] = 1; dest[offset + 5] = 1;
+            dest[offset + 10] = -(far + near) / (far - near); dest[offset + 11] = -1;
+            dest[offset + 14] = -2 * far * near / (far - near);
+        }
+
+        public void GetViewMatrix(float[] viewMatrix, int offset) => global::Android.Opengl.Matrix.SetIdentityM(viewMatrix, offset);
+    }
+
+    public class Pose : Java.Lang.Object
+    {
+        public static Pose Identity { get; } = new Pose();
+        public void ToMatrix(float[] dest, int offset) => global::Android.Opengl.Matrix.SetIdentityM(dest, offset);
+    }
+
+    public class PointCloud : Java.Lang.Object
+    {
+        public void Release() { }
+    }
+
+    public interface ITrackable
+    {
+        TrackingState TrackingState { get; }
+    }
+
+    public class Plane : Java.Lang.Object, ITrackable
+    {
+        public TrackingState TrackingState => TrackingState.Stopped;
+        public Pose CenterPose => Pose.Identity;
+        public bool IsPoseInPolygon(Pose pose) => false;
+    }
+
+    public class Point : Java.Lang.Object, ITrackable
+    {
+        public TrackingState TrackingState => TrackingState.Stopped;
+        public OrientationMode GetOrientationMode() => OrientationMode.InitializedToIdentity;
+
+        public sealed class OrientationMode : Java.Lang.Object
+        {
+            OrientationMode() { }
+            public static OrientationMode InitializedToIdentity { get; } = new OrientationMode();
+            public static OrientationMode EstimatedSurfaceNormal { get; } = new OrientationMode();
+        }
+    }
+
+    public class HitResult : Java.Lang.Object
+    {
+        public ITrackable Trackable { get; set; }
+        public Pose HitPose { get; set; } = Pose.Identity;
+        public Anchor CreateAnchor() => new Anchor(HitPose);
+    }
+
+    public class Anchor : Java.Lang.Object
+    {
+        internal Anchor(Pose pose) { Pose = pose; }
+        public Pose Pose { get; }
+        public TrackingState TrackingState { get; private set; } = TrackingState.Tracking;
+        public void Detach() => TrackingState = TrackingState.Stopped;
+    }
+}
+
+namespace Google.AR.Core.Exceptions
+{
+    public class UnavailableException : Java.Lang.Exception { }
+    public class UnavailableArcoreNotInstalledException : UnavailableException { }
+    public class UnavailableApkTooOldException : UnavailableException { }
+    public class UnavailableSdkTooOldException : UnavailableException { }
+}
+
+namespace Google.Android.Material.Snackbar
+{
+    public class BaseTransientBottomBar : Java.Lang.Object
+    {
+        public const int LengthIndefinite = -2;
+        public const int LengthShort = -1;
+        public const int LengthLong = 0;
+    }
+
+    public class Snackbar : BaseTransientBottomBar
+    {
+        /// <summary>The snackbar on screen, or null.</summary>
+        public static Snackbar Current { get; private set; }
+
+        Snackbar(View view, string text, int duration) { View = view; Text = text; Duration = duration; }
+        public View View { get; }
+        public string Text { get; }
+        public int Duration { get; }
+        public string ActionText { get; private set; }
+        Action<View> m_action;
+
+        public static Snackbar Make(View view, string text, int duration) => new Snackbar(view, text, duration);
+        public Snackbar SetAction(string text, Action<View> clickHandler) { ActionText = text; m_action = clickHandler; return this; }
+        public void Show() => Current = this;
+        public void Dismiss() { if (Current == this) Current = null; }
+
+        /// <summary>A tap on the action: the handler runs and the snackbar goes.</summary>
+        public void ClickAction()
+        {
+            Dismiss();
+            m_action?.Invoke(View);
+        }
+
+        public override string ToString() => Text + (ActionText != null ? " [" + ActionText + "]" : "");
+    }
+}
+
+namespace Square.Picasso
+{
+    public class Picasso : Java.Lang.Object
+    {
+        public static Picasso With(Context context) => new Picasso();
+        public RequestCreator Load(int resourceId) => new RequestCreator(resourceId);
+    }
+
+    public class RequestCreator : Java.Lang.Object
+    {
+        readonly int m_resourceId;
+        internal RequestCreator(int resourceId) { m_resourceId = resourceId; }
+        public void Into(ImageView target) => target.SetImageResource(m_resourceId);
+    }
+}
+
+namespace Plugin.CurrentActivity
+{
+    public interface ICurrentActivity
+    {
+        Activity Activity { get; set; }
+        Context AppContext { get; }
+        void Init(Application application);
+        void Init(Activity activity, Bundle bundle);
+    }
+
+    /// <summary>Follows the activity on screen once Init(Application) has hooked the lifecycle, as the plug-in does.</summary>
+    public class CrossCurrentActivity : ICurrentActivity
+    {
+        public static ICurrentActivity Current { get; } = new CrossCurrentActivity();
+
+        Application m_app;
+        bool m_hooked;
+
+        public Activity Activity { get; set; }
+        public Context AppContext => m_app ?? Application.Context;
+
+        public void Init(Application application)
+        {
+            m_app = application;
+            if (m_hooked) return;
+            m_hooked = true;
+            application.RegisterActivityLifecycleCallbacks(new Callbacks(this));
+        }
+
+        public void Init(Activity activity, Bundle bundle)
+        {
+            Init((Application)Application.Context);
+            Activity = activity;
+        }
+
+        class Callbacks : Java.Lang.Object, Application.IActivityLifecycleCallbacks
+        {
+            readonly CrossCurrentActivity m_owner;
+            public Callbacks(CrossCurrentActivity owner) { m_owner = owner; }
+            public void OnActivityCreated(Activity activity, Bundle savedInstanceState) => m_owner.Activity = activity;
+            public void OnActivityResumed(Activity activity) => m_owner.Activity = activity;
+            public void OnActivityStarted(Activity activity) { }
+            public void OnActivityPaused(Activity activity) { }
+            public void OnActivityStopped(Activity activity) { }
+            public void OnActivitySaveInstanceState(Activity activity, Bundle outState) { }
+            public void OnActivityDestroyed(Activity activity) { if (m_owner.Activity == activity) m_owner.Activity = ActivityStack.Current; }
+        }
+    }
+}
