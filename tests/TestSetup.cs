@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using Xunit;
+
+// The app, the Android stand-in and the API stand-in are one device: tests take turns on it.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Torreria.Tests
 {

@@ -16,6 +16,7 @@ using DLToolkit.Forms.Controls;
 using torvano.Popups;
 using Plugin.LatestVersion;
 
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 namespace torvano
 {
     public partial class App : Application

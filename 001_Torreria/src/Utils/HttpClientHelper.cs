@@ -38,7 +38,9 @@ namespace Torreria.Utils
         {
             if (mHttpClientHandler == null)
             {
-                mHttpClientHandler = new HttpClientHandler();
+                // The platform's handler when it registers one; a plain one otherwise, and when no
+                // app is running (DependencyService needs Forms started).
+                mHttpClientHandler = (Application.Current == null ? null : DependencyService.Get<IHTTPClientHandlerCreationService>()?.GetInsecureHandler()) ?? new HttpClientHandler();
             }
             if(mHttpClient == null) 
             {

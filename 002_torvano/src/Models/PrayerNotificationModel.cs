@@ -12,7 +12,7 @@ namespace torvano.Models
         public string Name { 
             get {
                 // Any language other than English falls back to the Arabic name.
-                if (Settings.SelectedLanguage.Language != AppLanguage.en)
+                if (Settings.SelectedLanguage.Language != AppLanguage.English)
                     return NameAr;
                 else
                     return NameEn;

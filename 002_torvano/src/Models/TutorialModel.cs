@@ -19,11 +19,12 @@ namespace torvano.Models
 		public string ImageAR { get; set; }
 		public string Title { get; set; }
 		public string Description { get; set; }
+		public Color BackgroundColor { get; set; }
 
 		/// <summary>
 		/// Any language other than English shows the Arabic image.
 		/// </summary>
-		public string Image => Helpers.Settings.SelectedLanguage.Language != AppLanguage.en ? ImageAR : ImageEN;
+		public string Image => Helpers.Settings.SelectedLanguage.Language != AppLanguage.English ? ImageAR : ImageEN;
 		/// <summary>
 		/// Title and description joined by one space as the accessibility name.
 		/// </summary>

@@ -11,6 +11,11 @@ namespace torvano.Pages
 {
     public partial class AddPrayerPage : BaseContentPage
     {
+        private Grid gridLayout;
+        private NavigationDetailsView navigationDetailsView;
+        private StackLayout mainView;
+        private FormsControls.CustomTimePicker datePickerTradeLicenseExpirationDate;
+
         /// <summary>
         /// Builds the page in code; styles are registered in Resources before controls use them.
         /// </summary>
@@ -48,7 +53,7 @@ namespace torvano.Pages
             // Page layout
             gridLayout = new Grid { RowSpacing = 0 };
             gridLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "lightGrayBg");
-            gridLayout.RowDefinitions.Add(new RowDefinition { Height = (GridLength)Application.Current.Resources["NavigationAreaHeight"] });
+            gridLayout.RowDefinitions.Add(new RowDefinition { Height = (double)Application.Current.Resources["NavigationAreaHeight"] });
             gridLayout.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
 
             navigationDetailsView = new NavigationDetailsView { BackgroundColor = Color.Transparent };

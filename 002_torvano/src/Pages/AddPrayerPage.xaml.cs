@@ -12,7 +12,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using torvano.Views;
 using Torreria.Models.Home;
-using FormsEssentials.Extensions;
+using FormsEssentials;
 
 namespace torvano.Pages
 {

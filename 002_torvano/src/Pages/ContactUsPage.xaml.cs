@@ -1,7 +1,6 @@
 using FormsEssentials;
 using FormsEssentials.Dialogue;
 using FormsEssentials.Pages;
-using Torreria.PostRequestsResponses;
 using torvano.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 using System;

@@ -1,11 +1,5 @@
 using FormsEssentials.Pages;
-using Torreria.AppResources;
-using Torreria.Services;
-using torvano.Data;
-using torvano.Model;
-using torvano.Services;
 using torvano.Views;
-using Plugin.Media.Abstractions;
 using Plugin.Permissions.Abstractions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -17,6 +11,12 @@ namespace torvano.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditPrayerPage : BaseContentPage
     {
+        private Grid gridLayout;
+        private NavigationDetailsView navigationDetailsView;
+        private TimePicker accidentTimePicker;
+        private Stepper _stepper;
+        private Label timePicker;
+
         /// <summary>
         /// Builds the page in code; Resources is assigned before cards use it, since styles are
         /// read back from Resources by key.
@@ -72,7 +72,7 @@ namespace torvano.Pages
 
             gridLayout = new Grid { RowSpacing = 0, StyleId = "gridLayout" };
             gridLayout.SetDynamicResource(VisualElement.BackgroundColorProperty, "lightGrayBg");
-            gridLayout.RowDefinitions.Add(new RowDefinition { Height = (GridLength)Application.Current.Resources["NavigationAreaHeight"] });
+            gridLayout.RowDefinitions.Add(new RowDefinition { Height = (double)Application.Current.Resources["NavigationAreaHeight"] });
             gridLayout.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
 
             navigationDetailsView = new NavigationDetailsView { StyleId = "navigationDetailsView" };
@@ -234,14 +234,7 @@ namespace torvano.Pages
 
             var listCard = CreateCard(listLayout);
 
-            var listItemTemplate = new DataTemplate();
-            var templateLoader = new gp
-            {
-                parentValues = new object[] { listItemTemplate, listLayout, listCard, contentLayout, scrollView, gridLayout, this },
-                root = this
-            };
-            ((IDataTemplate)listItemTemplate).LoadTemplate = templateLoader.LoadDataTemplate;
-            listLayout.SetValue(FormsEssentials.Controls.BindableStackLayout.ItemDataTemplateProperty, listItemTemplate);
+            listLayout.SetValue(FormsEssentials.Controls.BindableStackLayout.ItemDataTemplateProperty, CreateAdhanItemTemplate());
 
             contentLayout.Children.Add(listCard);
 

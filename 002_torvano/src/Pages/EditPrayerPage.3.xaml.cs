@@ -1,13 +1,10 @@
-using FormsEssentials.Models;
 using FormsEssentials.Pages;
 using Torreria.Models;
-using torvano.Utility;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace torvano.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditPrayerPage : BaseContentPage
     {
         /// <summary>

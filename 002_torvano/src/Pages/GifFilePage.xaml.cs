@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using torvano.ViewModels;
 using FormsEssentials.Pages;
 using torvano.Helpers;
-using torvano.Services;
 
 namespace torvano.Pages
 {

@@ -1,8 +1,6 @@
 using FormsEssentials.Controls;
 using torvano.AppResources;
 using torvano.Helpers;
-using torvano.Model;
-using torvano.Modules;
 using torvano.Views;
 using System.Linq;
 using Xamarin.Essentials;
@@ -296,11 +294,11 @@ namespace torvano.Pages
             };
 
             var weatherList = new BindableStackLayout();
-            weatherList.SetValue(Layout.PaddingProperty, new Thickness(0, 7));
+            weatherList.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, 7));
             weatherList.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
             weatherList.SetBinding(BindableStackLayout.ItemsSourceProperty, "WeatherData");
             weatherList.SetValue(StackLayout.SpacingProperty, 0d);
-            weatherList.SetValue(BindableStackLayout.ItemDataTemplateProperty, new DataTemplate(LoadWeatherItemTemplate));
+            weatherList.SetValue(BindableStackLayout.ItemDataTemplateProperty, LoadDataTemplate());
             weatherScroll.Content = weatherList;
             detailsLayout.Children.Add(weatherScroll);
 

@@ -11,7 +11,6 @@ using Plugin.FirebasePushNotification;
 
 namespace torvano.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : BaseMasterDetailPage
     {
         /// <summary>

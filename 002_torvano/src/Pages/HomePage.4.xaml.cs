@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace torvano.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : BaseMasterDetailPage
     {
         internal DataTemplate LoadDataTemplate()

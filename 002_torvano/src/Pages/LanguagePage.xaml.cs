@@ -2,7 +2,6 @@ using FormsEssentials;
 using FormsEssentials.Controls;
 using Xamarin.Forms.Xaml;
 using torvano.Views;
-using torvano.Services;
 using torvano.ViewModels;
 using torvano.Models;
 

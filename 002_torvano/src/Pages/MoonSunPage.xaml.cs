@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 using FormsEssentials.Pages;
 using FormsEssentials;
-using FormsEssentials.Helpers;
 
 using torvano.ViewModels;
 using torvano.Views;

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace torvano.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MoonlightPage : FormsEssentials.Pages.BaseContentPage
     {
         private DataTemplate CreateMoonItemTemplate()

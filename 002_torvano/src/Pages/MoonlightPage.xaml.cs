@@ -22,6 +22,8 @@ namespace torvano.Pages
         public MoonlightPage()
         {
             InitializeComponent();
+            stackMoonView.SetValue(FormsEssentials.Controls.BindableStackLayout.ItemDataTemplateProperty, CreateMoonDayTemplate());
+            stackMoonViewLandscape.SetValue(FormsEssentials.Controls.BindableStackLayout.ItemDataTemplateProperty, CreateMoonItemTemplate());
             PageName = LocalizationResources.moon;
 
             BindingContext = viewModel = new MoonlightViewModel(this);

@@ -1,9 +1,6 @@
 using DLToolkit.Forms.Controls;
 using FormsEssentials;
-using FormsEssentials.Constants;
-using FormsEssentials.Extensions;
 using FormsEssentials.Pages;
-using FormsEssentials.Validations;
 using Torreria.Models.Home;
 using Torreria.Models.Others;
 using Plugin.DeviceOrientation;

@@ -1,5 +1,4 @@
 using torvano.AppResources;
-using torvano.DbProvider;
 using torvano.ViewModels;
 using torvano.Views;
 using Xamarin.Forms;
@@ -30,17 +29,6 @@ namespace torvano.Pages {
 				layout.Children.Add(activityIndicator);
 				return layout;
 			});
-		}
-
-		void InitializeComponent() {
-			global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(global::torvano.Pages.ReligiousHolidaysEventsPage));
-			mainPageContent = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Frame>(this, "mainPageContent");
-			navigationDetailsView = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::torvano.Views.NavigationDetailsView>(this, "navigationDetailsView");
-			hijariView = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FormsEssentials.Controls.RoundedCornerView>(this, "hijariView");
-			lblHijari = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FormsEssentials.Controls.Label>(this, "lblHijari");
-			gregorianView = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FormsEssentials.Controls.RoundedCornerView>(this, "gregorianView");
-			lblGregorian = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FormsEssentials.Controls.Label>(this, "lblGregorian");
-			listView = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::DLToolkit.Forms.Controls.FlowListView>(this, "listView");
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace torvano.Popups
             // The view model is kept in a field so the tap handlers can set month_type on the same
             // instance the XAML commands bind to.
             BindingContext = viewModel = new DownloadprayerViewModel(selectedDate);
-            FlowDirection = Helper.FormsConstants.AppFlowDirection;
+            FlowDirection = FormsEssentials.Helper.FormsConstants.AppFlowDirection;
         }
 
         private void Handle_Tapped_Monthly(object sender, EventArgs e)

@@ -10,6 +10,10 @@ namespace torvano.Popups
 {
     public partial class MasjidFilterPopup : PopupPage
     {
+        private Controls.CustomSlider slider;
+        private Controls.Label lblMaximumKM;
+        private MasjidFilterPopup ComingSoonPopupView;
+
         /// <summary>
         /// Builds the popup in code rather than XAML. The bound paths (MinimumKM, SliderValue,
         /// AllCommand and so on) resolve against the BindingContext set outside this method, so

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using Torreria.Controllers;
 using Torreria.Views;
-using Torreria.Models.General;
 using FormsEssentials;
 using System.Windows.Input;
 using torvano.AppResources;

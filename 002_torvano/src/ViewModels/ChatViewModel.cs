@@ -6,7 +6,6 @@ using Torreria.Views;
 using Torreria.Models;
 using torvano.Models;
 using FormsEssentials;
-using Torreria.Models.General;
 using torvano.Helpers;
 
 

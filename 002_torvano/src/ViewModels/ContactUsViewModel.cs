@@ -6,7 +6,6 @@ using FormsEssentials;
 using Xamarin.Forms;
 using Torreria;
 using Torreria.Controllers;
-using Torreria.Models.ContactUs;
 using Torreria.Views;
 using Torreria.Models;
 using torvano.Helpers;

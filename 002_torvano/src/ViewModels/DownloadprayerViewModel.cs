@@ -1,8 +1,6 @@
 using FormsEssentials;
 using FormsEssentials.DependencyServices;
 using Torreria.ControllerImpl;
-using Torreria.Models.PrayersPDFModel;
-using Torreria.Models.RamadanPDFModel;
 using Torreria.Utils;
 using Torreria.Views;
 using torvano.AppResources;

@@ -7,8 +7,6 @@ using FormsEssentials.DependencyServices;
 using Torreria.Models;
 using Torreria.Models.Home;
 using Torreria.Views;
-using Torreria.Views.DailyPrayerFragment;
-using Torreria.Views.LayoutPage;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 namespace torvano.ViewModels

@@ -19,7 +19,6 @@ using Plugin.FirebasePushNotification;
 using torvano.AppResources;
 using torvano.Helpers;
 using torvano.Models;
-using torvano.Onboarding_Pages;
 using torvano.Pages;
 using torvano.WidgetIOS;
 using Xamarin.Forms;
@@ -463,7 +462,7 @@ namespace torvano.ViewModels
                     }
                 }
                 WeatherData = new ObservableCollection<Prayer>(PrayerList);
-                Date = GlobalSettings.Language == Models.AppLanguageType.EN ? SelectedDate.ToString("dd MMMM yyyy") : SelectedDate.ToString("dd MMMM yyyy", new CultureInfo("ar-AE"));
+                Date = GlobalSettings.Language == Models.AppLanguage.English ? SelectedDate.ToString("dd MMMM yyyy") : SelectedDate.ToString("dd MMMM yyyy", new CultureInfo("ar-AE"));
                 if (NextPrayerModel != null)
                 {
                     Time = NextPrayerModel.PrayerTime;
@@ -587,7 +586,7 @@ namespace torvano.ViewModels
                     RemainingDateTime = NextPrayerModel.PrayerDateTime;
                 }
                 WeatherData = new ObservableCollection<Prayer>(PrayerList);
-                Date = GlobalSettings.Language == Models.AppLanguageType.EN ? SelectedDate.ToString("dd MMMM yyyy") : SelectedDate.ToString("dd MMMM yyyy", new CultureInfo("ar-AE"));
+                Date = GlobalSettings.Language == Models.AppLanguage.English ? SelectedDate.ToString("dd MMMM yyyy") : SelectedDate.ToString("dd MMMM yyyy", new CultureInfo("ar-AE"));
             }
             catch (Exception ex)
             {

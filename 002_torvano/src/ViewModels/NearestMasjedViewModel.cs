@@ -1,7 +1,6 @@
 using torvano.AppResources;
 using FormsEssentials;
 using FormsEssentials.Controls;
-using Torreria.ApiResponse;
 using Torreria.ControllerImpl;
 using Torreria.Controllers;
 using Torreria.Models.Mosque;
@@ -15,7 +14,6 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using FormsEssentials.DependencyServices;
-using Rg.Plugins.Popup.Services;
 using Torreria.Views;
 
 namespace torvano.ViewModels
@@ -85,7 +83,7 @@ namespace torvano.ViewModels
                 if (CommonUtils.IsConnected)
                 {
                     mMosqueViewController.callNearByMosqueAPI("", "", FindMasjidFilter != null ? FindMasjidFilter.KM : 10, page
-                    , FindMasjidFilter != null ? FindMasjidFilter.Woman : false, FindMasjidFilter != null ? FindMasjidFilter.SpecialNeeds : false, FindMasjidFilter != null ? FindMasjidFilter.MosqueType : 0, GlobalSettings.Language == Enums.MobileLanguage.English ? "en" : "ar");
+                    , FindMasjidFilter != null ? FindMasjidFilter.Woman : false, FindMasjidFilter != null ? FindMasjidFilter.SpecialNeeds : false, FindMasjidFilter != null ? FindMasjidFilter.MosqueType : 0, GlobalSettings.Language == Models.AppLanguage.English ? "en" : "ar");
                 }
                 else
                 {

@@ -1,5 +1,4 @@
 using FormsEssentials;
-using Torreria.ApiResponse;
 using Torreria.ControllerImpl;
 using Torreria.Controllers;
 using Torreria.Models.Notification;

@@ -105,7 +105,7 @@ namespace torvano.ViewModels
                 // AR is refused in landscape; only these two landscape values are checked, so
                 // other orientations pass.
                 if(CrossDeviceOrientation.Current.CurrentOrientation == DeviceOrientations.Landscape ||
-                         CrossDeviceOrientation.Current.CurrentOrientation == DeviceOrientations.LandscapeRight)
+                         CrossDeviceOrientation.Current.CurrentOrientation == DeviceOrientations.LandscapeFlipped)
                 {
                     await Application.Current.MainPage.DisplayAlert("", LocalizationResources.qiblaLandscapeError, LocalizationResources.ok);
                     return;
@@ -122,7 +122,7 @@ namespace torvano.ViewModels
                 });
                 // AR opens only when camera permission is granted; any other status returns
                 // without telling the user.
-                if (await CommonUtils.CheckPermissions(Permission.Camera) == PermissionStatus.Granted)
+                if (await CommonUtils.CheckPermissions(Permission.Camera) == Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                 {
                     DependencyService.Get<IARService>().OpenAr();
                 }

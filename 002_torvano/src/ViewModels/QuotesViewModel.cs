@@ -158,7 +158,7 @@ namespace torvano.ViewModels
                             var georgianDate = DateTime.ParseExact(quote.GeorgianDate, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                             // Arabic uses the ar-AE culture for month names; English uses the
                             // current culture.
-                            quote.GeorgianDateText = GlobalSettings.Language == Language.En ? georgianDate.ToString("dd MMMM yyyy") : georgianDate.ToString("dd MMMM yyyy", new CultureInfo("ar-AE"));
+                            quote.GeorgianDateText = GlobalSettings.Language == Models.AppLanguage.English ? georgianDate.ToString("dd MMMM yyyy") : georgianDate.ToString("dd MMMM yyyy", new CultureInfo("ar-AE"));
                         }
                         catch (Exception ex)
                         {

@@ -162,7 +162,7 @@ namespace torvano.ViewModels
                             // leaves Hijri fields already set.
                             var georgianDate = DateTime.ParseExact(events.GeorgianDate, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                             events.DayOfDate = georgianDate.Day.ToString();
-                            events.Date = $"{(GlobalSettings.Language == Language.En ? georgianDate.ToString("MMMM") : georgianDate.ToString("MMMM", new CultureInfo("ar-AE")))}{Environment.NewLine}{georgianDate.Year}";
+                            events.Date = $"{(GlobalSettings.Language == Models.AppLanguage.English ? georgianDate.ToString("MMMM") : georgianDate.ToString("MMMM", new CultureInfo("ar-AE")))}{Environment.NewLine}{georgianDate.Year}";
                         }
                         catch (Exception ex)
                         {

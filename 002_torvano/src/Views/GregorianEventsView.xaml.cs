@@ -1,11 +1,9 @@
 using System;
-using FormsEssentials.Extensions;
 using torvano.AppResources;
 using torvano.Helpers;
 using torvano.Pages;
 using torvano.ViewModels;
 
-using FormsEssentials.NavigationServices;
 using Torreria.Models.Notification;
 using FormsEssentials;
 using Xamarin.Forms;

@@ -1,5 +1,3 @@
-using torvano.DataHelper;
-using torvano.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Controls = FormsEssentials.Controls;
@@ -9,11 +7,6 @@ namespace torvano.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomeLandscapeView : ContentView
     {        
-        public HomeLandscapeView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the per-entry template for the landscape prayer-time strip; each entry binds
         /// Image, PrayerType, PrayerTime, CellColor and AutomationPropertyNameMain from its item.

@@ -18,6 +18,7 @@ namespace torvano.Views
         public HomeLandscapeView()
         {
             InitializeComponent();
+            prayerList.SetValue(FormsEssentials.Controls.BindableStackLayout.ItemDataTemplateProperty, CreatePrayerTimeTemplate());
 
             CommonUtils.AnalyticsSetCurrentScreen(torvano.AppResources.LocalizationResources.home,
                                                   this.GetType().Name);
@@ -328,7 +329,7 @@ namespace torvano.Views
                 }
                 else if (title.Equals(AppResources.LocalizationResources.notification))
                 {
-                    _masterPage.ChangePage(new NotificationPage(), true);
+                    _masterPage.ChangePage(new NotificationPage(null, ""), true);
                     _masterPage.ToggleMasterPage();
                 }
                 else if (title.Equals(AppResources.LocalizationResources.chat))

@@ -1,7 +1,5 @@
 using System;
 using DLToolkit.Forms.Controls;
-using TORRERIA.Models.IslamicCalendarModel;
-using TORRERIA.Services;
 using torvano.AppResources;
 using torvano.ViewModels;
 using Xamarin.Forms;
@@ -11,15 +9,6 @@ namespace torvano.Views
 {
     public partial class IslamicCalendarLandscapeView : ContentView
     {
-        public IslamicCalendarLandscapeView()
-        {
-            try
-            {
-                InitializeComponent();
-            }
-            catch (Exception ex) { }
-        }
-
         /// <summary>
         /// Builds the month header for the calendar: a three-column grid with a previous button,
         /// centred Hijri date and month/year titles, and a next button. All data comes through

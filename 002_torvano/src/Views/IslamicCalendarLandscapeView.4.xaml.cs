@@ -5,14 +5,8 @@ using Controls = FormsEssentials.Controls;
 
 namespace torvano.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IslamicCalendarLandscapeView : ContentView
     {
-        public IslamicCalendarLandscapeView()
-        {
-            InitializeComponent();
-        }
-
         // Item template for a single prayer: icon, time and prayer name on a rounded card.
         internal static DataTemplate PrayerTimeTemplate { get; } = new DataTemplate(CreatePrayerTimeCard);
 

@@ -10,6 +10,8 @@ namespace torvano.Views {
     [XamlFilePath("Views/IslamicCalendarLandscapeView.xaml")]
     public partial class IslamicCalendarLandscapeView : ContentView {
 
+        private FlowListView listView;
+
         /// <summary>
         /// Builds the XAML view in code; the "listView" field is set here, so handlers that use it
         /// work only after this runs.
@@ -68,12 +70,7 @@ namespace torvano.Views {
             calendar.SetValue(Calendar.TodayOutlineColorProperty, Color.Transparent);
             calendar.VerticalOptions = LayoutOptions.FillAndExpand;
 
-            var headerSectionTemplate = new DataTemplate();
-            var headerSectionLoader = new CalendarHeaderTemplate();
-            headerSectionLoader.parentValues = new object[] { headerSectionTemplate, calendar, calendarCard, grid, scrollView, this };
-            headerSectionLoader.root = this;
-            ((IDataTemplate)headerSectionTemplate).LoadTemplate = headerSectionLoader.LoadDataTemplate;
-            calendar.SetValue(Calendar.HeaderSectionTemplateProperty, headerSectionTemplate);
+            calendar.SetValue(Calendar.HeaderSectionTemplateProperty, CreateMonthHeaderTemplate());
 
             calendarCard.Children.Add(calendar);
             grid.Children.Add(calendarCard);
@@ -126,12 +123,7 @@ namespace torvano.Views {
             prayersList.SetBinding(FlowListView.FlowItemsSourceProperty, "PrayerData");
             prayersList.FlowItemTapped += listView_FlowItemTapped;
 
-            var prayerColumnTemplate = new DataTemplate();
-            var prayerColumnLoader = new PrayerColumnTemplate();
-            prayerColumnLoader.parentValues = new object[] { prayerColumnTemplate, prayersList, sidePanel, grid, scrollView, this };
-            prayerColumnLoader.root = this;
-            ((IDataTemplate)prayerColumnTemplate).LoadTemplate = prayerColumnLoader.LoadDataTemplate;
-            prayersList.SetValue(FlowListView.FlowColumnTemplateProperty, prayerColumnTemplate);
+            prayersList.SetValue(FlowListView.FlowColumnTemplateProperty, PrayerTimeTemplate);
             sidePanel.Children.Add(prayersList);
 
             var eventsHeader = new StackLayout { Spacing = 10, HorizontalOptions = LayoutOptions.CenterAndExpand, Orientation = StackOrientation.Horizontal };

@@ -7,11 +7,6 @@ namespace torvano.Views
 {
     public partial class IslamicCalendarView : ContentView
     {
-        public IslamicCalendarView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the month header as a three-column grid: back arrow, the Hijri date over the
         /// month and year, and forward arrow. The header is 50 high with a transparent background,

@@ -7,7 +7,6 @@ using Android.Widget;
 using FormsEssentials;
 using Torreria.Models.Home;
 using System.Collections.Generic;
-using Torreria.Helpers;
 using Android.OS;
 using torvano.Droid.SqlLite;
 using SQLite;

@@ -2,6 +2,7 @@ using Android.App;
 using Android.Content.Res;
 using torvano;
 
+[assembly: Xamarin.Forms.Dependency(typeof(torvano.Droid.DependencyServices.FontScaleService))]
 namespace torvano.Droid.DependencyServices
 {
 	public class FontScaleService : torvano.DependencyServices.IFontScaleService

@@ -11,6 +11,7 @@ using Android.Widget;
 using Android.OS;
 using Android.Content;
 
+[assembly: Xamarin.Forms.Dependency(typeof(torvano.Droid.DependencyServices.HTTPClientHandlerCreationService_Android))]
 namespace torvano.Droid.DependencyServices
 {
     /// <summary>

@@ -6,14 +6,12 @@ using FormsEssentials;
 using Google.AR.Core;
 using Google.AR.Core.Exceptions;
 using Torreria.Droid.Src.Activities;
-using Torreria.Droid.Src.Activities.AugmentedReality;
-using Torreria.Models.Weather;
-using torreria.Services;
 using torvano.DependencyServices;
 using Plugin.CurrentActivity;
 using Xamarin.Forms;
 using static System.Net.Mime.MediaTypeNames;
 
+[assembly: Xamarin.Forms.Dependency(typeof(torvano.Droid.DependencyServices.IARServiceImplementation))]
 namespace torvano.Droid.DependencyServices
 {
     public class IARServiceImplementation : IARService

@@ -16,6 +16,7 @@ using Java.Text;
 using Java.Util;
 using Locale = Java.Util.Locale;
 
+[assembly: Xamarin.Forms.Dependency(typeof(torvano.Droid.DependencyServices.LocalNotificationService))]
 namespace torvano.Droid.DependencyServices
 {
     public class LocalNotificationService : ILocalNotificationService

@@ -32,7 +32,7 @@ namespace torvano.Droid.DependencyServices
         {
             // The UI culture is set first so that the GlobalSettings strings used below come out
             // in the chosen language.
-            if (torvano.Helpers.Settings.SelectedLanguage.Language == AppLanguage.ar)
+            if (torvano.Helpers.Settings.SelectedLanguage.Language == AppLanguage.Arabic)
             {
                 CultureInfo.CurrentUICulture = new CultureInfo("ar");
             }

@@ -39,21 +39,19 @@ using Torreria.Models.PrayerGraph;
 using Torreria.Views;
 using FormsEssentials;
 using SQLite;
-using Torreria.Models.PrayerTimes;
 using Android.Preferences;
 using Torreria.Models;
-using torvano.iOS;
-using torvano.Droid.Consts;
 
 using Xamarin.Essentials;
 using Application = Android.App.Application;
-using Torreria.Droid.Src.Fragments;
 using Square.Picasso;
-using Torreria.Droid.Src.Helpers;
 using Android.Graphics;
 using Color = Android.Graphics.Color;
 using Bitmap = Android.Graphics.Bitmap;
 using Location = Android.Locations.Location;
+using Manifest = Android.Manifest;
+using Settings = torvano.Helpers.Settings;
+using CommonUtils = torvano.Droid.CommonUtils;
 using Torreria.Droid.Src.Widgets;
 
 namespace Torreria.Droid.Src.Activities

@@ -131,7 +131,7 @@ namespace Torreria.Droid.Src.Activities
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.augmentedreality_quibla_tool);
-            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.Camera) == (int)Permission.Granted)
+            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.Camera) == Permission.Granted)
             {
                 initcomponent();
             }
@@ -280,7 +280,7 @@ namespace Torreria.Droid.Src.Activities
                 return;
             }
 
-            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.Camera) == (int)Permission.Granted)
+            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.Camera) == Permission.Granted)
             {
                 if (mSession != null)
                 {
@@ -304,7 +304,7 @@ namespace Torreria.Droid.Src.Activities
 
             locationManager = (LocationManager)GetSystemService(Context.LocationService);
 
-            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.AccessFineLocation) == (int)Permission.Granted)
+            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.AccessFineLocation) == Permission.Granted)
 
             {
                 Console.WriteLine("Permission Granted");
@@ -349,7 +349,7 @@ namespace Torreria.Droid.Src.Activities
             // Unhooked here because OnResume hooks it again, so handlers do not pile up across
             // resumes.
             _img_back.Click -= _img_back_Click;
-            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.Camera) == (int)Permission.Granted)
+            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.Camera) == Permission.Granted)
             {
 
 
