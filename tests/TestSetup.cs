@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using Xunit;
 
@@ -14,7 +16,17 @@ namespace Torreria.Tests
     /// </summary>
     static class TestSetup
     {
-        public const string Server = "http://127.0.0.1:5081/";
+        /// <summary>The API stand-in's address for this run, on a free port of this machine.</summary>
+        public static readonly string Server = "http://127.0.0.1:" + FreePort() + "/";
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
 
         [ModuleInitializer]
         internal static void Init()
