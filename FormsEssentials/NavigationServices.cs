@@ -66,7 +66,14 @@ namespace FormsEssentials
 
         static Task<bool> Alert(string title, string message, string accept, string cancel, AlertConfig config)
         {
-            return MainPage.DisplayAlert(title, message, accept, cancel, (config ?? new AlertConfig()).FlowDirection);
+            var flow = (config ?? new AlertConfig()).FlowDirection;
+            if (cancel != null)
+                return MainPage.DisplayAlert(title, message, accept, cancel, flow);
+            // Page.DisplayAlert insists on a cancel button; a one-button alert whose answer
+            // counts goes out the way the page sends its own.
+            var args = new Xamarin.Forms.Internals.AlertArguments(title, message, accept, null) { FlowDirection = flow };
+            MessagingCenter.Send(MainPage, Page.AlertSignalName, args);
+            return args.Result.Task;
         }
     }
 }

@@ -128,7 +128,7 @@ namespace Torreria.Host
             var last = DateTime.UtcNow;
             while (DateTime.UtcNow < end)
             {
-                if (MainLoop.RunPending() > 0 || s_http.InFlight > 0) last = DateTime.UtcNow;
+                if (MainLoop.RunPending() > 0 || s_http.Busy) last = DateTime.UtcNow;
                 else if (DateTime.UtcNow - last > TimeSpan.FromMilliseconds(300)) break;
                 MainLoop.WaitForWork(TimeSpan.FromMilliseconds(20));
             }
@@ -660,6 +660,39 @@ namespace Torreria.Host
             return views == null ? "(no widget views)" : string.Join(" | ", views.Texts.Select(kv => IdName(kv.Key) + ": " + kv.Value));
         }
 
+        /// <summary>The user taps the home-screen widget.</summary>
+        public void TapWidget()
+        {
+            var provider = m_appAssembly.GetTypes().First(t => typeof(AppWidgetProvider).IsAssignableFrom(t) && !t.IsAbstract);
+            var click = AppWidgetManager.ViewsOf(provider)?.Clicks.Values.FirstOrDefault() ?? throw new InvalidOperationException("No widget to tap: update it first.");
+            Do(() => click.Send());
+        }
+
+        /// <summary>Wifi and mobile data on or off.</summary>
+        public void Network(bool on) => Do(() =>
+        {
+            Android.Net.ConnectivityManager.Network = on ? Android.Net.ConnectivityType.Wifi : (Android.Net.ConnectivityType?)null;
+            Connectivity.NetworkAccess = on ? NetworkAccess.Internet : NetworkAccess.None;
+        });
+
+        /// <summary>The user denies or allows a permission (Camera, Location, Storage) in the phone's settings.</summary>
+        public void Permission(string name, bool denied) => Xamarin.Essentials.Permissions.SetDenied(name, denied);
+
+        /// <summary>Whether the phone has a compass at all.</summary>
+        public void HasCompass(bool has) => Compass.HasSensor = has;
+
+        /// <summary>Drags the slider on screen to that value.</summary>
+        public void Slide(double value)
+        {
+            Element root = Layers().Last().Items.Select(x => x.Element).FirstOrDefault(x => x != null);
+            while (root?.Parent != null && !(root is Page)) root = root.Parent;
+            var slider = (root == null ? null : Descendants(root).OfType<Slider>().FirstOrDefault(x => x.IsVisible)) ?? throw new InvalidOperationException("No slider on the screen.");
+            Do(() => slider.Value = value);
+        }
+
+        /// <summary>Firebase hands the app a new push token.</summary>
+        public void Token(string token) => Do(() => CrossFirebasePushNotification.Current.RaiseTokenRefresh(token));
+
         /// <summary>A push message arrives (opened: the user taps it).</summary>
         public void Push(string title, string body, bool opened = false)
         {
@@ -679,12 +712,19 @@ namespace Torreria.Host
         sealed class HttpWatch : IObserver<System.Diagnostics.DiagnosticListener>, IObserver<KeyValuePair<string, object>>
         {
             int m_inFlight;
+            long m_lastAnswer;
             public int InFlight => Volatile.Read(ref m_inFlight);
+            /// <summary>A call is in flight, or one was answered so lately that the app may still be reading it.</summary>
+            public bool Busy => InFlight > 0 || DateTime.UtcNow.Ticks - Interlocked.Read(ref m_lastAnswer) < TimeSpan.TicksPerSecond;
             public void OnNext(System.Diagnostics.DiagnosticListener listener) { if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this); }
             public void OnNext(KeyValuePair<string, object> e)
             {
                 if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref m_inFlight);
-                else if (e.Key == "System.Net.Http.Response") Interlocked.Decrement(ref m_inFlight);
+                else if (e.Key == "System.Net.Http.Response")
+                {
+                    Interlocked.Exchange(ref m_lastAnswer, DateTime.UtcNow.Ticks);
+                    Interlocked.Decrement(ref m_inFlight);
+                }
             }
             public void OnCompleted() { }
             public void OnError(Exception error) { }

@@ -11,7 +11,8 @@ namespace Torreria.Host
         const string Help =
 @"tap <text> [#n] | type <placeholder> = <text> | toggle <text or n> | date <yyyy-MM-dd> | swipe | scroll | back | menu
 gps <lat> <lng> | heading <deg> | accel <x> <y> <z> | magnet <x> <y> <z> | turn portrait|landscape|portraitflipped|landscapeflipped
-clock <n>m|h|d or <yyyy-MM-dd HH:mm> | widget | push <title> | <body> | push-open <title> | <body> | store <version>
+clock <n>m|h|d or <yyyy-MM-dd HH:mm> | widget | widget tap | push <title> | <body> | push-open <title> | <body> | token <token> | store <version>
+network on|off | deny|allow <Camera|Location|Storage> | compass none|on | slide <value>
 wait <seconds> | screen | start | close | help | quit";
 
         static int Main()
@@ -82,7 +83,15 @@ wait <seconds> | screen | start | close | help | quit";
                         phone.Advance(unit == 'd' ? TimeSpan.FromDays(v) : unit == 'h' ? TimeSpan.FromHours(v) : unit == 's' ? TimeSpan.FromSeconds(v) : TimeSpan.FromMinutes(v));
                     }
                     return "now " + Android.OS.SystemClock.Now.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
-                case "widget": return "widget: " + phone.Widget();
+                case "widget":
+                    if (arg == "tap") { phone.TapWidget(); break; }
+                    return "widget: " + phone.Widget();
+                case "network": phone.Network(arg == "on"); break;
+                case "deny":
+                case "allow": phone.Permission(arg, cmd == "deny"); break;
+                case "compass": phone.HasCompass(arg != "none"); break;
+                case "slide": phone.Slide(F(0)); break;
+                case "token": phone.Token(arg); break;
                 case "push":
                 case "push-open":
                     var parts = arg.Split('|');

@@ -34,8 +34,7 @@ namespace Torreria.Tests
         [Fact]
         public void FirstStartAsksForTheLanguageAndASavedCityOpensHome()
         {
-            Portal.EnsureStarted();
-            Settings.ClearEverything();
+            TestDevice.Reset();
 
             Assert.IsType<LanguagePage>(Start());
 

@@ -12,7 +12,12 @@ namespace Plugin.LatestVersion
 
         public string InstalledVersionNumber => AppInfo.VersionString;
 
-        public Task<string> GetLatestVersionNumber() => Task.FromResult(StoreVersion ?? InstalledVersionNumber);
+        /// <summary>The store answers over the network, so the answer comes later, never within the caller's step.</summary>
+        public async Task<string> GetLatestVersionNumber()
+        {
+            await Task.Yield();
+            return StoreVersion ?? InstalledVersionNumber;
+        }
 
         /// <summary>Recorded in OutsideApp as "store: &lt;package&gt;".</summary>
         public Task OpenAppInStore()

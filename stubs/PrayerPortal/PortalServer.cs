@@ -186,7 +186,8 @@ namespace PrayerPortal
             lock (Store.Alarms)
             {
                 foreach (var a in Store.Alarms.Where(a => a.User == userId && a.Date == day.Date).OrderBy(a => a.Time).ToList())
-                    yield return new PrayerRow(1000000 + a.Id, a.TypeId, a.Text, pg, ph, true, sunrise, a.Time, "1", a.Sound);
+                    // The app sends its reminder switch as sound_id: "1" on, "2" off.
+                    yield return new PrayerRow(1000000 + a.Id, a.TypeId, a.Text, pg, ph, a.Sound != "2", sunrise, a.Time, "1", a.Sound);
             }
         }
 
@@ -355,6 +356,8 @@ namespace PrayerPortal
             var city = Store.FindCity(f.Int("city_id"));
             if (city == null) return NoCity(ar);
             if (f.Date("g_date") is not DateTime day) return Fail(400, L(ar, "Invalid date", "تاريخ غير صالح"));
+            // Outside the Hijri calendar's range there is no timetable: success without a file, which the app reads as "no data".
+            if (day < Store.Uq.MinSupportedDateTime || day.AddYears(1) > Store.Uq.MaxSupportedDateTime) return new { code = 200, message = L(ar, "No data", "لا توجد بيانات"), filename = (string)null };
             var (_, hm, hy) = Store.Hijri(day);
             var culture = new CultureInfo(ar ? "ar-AE" : "en-US") { DateTimeFormat = { Calendar = new GregorianCalendar() } };
             var (from, to, period) = kind switch

@@ -12,11 +12,16 @@ namespace Xamarin.Essentials
         /// <summary>The last heading the host reported (degrees from magnetic north).</summary>
         public static double LastHeading { get; private set; }
 
+        /// <summary>Set by the host: false for a device without a compass sensor.</summary>
+        public static bool HasSensor { get; set; } = true;
+
         public static void Start(SensorSpeed sensorSpeed) => Start(sensorSpeed, true);
 
-        /// <summary>As on the device, starting a running compass throws.</summary>
+        /// <summary>As on the device, starting a running compass, or one the device lacks, throws.</summary>
         public static void Start(SensorSpeed sensorSpeed, bool applyLowPassFilter)
         {
+            if (!HasSensor)
+                throw new FeatureNotSupportedException("Compass is not supported on this device.");
             if (IsMonitoring)
                 throw new InvalidOperationException("Compass has already been started.");
             IsMonitoring = true;

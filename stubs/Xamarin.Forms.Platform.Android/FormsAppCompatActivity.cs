@@ -1,7 +1,9 @@
 // Stands in for Xamarin.Forms.Platform.Android.FormsAppCompatActivity: loads the Forms application and passes the lifecycle and the back key to it.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using AndroidX.AppCompat.App;
+using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms.Platform.Android
 {
@@ -10,6 +12,7 @@ namespace Xamarin.Forms.Platform.Android
     {
         Application m_application;
         bool m_started;
+        List<Page> m_shown = new List<Page>();
 
         public static int TabLayoutResource { get; set; }
         public static int ToolbarResource { get; set; }
@@ -18,6 +21,39 @@ namespace Xamarin.Forms.Platform.Android
         {
             m_application = application ?? throw new ArgumentNullException(nameof(application));
             Application.SetCurrentApplication(application);
+            global::Android.OS.MainLoop.Polling += SendAppearing;
+            // A page put on screen is attached before any later message of the main thread is handled.
+            application.DescendantAdded += (s, e) => { if (e.Element is Page) SendAppearing(); };
+            WebViewRenderer.Attach(application);
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            global::Android.OS.MainLoop.Polling -= SendAppearing;
+        }
+
+        /// <summary>As page renderers do when attached to or detached from the window: pages that come on screen appear, pages that leave it disappear.</summary>
+        bool SendAppearing()
+        {
+            var main = m_application?.MainPage;
+            var shown = new List<Page>();
+            for (var p = main == null ? null : main.Navigation.ModalStack.LastOrDefault() ?? main; p != null; )
+            {
+                shown.Add(p);
+                if (p is FlyoutPage f) { shown.Add(f.Flyout); p = f.Detail; }
+#pragma warning disable CS0618 // the app's pages still use MasterDetailPage
+                else if (p is MasterDetailPage md) { shown.Add(md.Master); p = md.Detail; }
+#pragma warning restore CS0618
+                else p = (p as IPageContainer<Page>)?.CurrentPage;
+            }
+            shown.RemoveAll(p => p == null);
+            if (shown.SequenceEqual(m_shown)) return false;
+            var gone = m_shown.Except(shown).ToList();
+            m_shown = shown;
+            foreach (var p in gone) ((IPageController)p).SendDisappearing();
+            foreach (var p in shown) ((IPageController)p).SendAppearing();
+            return true;
         }
 
         protected override void OnStart()

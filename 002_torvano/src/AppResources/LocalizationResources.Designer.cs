@@ -221,6 +221,48 @@ namespace torvano.AppResources {
             }
         }
         
+        public static string noBranchesSelected {
+            get {
+                return ResourceManager.GetString("noBranchesSelected", resourceCulture);
+            }
+        }
+        
+        public static string SuggestionSection {
+            get {
+                return ResourceManager.GetString("SuggestionSection", resourceCulture);
+            }
+        }
+        
+        public static string EngineeringAndService {
+            get {
+                return ResourceManager.GetString("EngineeringAndService", resourceCulture);
+            }
+        }
+        
+        public static string MasjidsMaintenance {
+            get {
+                return ResourceManager.GetString("MasjidsMaintenance", resourceCulture);
+            }
+        }
+        
+        public static string PrincessHayaAlMamzar {
+            get {
+                return ResourceManager.GetString("PrincessHayaAlMamzar", resourceCulture);
+            }
+        }
+        
+        public static string PrincessHayaCenterAmAlShief {
+            get {
+                return ResourceManager.GetString("PrincessHayaCenterAmAlShief", resourceCulture);
+            }
+        }
+        
+        public static string HattaOffice {
+            get {
+                return ResourceManager.GetString("HattaOffice", resourceCulture);
+            }
+        }
+        
         public static string dashboard {
             get {
                 return ResourceManager.GetString("dashboard", resourceCulture);

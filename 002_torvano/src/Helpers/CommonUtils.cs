@@ -232,7 +232,8 @@ namespace torvano.Helpers
                         fridays.Add(prayerTime.Date);
                     }
 
-                    if (switchedOff.Contains(prayer.PrayerTypeId))
+                    // A user's own alarm saved with its reminder switched off is not active.
+                    if (switchedOff.Contains(prayer.PrayerTypeId) || !prayer.IsActive)
                     {
                         continue;
                     }

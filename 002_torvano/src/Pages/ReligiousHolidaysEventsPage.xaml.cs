@@ -23,6 +23,9 @@ namespace torvano.Pages
             try
             {
                 InitializeComponent();
+                // The event cards and the loading footer are built in code (HolidayItemTemplate, CreateLoadingTemplate).
+                listView.FlowColumnTemplate = new DataTemplate(() => new HolidayItemTemplate().LoadDataTemplate());
+                listView.FooterTemplate = CreateLoadingTemplate();
 
                 PageName = LocalizationResources.religiousHolidaysEvents;
                 BindingContext = viewModel = new ReligiousHolidaysEventsViewModel();

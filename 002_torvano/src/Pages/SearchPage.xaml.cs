@@ -67,44 +67,44 @@ namespace torvano.Pages
 				{
 					// This search entry's title differs from its side-menu entry, so the menu is
 					// matched on the mosques title instead.
-					_masterPage.ChangePage(new NearestMasjedPage());
+					_masterPage.ChangePage(new NearestMasjedPage(), false);
 					string strTagert = LocalizationResources.mosques;
 					UpdateSideMenuData(strTagert);
 				}
 
 				else if (title.Equals(LocalizationResources.notification))
 				{
-					_masterPage.ChangePage(new NotificationPage(null, ""));
+					_masterPage.ChangePage(new NotificationPage(null, ""), false);
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.chat))
 				{
-					_masterPage.ChangePage(new ChatPage());
+					_masterPage.ChangePage(new ChatPage(), false);
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.religiousHolidaysEvents))
 				{
-					_masterPage.ChangePage(new ReligiousHolidaysEventsPage());
+					_masterPage.ChangePage(new ReligiousHolidaysEventsPage(), false);
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.islamiccalendar))
 				{
-					_masterPage.ChangePage(new IslamicCalendarMenuPage());
+					_masterPage.ChangePage(new IslamicCalendarMenuPage(), false);
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.quotes))
 				{
-					_masterPage.ChangePage(new QuotesPage());
+					_masterPage.ChangePage(new QuotesPage(), false);
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.torreRiaDes))
 				{
-					_masterPage.ChangePage(new InfoPage());
-					UpdateSideMenuData(title);
+					_masterPage.ChangePage(new InfoPage(), false);
+					UpdateSideMenuData(LocalizationResources.torreRia);
 				}
 				else if (title.Equals(LocalizationResources.settings))
 				{
-					_masterPage.ChangePage(new SettingsPage());
+					_masterPage.ChangePage(new SettingsPage(), false);
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.prayer))

@@ -72,8 +72,8 @@ namespace torvano.ViewModels
                     
                         // The three calls are started one after another, and their callbacks can
                         // return in any order. Location detection writes Settings.Location, which
-                        // onCityPickSuccess reads to choose the highlighted city, so the highlight
-                        // depends on which reply arrives first.
+                        // onCityPickSuccess reads to choose the highlighted city; a detection that
+                        // comes after the list marks its city itself.
                         mlocationcontroller.callLocationDetectionAPI("", "", Settings.SelectedLanguage.Code);
                         mcityController.callCityPickAPI(CommonUtils.DeviceId, 1);
 
@@ -324,6 +324,13 @@ namespace torvano.ViewModels
             {
                 Torreria.Models.City.Location _serverLocation = locationModel;
                 Settings.Location = _serverLocation;
+                // When the city list came first, the detected city is marked now.
+                if (CityChoiceLst != null)
+                {
+                    foreach (var city in CityChoiceLst)
+                        city.IsSelected = city.isSubCity && city.CityId == _serverLocation.CityId;
+                    SelectedCityChoice = CityChoiceLst.FirstOrDefault(x => x.IsSelected);
+                }
             });
         }
 

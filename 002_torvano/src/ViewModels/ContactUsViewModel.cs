@@ -95,7 +95,7 @@ namespace torvano.ViewModels
 
                 // The website link is shown only for the general entry. Setting null here throws,
                 // because Title is read without a check.
-                if (_selectedContactUsModel.Title == "noBranchesSelected")
+                if (_selectedContactUsModel.Title == LocalizationResources.noBranchesSelected)
                 {
                     WebsiteVisible = true;
                 }
@@ -128,7 +128,7 @@ namespace torvano.ViewModels
                 // depends on its Title.
                 listMembers.Add(new ContactUsModelView
                 {
-                    Title = "noBranchesSelected",
+                    Title = LocalizationResources.noBranchesSelected,
                     Email = "info@contact.example",
                     FaxNumber = "040000001",
                     PhoneNumer = "+97140000002",
@@ -139,7 +139,7 @@ namespace torvano.ViewModels
 
                 listMembers.Add(new ContactUsModelView
                 {
-                    Title = "SuggestionSection",
+                    Title = LocalizationResources.SuggestionSection,
                     Email = "info@contact.example",
                     FaxNumber = "040000001",
                     PhoneNumer = "+97140000002",
@@ -150,7 +150,7 @@ namespace torvano.ViewModels
 
                 listMembers.Add(new ContactUsModelView
                 {
-                    Title = "EngineeringAndService",
+                    Title = LocalizationResources.EngineeringAndService,
                     Email = "engineering@contact.example",
                     FaxNumber = "+97140000003",
                    
@@ -165,7 +165,7 @@ namespace torvano.ViewModels
                 // empty address.
                 listMembers.Add(new ContactUsModelView
                 {
-                    Title = "MasjidsMaintenance",
+                    Title = LocalizationResources.MasjidsMaintenance,
                     PhoneNumer = "800000",
                     UnifiedCallCenterNo = "800000",
 
@@ -173,7 +173,7 @@ namespace torvano.ViewModels
 
                 listMembers.Add(new ContactUsModelView
                 {
-                    Title = "PrincessHayaAlMamzar",
+                    Title = LocalizationResources.PrincessHayaAlMamzar,
                     Email = "center1@contact.example",
                      FaxNumber = "+97140000005",
                     PhoneNumer = "+97140000006",
@@ -183,7 +183,7 @@ namespace torvano.ViewModels
 
                 listMembers.Add(new ContactUsModelView
                 {
-                    Title = "PrincessHayaCenterAmAlShief",
+                    Title = LocalizationResources.PrincessHayaCenterAmAlShief,
                     Email = "center2@contact.example",
                     FaxNumber = "+97140000007",
                     PhoneNumer = "+97140000008",
@@ -192,7 +192,7 @@ namespace torvano.ViewModels
                 });
                 listMembers.Add(new ContactUsModelView
                 {
-                    Title = "HattaOffice",
+                    Title = LocalizationResources.HattaOffice,
                     Email = "office3@contact.example",
                     FaxNumber = "+97140000009",
                     PhoneNumer = "+97140000010",

@@ -31,8 +31,8 @@ namespace torvano.ViewModels
         public IPrayerGraphController mPrayerGraphController;
         MoonlightPage _moonlightPage;
         public DateTime StatDate = DateTime.Now;
-        public string MoonRise = string.Empty;
-        public string MoonSet = string.Empty;
+        string _moonRise = string.Empty;
+        string _moonSet = string.Empty;
         public int selectedIndex;
         /// <summary>
         /// The constructor wires every command, preloads the animation frames and then loads
@@ -203,7 +203,7 @@ namespace torvano.ViewModels
                     else
                     {
                         // Call API For Get Moon Data
-                        mPrayerGraphController.callPrayerGraphAPI(t, Settings.SelectedLanguage.Code, Settings.CityId, Settings.UserId);
+                        mPrayerGraphController.callPrayerGraphAPI(t, Settings.SelectedLanguage.Code, Settings.Location.CityId.ToString(), Settings.UserId);
                     }
                 }
                 else
@@ -781,6 +781,26 @@ namespace torvano.ViewModels
             {
                 _description = value;
                 OnPropertyChanged("Description");
+            }
+        }
+
+        public string MoonRise
+        {
+            get { return _moonRise; }
+            set
+            {
+                _moonRise = value;
+                OnPropertyChanged("MoonRise");
+            }
+        }
+
+        public string MoonSet
+        {
+            get { return _moonSet; }
+            set
+            {
+                _moonSet = value;
+                OnPropertyChanged("MoonSet");
             }
         }
 

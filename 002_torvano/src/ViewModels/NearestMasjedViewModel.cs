@@ -30,8 +30,8 @@ namespace torvano.ViewModels
         /// </summary>
         int page;
         /// <summary>
-        /// Set once a page comes back empty and never cleared here, so after that LoadMore does
-        /// nothing even after a refresh or a new filter.
+        /// Set once a page comes back empty; a refresh or a new filter clears it, as they restart
+        /// from page 1.
         /// </summary>
         bool IsLastPage;
         bool _isPullRefreshing;
@@ -159,6 +159,7 @@ namespace torvano.ViewModels
                     // A new collection is assigned instead of adding to the old one, so the bound
                     // view gets a single property change and redraws once.
                     NearstMasjedLst = new ObservableCollection<Mosque>(MosquesList);
+                    IsListEmpty = MosquesList.Count == 0;
 
                     // The map is only told to refresh when there is at least one pin.
                     if (MapPins.Any())
@@ -201,6 +202,7 @@ namespace torvano.ViewModels
             IsPullRefreshing = true;
             MosquesList = new List<Mosque>();
             page = 1;
+            IsLastPage = false;
             LoadData();
         }
 
@@ -238,6 +240,7 @@ namespace torvano.ViewModels
             try
             {
                 page = 1;
+                IsLastPage = false;
                 FindMasjidFilter = findMasjidFilter;
                 DependencyService.Get<ICommonUtils>().ShowLoading("", "");
                 MosquesList = new List<Mosque>();

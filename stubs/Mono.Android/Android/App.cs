@@ -18,6 +18,13 @@ namespace Android.App
         /// <summary>The package name the manifest would give; the host may set it.</summary>
         public static string PackageNameValue { get; set; } = "torvano.droid";
 
+        /// <summary>As on Android, the documents folder (SpecialFolder.MyDocuments) is the app's own files folder.</summary>
+        static Application()
+        {
+            string data = System.Environment.GetEnvironmentVariable("TORRERIA_DATA") ?? System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), ".torvano");
+            System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", System.IO.Directory.CreateDirectory(System.IO.Path.Combine(data, "files")).FullName);
+        }
+
         public Application() { s_current = this; }
         public Application(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { s_current = this; }
 

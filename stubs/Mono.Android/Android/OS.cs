@@ -222,6 +222,9 @@ namespace Android.OS
             s_offset += by;
             MainLoop.Post(() => { });
         }
+
+        /// <summary>Back to real time, as a fresh device between tests; what was set to run keeps its time.</summary>
+        public static void Reset() => s_offset = TimeSpan.Zero;
     }
 
     public class Looper : Java.Lang.Object

@@ -6,8 +6,9 @@ using Xamarin.Forms;
 namespace Xamarin.Plugin.Calendar.Controls
 {
     /// <summary>
-    /// Shows the month of SelectedDate: the header (HeaderSectionTemplate, else the month's name), the day
-    /// titles, one button per day of that month, and SelectedDate in SelectedDateTextFormat. The host picks
+    /// Shows the month of SelectedDate (or the one the header's arrows turned to): the header
+    /// (HeaderSectionTemplate, bound to the calendar, else the month's name), the day titles, one
+    /// button per day of that month, and SelectedDate in SelectedDateTextFormat. The host picks
     /// a day by tapping its number, or any date by setting SelectedDate (two-way, so the bound value follows).
     /// </summary>
     public class Calendar : ContentView
@@ -32,10 +33,21 @@ namespace Xamarin.Plugin.Calendar.Controls
         public static readonly BindableProperty TodayFillColorProperty = Create(nameof(TodayFillColor), typeof(Color), Color.Default);
         public static readonly BindableProperty TodayOutlineColorProperty = Create(nameof(TodayOutlineColor), typeof(Color), Color.Default);
 
+        DateTime? m_shown;
+
         public Calendar()
         {
+            PrevMonthCommand = new Command(() => { m_shown = ShownMonth.AddMonths(-1); Build(); });
+            NextMonthCommand = new Command(() => { m_shown = ShownMonth.AddMonths(1); Build(); });
             Build();
         }
+
+        /// <summary>The month on show: SelectedDate's, until the header's arrows turn it.</summary>
+        DateTime ShownMonth => m_shown ?? new DateTime(SelectedDate.Year, SelectedDate.Month, 1);
+        public string MonthText => ShownMonth.ToString("MMMM", Culture ?? CultureInfo.CurrentCulture);
+        public int Year => ShownMonth.Year;
+        public Command PrevMonthCommand { get; }
+        public Command NextMonthCommand { get; }
 
         public DateTime SelectedDate { get => (DateTime)GetValue(SelectedDateProperty); set => SetValue(SelectedDateProperty, value); }
         public CultureInfo Culture { get => (CultureInfo)GetValue(CultureProperty); set => SetValue(CultureProperty, value); }
@@ -59,13 +71,13 @@ namespace Xamarin.Plugin.Calendar.Controls
 
         /// <summary>Properties that change what is shown rebuild the month; the others only take effect on the next build.</summary>
         static BindableProperty Create(string name, Type type, object defaultValue, bool rebuilds = false, BindingMode mode = BindingMode.OneWay) =>
-            BindableProperty.Create(name, type, typeof(Calendar), defaultValue, mode, propertyChanged: rebuilds ? (b, o, n) => ((Calendar)b).Build() : (BindableProperty.BindingPropertyChangedDelegate)null);
+            BindableProperty.Create(name, type, typeof(Calendar), defaultValue, mode, propertyChanged: rebuilds ? (b, o, n) => { if (name == nameof(SelectedDate)) ((Calendar)b).m_shown = null; ((Calendar)b).Build(); } : (BindableProperty.BindingPropertyChangedDelegate)null);
 
         void Build()
         {
             var culture = Culture ?? CultureInfo.CurrentCulture;
             DateTime selected = SelectedDate.Date;
-            var month = new DateTime(selected.Year, selected.Month, 1);
+            var month = ShownMonth;
             var layout = new StackLayout { Spacing = 0 };
 
             var header = HeaderSectionTemplate?.CreateContent() as View;

@@ -173,11 +173,11 @@ namespace torvano.Droid.AppWidget
                             }
                             else if (item.PrayerTypeId == 2)
                             {
-                                widgetView.SetTextViewText(Resource.Id.txtZohrPrayerTime, item.PrayerTime);
+                                widgetView.SetTextViewText(Resource.Id.txtSunrisePrayerTime, item.PrayerTime);
                             }
                             else if (item.PrayerTypeId == 3)
                             {
-                                widgetView.SetTextViewText(Resource.Id.txtSunrisePrayerTime, item.PrayerTime);
+                                widgetView.SetTextViewText(Resource.Id.txtZohrPrayerTime, item.PrayerTime);
                             }
                             else if (item.PrayerTypeId == 4)
                             {
@@ -200,7 +200,7 @@ namespace torvano.Droid.AppWidget
                     var dbName = "SQLiteEx.db3";
                     // Must be the same path the app writes to, or the widget reads an empty or
                     // missing database.
-                    var docsFolder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), dbName);
+                    var docsFolder = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, dbName);
                     var sqLiteConnection = new SQLiteConnection(docsFolder, SQLiteOpenFlags.ReadOnly, true);
                     var sqlMananger = new SqlManager<Prayer>(sqLiteConnection);
                     List<Prayer> Prayers = null;
@@ -231,11 +231,11 @@ namespace torvano.Droid.AppWidget
                             }
                             else if (item.PrayerTypeId == 2)
                             {
-                                widgetView.SetTextViewText(Resource.Id.txtZohrPrayerTime, item.PrayerTime);
+                                widgetView.SetTextViewText(Resource.Id.txtSunrisePrayerTime, item.PrayerTime);
                             }
                             else if (item.PrayerTypeId == 3)
                             {
-                                widgetView.SetTextViewText(Resource.Id.txtSunrisePrayerTime, item.PrayerTime);
+                                widgetView.SetTextViewText(Resource.Id.txtZohrPrayerTime, item.PrayerTime);
                             }
                             else if (item.PrayerTypeId == 4)
                             {

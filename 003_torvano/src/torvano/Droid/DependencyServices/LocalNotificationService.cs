@@ -150,8 +150,6 @@ namespace torvano.Droid.DependencyServices
 
             NotificationManagerCompat notificationManager = NotificationManagerCompat.From(Application.Context);
 
-            // cancelAll() or using NotifyID.
-            notificationManager.CancelAll();
             notificationManager.Cancel(newPrayerId);
 
             #endregion
@@ -179,8 +177,6 @@ namespace torvano.Droid.DependencyServices
 
             NotificationManagerCompat notificationManager = NotificationManagerCompat.From(Application.Context);
 
-            // cancelAll() or using NotifyID.
-            notificationManager.CancelAll();
             notificationManager.Cancel(prayerTimeId);
 
             #endregion

@@ -324,18 +324,18 @@ namespace Torreria.Droid.Src.Activities
             }
             if (!CommonUtils.isNetworkAvailable(this))
             {
-                // Offline, the no-internet error is shown first, then any cached moon rows are
-                // used. Only the first row fills the labels.
+                // Offline, the no-internet error is shown first, then the cached moon row of
+                // today is used.
                 this.onPrayerGraphFailure(GetString(Resource.String.txt_NoInternet));
 
-                var arrayModel = DataManager<MoonData>.Instance.GetAll();
+                var arrayModel = DataManager<MoonData>.Instance.GetAll().Where(x => x.MoonGDate == DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture)).ToList();
                 if (arrayModel != null && arrayModel.Count > 0)
                 {
                     mMoonList.Clear();
                     mMoonList.AddRange(arrayModel);
                     waxingmoon.Text = GetString(Resource.String.txt_Waxing) + " " + mMoonList[0].MoonName;
                     lightingmoon.Text = GetString(Resource.String.txt_Lightning) + " " + mMoonList[0].MoonPercentage + "%";
-                    CommonUtils.update_moon_image(mMoonList[0].MoonImage);
+                    Picasso.With(this).Load(CommonUtils.update_moon_image(mMoonList[0].MoonImage)).Into(_img_kiblah);
                 }
                 else
                 {
@@ -1093,7 +1093,7 @@ namespace Torreria.Droid.Src.Activities
                     mMoonList.Clear();
                     mMoonList.AddRange(prayerGraph.MoonData);
                     waxingmoon.Text = GetString(Resource.String.txt_Waxing) + " " + mMoonList[0].MoonName;
-                    lightingmoon.Text = GetString(Resource.String.txt_Lightning) + " " + mMoonList[0].MoonPercentage;
+                    lightingmoon.Text = GetString(Resource.String.txt_Lightning) + " " + mMoonList[0].MoonPercentage + "%";
                     int resID = CommonUtils.update_moon_image(mMoonList[0].MoonImage);
                     // The resource id from update_moon_image is loaded into the fallback image
                     // view.

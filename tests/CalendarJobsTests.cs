@@ -1,0 +1,210 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Android.App;
+using Plugin.DeviceOrientation.Abstractions;
+using Torreria.Host;
+using torvano.AppResources;
+using torvano.Helpers;
+using torvano.Pages;
+using torvano.ViewModels;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Torreria.Tests
+{
+    /// <summary>The Islamic calendar, timetable PDF, events, quotes and moon jobs, driven as the host does, from Home with a saved city.</summary>
+    public class CalendarJobsTests
+    {
+        static Phone Start()
+        {
+            TestDevice.Reset();
+            Settings.Location = new Torreria.Models.City.Location { CityName = "Dubai", CityId = 1 };
+            Settings.AppRated = true;
+            var phone = new Phone();
+            phone.Start();
+            TestDevice.WaitForHome(phone);
+            phone.TakeEvents();
+            return phone;
+        }
+
+        /// <summary>The page on show: a pushed page, else the side-menu page's detail.</summary>
+        static Page Top()
+        {
+            var page = ((NavigationPage)Xamarin.Forms.Application.Current.MainPage).CurrentPage;
+            return page is MainMasterPage master ? master.Detail : page;
+        }
+
+        /// <summary>Watches a while for what the web calls bring: on a busy machine they may come after the tap has settled.</summary>
+        static bool Until(Phone phone, Func<bool> done)
+        {
+            for (int i = 0; i < 40; i++)
+            {
+                if (done()) return true;
+                phone.Wait(0.25);
+            }
+            return done();
+        }
+
+        /// <summary>Opens the side menu, again if its own start-up timer (a second after it is made) shut it.</summary>
+        static void OpenMenu(Phone phone) => Until(phone, () =>
+        {
+            if (!phone.Screen().Contains("-- menu --")) phone.Menu();
+            return phone.Screen().Contains("-- menu --");
+        });
+
+        static string OpenedWith(Phone phone, string text)
+        {
+            string found = null;
+            Until(phone, () => (found = phone.TakeEvents().FirstOrDefault(e => e.StartsWith("opened") && e.Contains(text))) != null);
+            return found;
+        }
+
+        [Fact]
+        public void CalendarShowsTheDaysHijriDatePrayersEventAndQuoteInBothOrientations()
+        {
+            var phone = Start();
+            try
+            {
+                phone.Tap(((HomeViewModel)Top().BindingContext).Time);
+                phone.PickDate(new DateTime(2027, 1, 5));
+                Until(phone, () => phone.Screen().Contains("Isra and Mi'raj"));
+                var screen = phone.Screen();
+                Assert.Contains("(IslamicCalendarPage)", screen);
+                Assert.Contains("27 Rajab 1448 | January 2027", screen);
+                Assert.Matches(@"\(ic_fajr\) \| \d\d:\d\d \| Fajr", screen);
+                Assert.Contains("Isra and Mi'raj", screen);
+                var quote = ((IslamicCalendarViewModel)Top().BindingContext).QuotesData[0].Title;
+                Assert.NotEqual(LocalizationResources.errorNoQuotes, quote);
+                Assert.Contains(quote, screen);
+
+                phone.Turn(DeviceOrientations.Landscape);
+                Assert.True(Top().FindByName<View>("landscapeView").IsVisible);
+                Assert.Contains("27 Rajab 1448 | January 2027", phone.Screen());
+                Assert.Contains("Tue, 05 Jan 2027", phone.Screen());
+                phone.Turn(DeviceOrientations.Portrait);
+
+                phone.Tap("Isra and Mi'raj");
+                Assert.Contains("(EventListPage)", phone.Screen());
+                phone.Back();
+                phone.Tap(quote);
+                Assert.Contains("(QuoteListPage)", phone.Screen());
+                Assert.True(Until(phone, () => phone.Screen().Contains("Kind words A good word is charity.")), phone.Screen());
+            }
+            finally
+            {
+                phone.Turn(DeviceOrientations.Portrait);
+            }
+        }
+
+        [Fact]
+        public void TimetablePdfIsMadeDownloadedSavedUnderItsNameAndOpened()
+        {
+            var phone = Start();
+            OpenMenu(phone);
+            phone.Tap(LocalizationResources.islamiccalendar);
+            phone.PickDate(new DateTime(2027, 1, 5));
+            phone.Tap("ic_pdf");
+            phone.Tap(LocalizationResources.gregorianCalendar);
+            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Prayer Times January 2027.pdf");
+            Assert.StartsWith("opened Intent", OpenedWith(phone, file));
+            Assert.StartsWith("%PDF", File.ReadAllText(file));
+
+            phone.Tap("ic_pdf");
+            phone.Tap(LocalizationResources.yearly);
+            phone.Tap(LocalizationResources.hijriCalendar);
+            Assert.NotNull(OpenedWith(phone, "Prayer Times 1448.pdf"));
+        }
+
+        [Fact]
+        public void TimetableWithNoDataForThePeriodSaysSo()
+        {
+            var phone = Start();
+            OpenMenu(phone);
+            phone.Tap(LocalizationResources.islamiccalendar);
+            phone.PickDate(new DateTime(2080, 1, 1));
+            phone.Tap(LocalizationResources.ok);
+            phone.Tap("ic_pdf");
+            phone.Tap(LocalizationResources.gregorianCalendar);
+            Assert.True(Until(phone, () => phone.Screen().Contains(LocalizationResources.nodataFound)), phone.Screen());
+            Assert.DoesNotContain(phone.TakeEvents(), e => e.StartsWith("opened"));
+        }
+
+        [Fact]
+        public void HolidaysPageOnScrollingAndSharesTheTappedEvent()
+        {
+            var phone = Start();
+            OpenMenu(phone);
+            phone.Tap(LocalizationResources.religiousHolidaysEvents);
+            var vm = (ReligiousHolidaysEventsViewModel)Top().BindingContext;
+            Until(phone, () => vm.EventsLst.Count > 0);
+            int first = vm.EventsLst.Count;
+            Assert.Contains(vm.EventsLst[0].Title, phone.Screen());
+            phone.ScrollToEnd();
+            Assert.True(Until(phone, () => vm.EventsLst.Count > first));
+            Assert.All(vm.EventsLst, e => Assert.Equal(1, e.DateType));
+            var last = vm.EventsLst.Last();
+            phone.Tap(last.Title);
+            phone.Tap(LocalizationResources.yes);
+            Assert.Contains(phone.TakeEvents(), e => e.StartsWith("opened share") && e.Contains(last.HijriDate + "\n" + last.Title + "\n" + last.Description));
+
+            phone.Tap(LocalizationResources.gregorianEvents);
+            Assert.True(Until(phone, () => vm.EventsLst.Count > 0 && vm.EventsLst.All(e => e.DateType == 2)));
+        }
+
+        [Fact]
+        public void QuotesPageSharesTheTappedQuote()
+        {
+            var phone = Start();
+            OpenMenu(phone);
+            phone.Tap(LocalizationResources.quotes);
+            Until(phone, () => phone.Screen().Contains("Intentions"));
+            Assert.Contains("(QuotesPage)", phone.Screen());
+            phone.Tap("Intentions");
+            Assert.Contains(LocalizationResources.shareMessage, phone.Screen());
+            phone.Tap(LocalizationResources.yes);
+            Assert.Contains(phone.TakeEvents(), e => e.StartsWith("opened share") && e.Contains("Intentions\nActions are judged by intentions.\nSahih al-Bukhari"));
+        }
+
+        [Fact]
+        public void MoonPageShowsThePhaseRiseAndSetByDayAndWeekAndFromStoreOffline()
+        {
+            var phone = Start();
+            try
+            {
+                OpenMenu(phone);
+                phone.Tap(Regex.Match(phone.Screen(), @"\((Moon/[^)]+)\)").Groups[1].Value);
+                var vm = (MoonlightViewModel)Top().BindingContext;
+                Until(phone, () => vm.MoonRise != "");
+                var screen = phone.Screen();
+                Assert.Contains(DateTime.Now.ToString("dd MMM yyyy"), screen);
+                string today = vm.Name + "\n" + vm.Percentage + "\n↑ " + vm.MoonRise + " | ↓ " + vm.MoonSet;
+                Assert.Contains(today, screen);
+                Assert.Matches(@"↑ \d\d:\d\d \| ↓ \d\d:\d\d", screen);
+                Assert.StartsWith("Moon/", vm.MoonImage);
+
+                phone.Tap("ic_round_back", 2);
+                Assert.Contains(DateTime.Now.AddDays(1).ToString("dd MMM yyyy"), phone.Screen());
+                phone.Tap(LocalizationResources.moonPhases);
+                Assert.Contains(LocalizationResources.sat, phone.Screen());
+                phone.Tap(Regex.Matches(phone.Screen(), @"\((Moon/[^)]+)\)").Last().Groups[1].Value);
+                Assert.Equal(DayOfWeek.Saturday, vm.SelectDate.DayOfWeek);
+                phone.Tap(LocalizationResources.moon, 2);
+                Assert.True(vm.IsMoonSelected);
+
+                phone.Back();
+                Connectivity.NetworkAccess = NetworkAccess.None;
+                OpenMenu(phone);
+                phone.Tap(Regex.Match(phone.Screen(), @"\((Moon/[^)]+)\)").Groups[1].Value);
+                phone.Tap(LocalizationResources.ok);
+                Assert.Contains(today, phone.Screen());
+            }
+            finally
+            {
+                Connectivity.NetworkAccess = NetworkAccess.Internet;
+            }
+        }
+    }
+}
