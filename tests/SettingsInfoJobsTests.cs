@@ -146,7 +146,7 @@ namespace Torreria.Tests
                 phone.Menu();
                 phone.Tap("الإعدادات");
                 phone.Tap("تغيير موقعي");
-                Assert.Contains("- دبي", phone.Screen());
+                Assert.Contains("- دبي", TestDevice.WaitFor(phone, "- دبي"));
             }
             finally
             {
