@@ -175,6 +175,8 @@ namespace Torreria.Tests
         public void NotificationsOffRemovesTheAlarmsAndOnSchedulesThemAgain()
         {
             var phone = Home();
+            // The alarms are set once the day's prayers are stored, just after they show.
+            for (int i = 0; i < 50 && !Settings.LocalNotificationList.Any(); i++) phone.Wait(0.1);
             var scheduled = Settings.LocalNotificationList.Select(n => n.Id).ToList();
             Assert.NotEmpty(scheduled);
             // The side menu is forced shut a second after Home appears.
