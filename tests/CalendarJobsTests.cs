@@ -37,19 +37,8 @@ namespace Torreria.Tests
             return page is MainMasterPage master ? master.Detail : page;
         }
 
-        /// <summary>Watches a while for what the web calls bring: on a busy machine they may come after the tap has settled.</summary>
-        static bool Until(Phone phone, Func<bool> done)
-        {
-            for (int i = 0; i < 40; i++)
-            {
-                if (done()) return true;
-                phone.Wait(0.25);
-            }
-            return done();
-        }
-
         /// <summary>Opens the side menu, again if its own start-up timer (a second after it is made) shut it.</summary>
-        static void OpenMenu(Phone phone) => Until(phone, () =>
+        static void OpenMenu(Phone phone) => TestDevice.Until(phone, () =>
         {
             if (!phone.Screen().Contains("-- menu --")) phone.Menu();
             return phone.Screen().Contains("-- menu --");
@@ -58,7 +47,7 @@ namespace Torreria.Tests
         static string OpenedWith(Phone phone, string text)
         {
             string found = null;
-            Until(phone, () => (found = phone.TakeEvents().FirstOrDefault(e => e.StartsWith("opened") && e.Contains(text))) != null);
+            TestDevice.Until(phone, () => (found = phone.TakeEvents().FirstOrDefault(e => e.StartsWith("opened") && e.Contains(text))) != null);
             return found;
         }
 
@@ -70,7 +59,7 @@ namespace Torreria.Tests
             {
                 phone.Tap(((HomeViewModel)Top().BindingContext).Time);
                 phone.PickDate(new DateTime(2027, 1, 5));
-                Until(phone, () => phone.Screen().Contains("Isra and Mi'raj"));
+                Assert.True(TestDevice.Until(phone, () => phone.Screen().Contains("Isra and Mi'raj") && phone.Screen().Contains("27 Rajab 1448 | January 2027")), phone.Screen());
                 var screen = phone.Screen();
                 Assert.Contains("(IslamicCalendarPage)", screen);
                 Assert.Contains("27 Rajab 1448 | January 2027", screen);
@@ -91,7 +80,7 @@ namespace Torreria.Tests
                 phone.Back();
                 phone.Tap(quote);
                 Assert.Contains("(QuoteListPage)", phone.Screen());
-                Assert.True(Until(phone, () => phone.Screen().Contains("Kind words A good word is charity.")), phone.Screen());
+                Assert.True(TestDevice.Until(phone, () => phone.Screen().Contains("Kind words A good word is charity.")), phone.Screen());
             }
             finally
             {
@@ -128,7 +117,7 @@ namespace Torreria.Tests
             phone.Tap(LocalizationResources.ok);
             phone.Tap("ic_pdf");
             phone.Tap(LocalizationResources.gregorianCalendar);
-            Assert.True(Until(phone, () => phone.Screen().Contains(LocalizationResources.nodataFound)), phone.Screen());
+            Assert.True(TestDevice.Until(phone, () => phone.Screen().Contains(LocalizationResources.nodataFound)), phone.Screen());
             Assert.DoesNotContain(phone.TakeEvents(), e => e.StartsWith("opened"));
         }
 
@@ -139,11 +128,11 @@ namespace Torreria.Tests
             OpenMenu(phone);
             phone.Tap(LocalizationResources.religiousHolidaysEvents);
             var vm = (ReligiousHolidaysEventsViewModel)Top().BindingContext;
-            Until(phone, () => vm.EventsLst.Count > 0);
+            TestDevice.Until(phone, () => vm.EventsLst.Count > 0);
             int first = vm.EventsLst.Count;
             Assert.Contains(vm.EventsLst[0].Title, phone.Screen());
             phone.ScrollToEnd();
-            Assert.True(Until(phone, () => vm.EventsLst.Count > first));
+            Assert.True(TestDevice.Until(phone, () => vm.EventsLst.Count > first));
             Assert.All(vm.EventsLst, e => Assert.Equal(1, e.DateType));
             var last = vm.EventsLst.Last();
             phone.Tap(last.Title);
@@ -151,7 +140,7 @@ namespace Torreria.Tests
             Assert.Contains(phone.TakeEvents(), e => e.StartsWith("opened share") && e.Contains(last.HijriDate + "\n" + last.Title + "\n" + last.Description));
 
             phone.Tap(LocalizationResources.gregorianEvents);
-            Assert.True(Until(phone, () => vm.EventsLst.Count > 0 && vm.EventsLst.All(e => e.DateType == 2)));
+            Assert.True(TestDevice.Until(phone, () => vm.EventsLst.Count > 0 && vm.EventsLst.All(e => e.DateType == 2)));
         }
 
         [Fact]
@@ -160,7 +149,7 @@ namespace Torreria.Tests
             var phone = Start();
             OpenMenu(phone);
             phone.Tap(LocalizationResources.quotes);
-            Until(phone, () => phone.Screen().Contains("Intentions"));
+            TestDevice.Until(phone, () => phone.Screen().Contains("Intentions"));
             Assert.Contains("(QuotesPage)", phone.Screen());
             phone.Tap("Intentions");
             Assert.Contains(LocalizationResources.shareMessage, phone.Screen());
@@ -177,7 +166,7 @@ namespace Torreria.Tests
                 OpenMenu(phone);
                 phone.Tap(Regex.Match(phone.Screen(), @"\((Moon/[^)]+)\)").Groups[1].Value);
                 var vm = (MoonlightViewModel)Top().BindingContext;
-                Until(phone, () => vm.MoonRise != "");
+                TestDevice.Until(phone, () => vm.MoonRise != "");
                 var screen = phone.Screen();
                 Assert.Contains(DateTime.Now.ToString("dd MMM yyyy"), screen);
                 string today = vm.Name + "\n" + vm.Percentage + "\n↑ " + vm.MoonRise + " | ↓ " + vm.MoonSet;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Android.App;
 using Android.Content;
 using FormsEssentials;
@@ -87,6 +88,9 @@ namespace Torreria.Tests
         {
             var phone = Launch(new Torreria.Models.City.Location { CityId = 3, CityName = "Dubai" }, new Xamarin.Essentials.Location(25.2, 55.27));
             var vm = (HomeViewModel)((MainMasterPage)((NavigationPage)Xamarin.Forms.Application.Current.MainPage).CurrentPage).Detail.BindingContext;
+            // The day, the quote, the nearest mosque and the alarms come by separate web calls.
+            TestDevice.Until(phone, () => Regex.IsMatch(phone.Screen(), @"\n\d+ [\w ]+ 14\d\d \|") && phone.Screen().Contains("So remember Me")
+                && !string.IsNullOrEmpty(vm.MosqueName) && Settings.LocalNotificationList.Any());
             var screen = phone.Screen();
             var next = Assert.Single(vm.WeatherData, p => p.IsNextPrayer);
             Assert.Contains("Dubai\n" + next.PrayerType + "\n" + next.PrayerTime + "\n", screen);
@@ -175,8 +179,6 @@ namespace Torreria.Tests
         public void NotificationsOffRemovesTheAlarmsAndOnSchedulesThemAgain()
         {
             var phone = Home();
-            // The alarms are set once the day's prayers are stored, just after they show.
-            for (int i = 0; i < 50 && !Settings.LocalNotificationList.Any(); i++) phone.Wait(0.1);
             var scheduled = Settings.LocalNotificationList.Select(n => n.Id).ToList();
             Assert.NotEmpty(scheduled);
             // The side menu is forced shut a second after Home appears.

@@ -80,7 +80,7 @@ namespace Torreria.Tests
             Assert.Contains("opened launcher: http://maps.google.com/maps?saddr=&daddr=25.183,55.24", phone.TakeEvents());
             phone.Menu();
             phone.Tap(LocalizationResources.mosques);
-            var screen = phone.Screen();
+            var screen = TestDevice.WaitFor(phone, "7.59 | Grand Bur");
             Assert.True(screen.IndexOf("3.56 | Al Farooq") < screen.IndexOf("3.80 | Jumeirah") && screen.IndexOf("3.80 | Jumeirah") < screen.IndexOf("7.59 | Grand Bur"), screen);
 
             phone.Tap("ic_map");
@@ -93,9 +93,9 @@ namespace Torreria.Tests
             phone.Tap("ic_search");
             PopupNavigation.Instance.PopupStack.Last().FindDescendant<CustomSlider>().Value = 2;
             phone.Tap(LocalizationResources.save);
-            Assert.DoesNotContain("Al Salam", phone.Screen());
+            Assert.DoesNotContain("Al Salam", TestDevice.WaitFor(phone, "3.56 | Al Farooq"));
             phone.ScrollToEnd();
-            Assert.Contains("Al Salam Mosque", phone.Screen());
+            Assert.Contains("Al Salam Mosque", TestDevice.WaitFor(phone, "Al Salam Mosque"));
             Assert.Contains("Al Noor Mosque", phone.Screen());
 
             phone.Tap("Al Salam Mosque");
@@ -104,7 +104,7 @@ namespace Torreria.Tests
             phone.Tap("ic_search");
             PopupNavigation.Instance.PopupStack.Last().FindDescendant<CustomSlider>().Value = 0.1;
             phone.Tap(LocalizationResources.save);
-            Assert.Contains(LocalizationResources.noResultfound, phone.Screen());
+            Assert.Contains(LocalizationResources.noResultfound, TestDevice.WaitFor(phone, LocalizationResources.noResultfound));
             Assert.DoesNotContain("- 3.56 | Al Farooq", phone.Screen());
         }
     }

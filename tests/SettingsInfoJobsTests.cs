@@ -42,13 +42,6 @@ namespace Torreria.Tests
             phone.Start();
         }
 
-        /// <summary>The screen once text shows (a server's answer may come after the phone has settled), or after five seconds.</summary>
-        static string WaitFor(Phone phone, string text)
-        {
-            for (int i = 0; i < 50 && !phone.Screen().Contains(text); i++) phone.Wait(0.1);
-            return phone.Screen();
-        }
-
         static string Events(Phone phone) => string.Join("\n", phone.TakeEvents());
 
         [Fact]
@@ -118,7 +111,7 @@ namespace Torreria.Tests
                 phone.Menu();
                 phone.Tap("Settings");
                 phone.Toggle("Use 24-hour format");
-                var saved = WaitFor(phone, LocalizationResources.settingsSuccess);
+                var saved = TestDevice.WaitFor(phone, LocalizationResources.settingsSuccess);
                 Assert.True(saved.Contains(LocalizationResources.settingsSuccess), saved);
                 Assert.Equal(12, Store.Device(CommonUtils.DeviceId).TimeFormat);
                 phone.Tap("OK");
@@ -203,7 +196,7 @@ namespace Torreria.Tests
             phone.Push("Eid", "Eid Mubarak", opened: true);
             Assert.NotSame(before, Xamarin.Forms.Application.Current.MainPage);
             Assert.StartsWith("== (HomePage) ==", phone.Screen());
-            for (int i = 0; i < 50 && Store.Device(CommonUtils.DeviceId).Token != "token-14"; i++) phone.Wait(0.1);
+            TestDevice.Until(phone, () => Store.Device(CommonUtils.DeviceId).Token == "token-14");
             Assert.Equal("token-14", Store.Device(CommonUtils.DeviceId).Token);
         }
 

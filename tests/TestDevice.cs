@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Android.App;
 using Android.OS;
 using Torreria.Host;
@@ -21,14 +23,25 @@ namespace Torreria.Tests
             Settings.ClearEverything();
         }
 
-        /// <summary>Home's day comes by a chain of web calls; a test on Home waits for its prayer strip.</summary>
-        public static void WaitForHome(Phone phone) => WaitFor(phone, "Fajr |");
+        /// <summary>Home's day comes by a chain of web calls; a test on Home waits for its prayer strip, and the alarms set just after it shows.</summary>
+        public static void WaitForHome(Phone phone) => Until(phone, () => phone.Screen().Contains("Fajr |") && Settings.LocalNotificationList.Any());
 
-        /// <summary>Waits, ten seconds at most, for the text to show: an answer may come after the app looked idle.</summary>
+        /// <summary>Waits, twenty seconds at most, for the text to show: an answer may come after the app looked idle.</summary>
         public static string WaitFor(Phone phone, string text)
         {
-            for (int i = 0; i < 100 && !phone.Screen().Contains(text); i++) phone.Wait(0.1);
+            Until(phone, () => phone.Screen().Contains(text));
             return phone.Screen();
+        }
+
+        /// <summary>Runs the phone, twenty seconds at most, until done; on a busy machine web answers may come after a tap has settled.</summary>
+        public static bool Until(Phone phone, Func<bool> done)
+        {
+            for (int i = 0; i < 200; i++)
+            {
+                if (done()) return true;
+                phone.Wait(0.1);
+            }
+            return done();
         }
     }
 }
