@@ -43,7 +43,6 @@ namespace Java.Lang
         public static Class FromType(Type type) => new Class(type);
         /// <summary>The class name, the .NET full name here; ComponentName and the widget manager use it as the key.</summary>
         public string Name => Type.FullName;
-        public string SimpleName => Type.Name;
     }
 
     public static class JavaSystem
@@ -182,10 +181,7 @@ namespace Java.Util.Concurrent
         readonly long m_millis;
         TimeUnit(long millis) { m_millis = millis; }
         public static TimeUnit Milliseconds { get; } = new TimeUnit(1);
-        public static TimeUnit Seconds { get; } = new TimeUnit(1000);
-        public static TimeUnit Minutes { get; } = new TimeUnit(60000);
         public long ToSeconds(long duration) => duration * m_millis / 1000;
-        public long ToMillis(long duration) => duration * m_millis;
     }
 }
 
@@ -277,7 +273,6 @@ namespace Javax.Net.Ssl
 
     public class SSLSocketFactory : Java.Lang.Object
     {
-        internal int HandshakeTimeoutMillis { get; set; }
     }
 
     public class HttpsURLConnection : Java.Lang.Object

@@ -33,9 +33,6 @@ namespace AndroidX.Core.App
 
     public class NotificationCompat : Java.Lang.Object
     {
-        public const int PriorityMax = 2;
-        public const int PriorityHigh = 1;
-        public const int PriorityDefault = 0;
 
         public class Builder : Java.Lang.Object
         {
@@ -48,7 +45,6 @@ namespace AndroidX.Core.App
             public Builder SetAutoCancel(bool autoCancel) { m_n.AutoCancel = autoCancel; return this; }
             public Builder SetPriority(int priority) { m_n.Priority = priority; return this; }
             public Builder SetDefaults(int defaults) { m_n.Defaults = defaults; return this; }
-            public Builder SetContentIntent(PendingIntent intent) { m_n.ContentIntent = intent; return this; }
             public Android.App.Notification Build() => m_n;
         }
     }
@@ -60,7 +56,6 @@ namespace AndroidX.Core.App
         public static NotificationManagerCompat From(Context context) => new NotificationManagerCompat((NotificationManager)context.GetSystemService(Context.NotificationService));
         public void Notify(int id, Android.App.Notification notification) => m_manager.Notify(id, notification);
         public void Cancel(int id) => m_manager.Cancel(id);
-        public void CancelAll() => m_manager.CancelAll();
     }
 }
 
@@ -78,7 +73,6 @@ namespace AndroidX.Core.Content
         public static Permission CheckSelfPermission(Context context, string permission) =>
             AndroidX.Core.App.ActivityCompat.DeniedPermissions.Contains(permission) ? Permission.Denied : Permission.Granted;
 
-        public static Android.Graphics.Color GetColor(Context context, int id) => Android.Graphics.Color.Black;
     }
 }
 
@@ -123,28 +117,21 @@ namespace Google.AR.Core
 
         public sealed class Availability : Java.Lang.Object
         {
-            Availability(string name, bool supported, bool transient) { Name = name; IsSupported = supported; IsTransient = transient; }
-            public string Name { get; }
+            Availability(bool supported, bool transient) { IsSupported = supported; IsTransient = transient; }
             public bool IsSupported { get; }
             public bool IsTransient { get; }
-            public bool IsUnsupported => !IsSupported && !IsTransient;
-            public static Availability SupportedInstalled { get; } = new Availability("SUPPORTED_INSTALLED", true, false);
-            public static Availability UnsupportedDeviceNotCapable { get; } = new Availability("UNSUPPORTED_DEVICE_NOT_CAPABLE", false, false);
-            public static Availability UnknownChecking { get; } = new Availability("UNKNOWN_CHECKING", false, true);
-            public override string ToString() => Name;
+            public static Availability SupportedInstalled { get; } = new Availability(true, false);
         }
     }
 
     public class Session : Java.Lang.Object
     {
         public Session(Context context) { }
-        public bool IsResumed { get; private set; }
         public bool IsSupported(Config config) => true;
-        public void Resume() => IsResumed = true;
-        public void Pause() => IsResumed = false;
+        public void Resume() { }
+        public void Pause() { }
         public void SetCameraTextureName(int textureId) { }
         public void SetDisplayGeometry(int rotation, int widthPx, int heightPx) { }
-        public void Configure(Config config) { }
         public Frame Update() => new Frame();
         /// <summary>No plane or point is ever found.</summary>
         public ICollection GetAllTrackables(Java.Lang.Class type) => new List<ITrackable>();
@@ -251,34 +238,16 @@ namespace Google.Android.Material.Snackbar
     {
         public const int LengthIndefinite = -2;
         public const int LengthShort = -1;
-        public const int LengthLong = 0;
     }
 
+    /// <summary>Nothing is drawn here: a snackbar is made and shown, and no one taps it.</summary>
     public class Snackbar : BaseTransientBottomBar
     {
-        /// <summary>The snackbar on screen, or null.</summary>
-        public static Snackbar Current { get; private set; }
-
-        Snackbar(View view, string text, int duration) { View = view; Text = text; Duration = duration; }
-        public View View { get; }
-        public string Text { get; }
-        public int Duration { get; }
-        public string ActionText { get; private set; }
-        Action<View> m_action;
-
-        public static Snackbar Make(View view, string text, int duration) => new Snackbar(view, text, duration);
-        public Snackbar SetAction(string text, Action<View> clickHandler) { ActionText = text; m_action = clickHandler; return this; }
-        public void Show() => Current = this;
-        public void Dismiss() { if (Current == this) Current = null; }
-
-        /// <summary>A tap on the action: the handler runs and the snackbar goes.</summary>
-        public void ClickAction()
-        {
-            Dismiss();
-            m_action?.Invoke(View);
-        }
-
-        public override string ToString() => Text + (ActionText != null ? " [" + ActionText + "]" : "");
+        Snackbar() { }
+        public static Snackbar Make(View view, string text, int duration) => new Snackbar();
+        public Snackbar SetAction(string text, Action<View> clickHandler) => this;
+        public void Show() { }
+        public void Dismiss() { }
     }
 }
 

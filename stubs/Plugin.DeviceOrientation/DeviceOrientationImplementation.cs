@@ -20,11 +20,7 @@ namespace Plugin.DeviceOrientation
             if (orientation == CurrentOrientation)
                 return;
             CurrentOrientation = orientation;
-            bool landscape = orientation == DeviceOrientations.Landscape || orientation == DeviceOrientations.LandscapeFlipped;
-            DisplayRotation rotation = orientation == DeviceOrientations.Landscape ? DisplayRotation.Rotation90
-                : orientation == DeviceOrientations.PortraitFlipped ? DisplayRotation.Rotation180
-                : orientation == DeviceOrientations.LandscapeFlipped ? DisplayRotation.Rotation270 : DisplayRotation.Rotation0;
-            DeviceDisplay.Turn(landscape ? DisplayOrientation.Landscape : DisplayOrientation.Portrait, rotation);
+            DeviceDisplay.Turn(orientation == DeviceOrientations.Landscape || orientation == DeviceOrientations.LandscapeFlipped);
             OrientationChanged?.Invoke(this, new OrientationChangedEventArgs { Orientation = orientation });
         }
     }

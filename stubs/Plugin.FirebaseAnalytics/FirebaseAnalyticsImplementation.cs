@@ -1,20 +1,10 @@
-// Stands in for Firebase analytics: the screen and user are kept here and nothing is sent.
+// Stands in for Firebase analytics: nothing is kept or sent.
 namespace Plugin.FirebaseAnalytics
 {
     public class FirebaseAnalyticsImplementation
     {
-        public string CurrentScreenName { get; private set; }
+        public void SetCurrentScreen(string screenName, string screenClass) { }
 
-        public string CurrentScreenClass { get; private set; }
-
-        public string UserId { get; private set; }
-
-        public void SetCurrentScreen(string screenName, string screenClass)
-        {
-            CurrentScreenName = screenName;
-            CurrentScreenClass = screenClass;
-        }
-
-        public void SetUserId(string userId) => UserId = userId;
+        public void SetUserId(string userId) { }
     }
 }

@@ -32,14 +32,11 @@ namespace Plugin.FirebasePushNotification
 
     public class FirebasePushNotificationResponseEventArgs : EventArgs
     {
-        public FirebasePushNotificationResponseEventArgs(IDictionary<string, object> data, string identifier = "")
+        public FirebasePushNotificationResponseEventArgs(IDictionary<string, object> data)
         {
             Data = data;
-            Identifier = identifier;
         }
 
         public IDictionary<string, object> Data { get; }
-
-        public string Identifier { get; }
     }
 }

@@ -54,9 +54,5 @@ namespace Plugin.FirebasePushNotification
         /// <summary>Called by the host: the user taps the shown message.</summary>
         public void RaiseNotificationOpened(IDictionary<string, object> data) =>
             OnNotificationOpened?.Invoke(this, new FirebasePushNotificationResponseEventArgs(data));
-
-        /// <summary>Called by the host: the user swipes the shown message away.</summary>
-        public void RaiseNotificationDeleted(IDictionary<string, object> data) =>
-            OnNotificationDeleted?.Invoke(this, new FirebasePushNotificationDataEventArgs(data));
     }
 }

@@ -18,8 +18,6 @@ namespace Plugin.Permissions
         public Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions) =>
             Task.FromResult(permissions.Distinct().ToDictionary(p => p, Answer));
 
-        public Task<bool> ShouldShowRequestPermissionRationaleAsync(Permission permission) => Task.FromResult(false);
-
         /// <summary>The three location permissions share the name "Location".</summary>
         static PermissionStatus Answer(Permission permission)
         {

@@ -1,6 +1,5 @@
 // Stands in for Plugin.SimpleAudioPlayer.ISimpleAudioPlayer.
 using System;
-using System.IO;
 
 namespace Plugin.SimpleAudioPlayer
 {
@@ -8,17 +7,9 @@ namespace Plugin.SimpleAudioPlayer
     {
         event EventHandler PlaybackEnded;
 
-        bool IsPlaying { get; }
-
-        bool Loop { get; set; }
-
-        bool Load(Stream audioStream);
-
         bool Load(string fileName);
 
         void Play();
-
-        void Pause();
 
         void Stop();
     }

@@ -3,12 +3,8 @@ namespace Xamarin.Essentials
 {
     public static class AppInfo
     {
-        public static string Name { get; set; } = "torvano";
-
         public static string PackageName { get; set; } = "torvano";
 
         public static string VersionString { get; set; } = "1.0";
-
-        public static string BuildString { get; set; } = "1";
     }
 }

@@ -7,33 +7,27 @@ namespace Xamarin.Essentials
     {
         public static event EventHandler<CompassChangedEventArgs> ReadingChanged;
 
-        public static bool IsMonitoring { get; private set; }
-
-        /// <summary>The last heading the host reported (degrees from magnetic north).</summary>
-        public static double LastHeading { get; private set; }
+        static bool isMonitoring;
 
         /// <summary>Set by the host: false for a device without a compass sensor.</summary>
         public static bool HasSensor { get; set; } = true;
 
-        public static void Start(SensorSpeed sensorSpeed) => Start(sensorSpeed, true);
-
         /// <summary>As on the device, starting a running compass, or one the device lacks, throws.</summary>
-        public static void Start(SensorSpeed sensorSpeed, bool applyLowPassFilter)
+        public static void Start(SensorSpeed sensorSpeed)
         {
             if (!HasSensor)
                 throw new FeatureNotSupportedException("Compass is not supported on this device.");
-            if (IsMonitoring)
+            if (isMonitoring)
                 throw new InvalidOperationException("Compass has already been started.");
-            IsMonitoring = true;
+            isMonitoring = true;
         }
 
-        public static void Stop() => IsMonitoring = false;
+        public static void Stop() => isMonitoring = false;
 
         /// <summary>Called by the host: a new reading; raised only while the compass runs.</summary>
         public static void Report(double headingMagneticNorth)
         {
-            LastHeading = headingMagneticNorth;
-            if (IsMonitoring)
+            if (isMonitoring)
                 ReadingChanged?.Invoke(null, new CompassChangedEventArgs(new CompassData(headingMagneticNorth)));
         }
     }

@@ -18,7 +18,5 @@ namespace Xamarin.Essentials
                 return dir;
             }
         }
-
-        public static string CacheDirectory => Directory.CreateDirectory(Path.Combine(AppDataDirectory, "cache")).FullName;
     }
 }

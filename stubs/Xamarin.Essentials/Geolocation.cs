@@ -11,8 +11,6 @@ namespace Xamarin.Essentials
 
         public static Task<Location> GetLastKnownLocationAsync() => Read();
 
-        public static Task<Location> GetLocationAsync() => Read();
-
         public static Task<Location> GetLocationAsync(GeolocationRequest request) => Read();
 
         /// <summary>As on the device, a denied location permission throws instead of answering.</summary>
@@ -26,10 +24,6 @@ namespace Xamarin.Essentials
 
     public class GeolocationRequest
     {
-        public GeolocationRequest()
-        {
-        }
-
         public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout)
         {
             DesiredAccuracy = accuracy;

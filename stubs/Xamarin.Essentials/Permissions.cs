@@ -57,16 +57,6 @@ namespace Xamarin.Essentials
         {
             protected override string Name => "Location";
         }
-
-        public class StorageRead : BasePermission
-        {
-            protected override string Name => "Storage";
-        }
-
-        public class StorageWrite : BasePermission
-        {
-            protected override string Name => "Storage";
-        }
     }
 
     public enum PermissionStatus

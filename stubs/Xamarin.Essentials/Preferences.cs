@@ -8,10 +8,6 @@ namespace Xamarin.Essentials
     {
         static readonly KeyValueFile store = new KeyValueFile("preferences.txt");
 
-        public static bool ContainsKey(string key) => store.Contains(key);
-
-        public static void Remove(string key) => store.Set(key, null);
-
         public static void Clear() => store.Clear();
 
         public static string Get(string key, string defaultValue) => store.Contains(key) ? store.Get(key) : defaultValue;
@@ -19,8 +15,6 @@ namespace Xamarin.Essentials
         public static bool Get(string key, bool defaultValue) => bool.TryParse(store.Get(key), out var v) ? v : defaultValue;
 
         public static int Get(string key, int defaultValue) => int.TryParse(store.Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
-
-        public static double Get(string key, double defaultValue) => double.TryParse(store.Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
 
         /// <summary>Kept as DateTime.ToBinary, as the real store does, so the kind survives.</summary>
         public static DateTime Get(string key, DateTime defaultValue) => long.TryParse(store.Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? DateTime.FromBinary(v) : defaultValue;
@@ -30,8 +24,6 @@ namespace Xamarin.Essentials
         public static void Set(string key, bool value) => store.Set(key, value.ToString());
 
         public static void Set(string key, int value) => store.Set(key, value.ToString(CultureInfo.InvariantCulture));
-
-        public static void Set(string key, double value) => store.Set(key, value.ToString("R", CultureInfo.InvariantCulture));
 
         public static void Set(string key, DateTime value) => store.Set(key, value.ToBinary().ToString(CultureInfo.InvariantCulture));
     }

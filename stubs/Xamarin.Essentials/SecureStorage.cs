@@ -14,12 +14,5 @@ namespace Xamarin.Essentials
             store.Set(key, value);
             return Task.CompletedTask;
         }
-
-        public static bool Remove(string key)
-        {
-            bool had = store.Contains(key);
-            store.Set(key, null);
-            return had;
-        }
     }
 }

@@ -12,8 +12,6 @@ namespace Xamarin.Forms.Maps
 
         public double Kilometers => Meters / 1000d;
 
-        public static Distance FromMeters(double meters) => new Distance(meters);
-
         public static Distance FromKilometers(double kilometers) => new Distance(kilometers * 1000d);
     }
 }

@@ -20,9 +20,6 @@ namespace Xamarin.Forms.Maps
 
         public double LongitudeDegrees { get; }
 
-        /// <summary>Half the smaller side of the region.</summary>
-        public Distance Radius => Distance.FromKilometers(Math.Min(LatitudeDegrees, LongitudeDegrees * Math.Cos(Center.Latitude * Math.PI / 180d)) / 2d * Math.PI / 180d * EarthRadiusKm);
-
         /// <summary>The square region around center whose sides are twice the radius.</summary>
         public static MapSpan FromCenterAndRadius(Position center, Distance radius)
         {

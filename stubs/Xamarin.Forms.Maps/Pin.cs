@@ -20,12 +20,7 @@ namespace Xamarin.Forms.Maps
 
         public event EventHandler<PinClickedEventArgs> MarkerClicked;
 
-        /// <summary>What a tap on the marker does; returns whether the info window stays hidden.</summary>
-        public bool SendMarkerClick()
-        {
-            var args = new PinClickedEventArgs();
-            MarkerClicked?.Invoke(this, args);
-            return args.HideInfoWindow;
-        }
+        /// <summary>What a tap on the marker does.</summary>
+        public void SendMarkerClick() => MarkerClicked?.Invoke(this, new PinClickedEventArgs());
     }
 }

@@ -5,6 +5,5 @@ namespace Xamarin.Forms.Maps
 {
     public class PinClickedEventArgs : EventArgs
     {
-        public bool HideInfoWindow { get; set; }
     }
 }

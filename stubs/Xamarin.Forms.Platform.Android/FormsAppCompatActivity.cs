@@ -14,9 +14,6 @@ namespace Xamarin.Forms.Platform.Android
         bool m_started;
         List<Page> m_shown = new List<Page>();
 
-        public static int TabLayoutResource { get; set; }
-        public static int ToolbarResource { get; set; }
-
         protected void LoadApplication(Application application)
         {
             m_application = application ?? throw new ArgumentNullException(nameof(application));

@@ -34,7 +34,6 @@ namespace Android.App
         public virtual void OnCreate() { }
 
         public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => ActivityStack.Callbacks.Add(callback);
-        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => ActivityStack.Callbacks.Remove(callback);
 
         public interface IActivityLifecycleCallbacks
         {
@@ -76,7 +75,6 @@ namespace Android.App
         protected virtual void OnPause() { }
         protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
-        protected virtual void OnNewIntent(Intent intent) { }
         public virtual void OnWindowFocusChanged(bool hasFocus) { }
         public virtual void OnBackPressed() => Finish();
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
@@ -103,8 +101,6 @@ namespace Android.App
         }
 
         public void FinishAndRemoveTask() => Finish();
-        public void FinishAffinity() { foreach (var a in ActivityStack.All.ToList()) a.Finish(); }
-        public void MoveTaskToBack(bool nonRoot) { }
 
         /// <summary>Runs at once on the main thread, else is queued to it.</summary>
         public void RunOnUiThread(Action action)
@@ -222,7 +218,6 @@ namespace Android.App
 
         public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) => Add(type, triggerAtMillis, 0, operation);
         public void SetExact(AlarmType type, long triggerAtMillis, PendingIntent operation) => Add(type, triggerAtMillis, 0, operation);
-        public void SetExactAndAllowWhileIdle(AlarmType type, long triggerAtMillis, PendingIntent operation) => Add(type, triggerAtMillis, 0, operation);
         public void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) => Add(type, triggerAtMillis, intervalMillis, operation);
 
         /// <summary>Like Android, an alarm with an equal PendingIntent replaces the earlier one.</summary>
@@ -268,7 +263,7 @@ namespace Android.App
     /// <summary>Equal (as on Android) when kind, request code and the intent's filterEquals match; extras do not count.</summary>
     public class PendingIntent : Java.Lang.Object
     {
-        enum Kind { Activity, Broadcast, Service }
+        enum Kind { Activity, Broadcast }
 
         readonly Kind m_kind;
         readonly Context m_context;
@@ -281,12 +276,9 @@ namespace Android.App
         public int RequestCode { get; }
         public Intent Intent { get; }
         public PendingIntentFlags Flags { get; }
-        public bool IsActivity => m_kind == Kind.Activity;
-        public bool IsBroadcast => m_kind == Kind.Broadcast;
 
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(Kind.Broadcast, context, requestCode, intent, flags);
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(Kind.Activity, context, requestCode, intent, flags);
-        public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(Kind.Service, context, requestCode, intent, flags);
 
         /// <summary>Does what the intent was made for: starts the activity or sends the broadcast.</summary>
         public void Send()
@@ -314,7 +306,6 @@ namespace Android.App
         public bool AutoCancel { get; internal set; }
         public int Priority { get; internal set; }
         public int Defaults { get; internal set; } = -1;
-        public PendingIntent ContentIntent { get; internal set; }
         public override string ToString() => Title + ": " + Text;
     }
 
@@ -341,7 +332,6 @@ namespace Android.App
 
         internal NotificationManager() { }
 
-        public IReadOnlyDictionary<string, NotificationChannel> Channels => m_channels;
         public IReadOnlyDictionary<int, Notification> Active => m_active;
         public List<(int Id, Notification Notification)> Posted { get; } = new List<(int, Notification)>();
         public event Action<int, Notification> Notified;
@@ -362,7 +352,6 @@ namespace Android.App
 
         public NotificationChannel GetNotificationChannel(string id) => m_channels.TryGetValue(id, out var c) ? c : null;
         public void Cancel(int id) => m_active.Remove(id);
-        public void CancelAll() => m_active.Clear();
     }
 
     public class Dialog : Java.Lang.Object
@@ -418,40 +407,15 @@ namespace Android.App
     public sealed class ActivityAttribute : Attribute
     {
         public string Label { get; set; }
-        public string Icon { get; set; }
-        public string RoundIcon { get; set; }
-        public string Theme { get; set; }
-        public string Name { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
-        public bool Exported { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
         public ConfigChanges ConfigurationChanges { get; set; }
-        public LaunchMode LaunchMode { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly)]
     public sealed class ApplicationAttribute : Attribute
     {
-        public string Label { get; set; }
-        public string Icon { get; set; }
-        public string RoundIcon { get; set; }
-        public string Theme { get; set; }
-        public string Name { get; set; }
-        public bool AllowBackup { get; set; }
-        public bool Debuggable { get; set; }
-        public bool UsesCleartextTraffic { get; set; }
-        public bool LargeHeap { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ServiceAttribute : Attribute
-    {
-        public string Name { get; set; }
-        public string Label { get; set; }
-        public bool Enabled { get; set; }
-        public bool Exported { get; set; }
-        public string Permission { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -459,12 +423,6 @@ namespace Android.App
     {
         public IntentFilterAttribute(string[] actions) { Actions = actions ?? new string[0]; }
         public string[] Actions { get; }
-        public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataHost { get; set; }
-        public string DataMimeType { get; set; }
-        public int Priority { get; set; }
-        public string Label { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
@@ -473,14 +431,5 @@ namespace Android.App
         public MetaDataAttribute(string name) { Name = name; }
         public string Name { get; }
         public string Resource { get; set; }
-        public string Value { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class UsesPermissionAttribute : Attribute
-    {
-        public UsesPermissionAttribute() { }
-        public UsesPermissionAttribute(string name) { Name = name; }
-        public string Name { get; set; }
     }
 }

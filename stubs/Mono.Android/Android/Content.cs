@@ -172,9 +172,6 @@ namespace Android.Content
     {
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionMain = "android.intent.action.MAIN";
-        public const string ActionSend = "android.intent.action.SEND";
-        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-        public const string ExtraText = "android.intent.extra.TEXT";
 
         readonly Dictionary<string, object> m_extras = new Dictionary<string, object>();
 
@@ -200,34 +197,15 @@ namespace Android.Content
         public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent SetPackage(string package) { Package = package; return this; }
-        public Intent SetType(string type) { Type = type; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetClass(Context context, Type type) { ComponentType = type; return this; }
 
         public Intent PutExtra(string name, string value) { m_extras[name] = value; return this; }
         public Intent PutExtra(string name, int value) { m_extras[name] = value; return this; }
-        public Intent PutExtra(string name, bool value) { m_extras[name] = value; return this; }
-        public Intent PutExtra(string name, long value) { m_extras[name] = value; return this; }
         public Intent PutExtra(string name, int[] value) { m_extras[name] = value; return this; }
 
         public string GetStringExtra(string name) => m_extras.TryGetValue(name, out var v) ? v as string : null;
-        public int GetIntExtra(string name, int defaultValue) => m_extras.TryGetValue(name, out var v) && v is int i ? i : defaultValue;
-        public bool GetBooleanExtra(string name, bool defaultValue) => m_extras.TryGetValue(name, out var v) && v is bool b ? b : defaultValue;
-        public long GetLongExtra(string name, long defaultValue) => m_extras.TryGetValue(name, out var v) && v is long l ? l : defaultValue;
         public int[] GetIntArrayExtra(string name) => m_extras.TryGetValue(name, out var v) ? v as int[] : null;
-        public bool HasExtra(string name) => m_extras.ContainsKey(name);
-
-        public Bundle Extras
-        {
-            get
-            {
-                if (m_extras.Count == 0) return null;
-                var b = new Bundle();
-                foreach (var kv in m_extras) b.Put(kv.Key, kv.Value);
-                return b;
-            }
-        }
 
         /// <summary>Android's filterEquals: action, data, type, package and class, not the extras.</summary>
         public bool FilterEquals(Intent other) =>
@@ -258,9 +236,6 @@ namespace Android.Content
     {
         public string Label { get; set; }
         public bool Enabled { get; set; }
-        public bool Exported { get; set; }
-        public string Name { get; set; }
-        public string Permission { get; set; }
     }
 
     public class ContentResolver : Java.Lang.Object { }
@@ -318,8 +293,6 @@ namespace Android.Content.PM
 
     [Flags]
     public enum ConfigChanges { Mcc = 1, Mnc = 2, Locale = 4, Touchscreen = 8, Keyboard = 16, KeyboardHidden = 32, Navigation = 64, Orientation = 128, ScreenLayout = 256, UiMode = 512, ScreenSize = 1024, SmallestScreenSize = 2048, Density = 4096, LayoutDirection = 8192, FontScale = 1073741824 }
-
-    public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
 }
 
 namespace Android.Content.Res

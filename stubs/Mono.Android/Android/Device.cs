@@ -13,11 +13,6 @@ namespace Android
         {
             public const string Camera = "android.permission.CAMERA";
             public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
-            public const string AccessCoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
-            public const string Internet = "android.permission.INTERNET";
-            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
-            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
-            public const string PostNotifications = "android.permission.POST_NOTIFICATIONS";
         }
     }
 
@@ -99,7 +94,6 @@ namespace Android.Hardware
             foreach (var l in to) MainLoop.Post(() => l.OnSensorChanged(new SensorEvent(sensor, (float[])values.Clone())));
         }
 
-        public static int ListenerCount => s_device == null ? 0 : s_device.m_listeners.Count;
 
         /// <summary>The rotation matrix from gravity and geomagnetic vectors (Android's algorithm); false in free fall or near the magnetic pole.</summary>
         public static bool GetRotationMatrix(float[] R, float[] I, float[] gravity, float[] geomagnetic)
@@ -179,7 +173,6 @@ namespace Android.Locations
         public string Provider { get; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
-        public double Altitude { get; set; }
         public float Accuracy { get; set; }
         public long Time { get; set; }
 
@@ -190,15 +183,6 @@ namespace Android.Locations
             double y = Math.Sin(dl) * Math.Cos(f2);
             double x = Math.Cos(f1) * Math.Sin(f2) - Math.Sin(f1) * Math.Cos(f2) * Math.Cos(dl);
             return (float)(Math.Atan2(y, x) * 180 / Math.PI);
-        }
-
-        /// <summary>Great-circle distance in metres.</summary>
-        public float DistanceTo(Location dest)
-        {
-            double f1 = Latitude * Math.PI / 180, f2 = dest.Latitude * Math.PI / 180;
-            double df = f2 - f1, dl = (dest.Longitude - Longitude) * Math.PI / 180;
-            double a = Math.Sin(df / 2) * Math.Sin(df / 2) + Math.Cos(f1) * Math.Cos(f2) * Math.Sin(dl / 2) * Math.Sin(dl / 2);
-            return (float)(6371008.8 * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a)));
         }
 
         public override string ToString() => "Location[" + Provider + " " + Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "]";
@@ -225,7 +209,6 @@ namespace Android.Locations
 
         public IList<string> GetProviders(Criteria criteria, bool enabledOnly) => new List<string> { GpsProvider, NetworkProvider };
         public string GetBestProvider(Criteria criteria, bool enabledOnly) => GpsProvider;
-        public bool IsProviderEnabled(string provider) => true;
         public Location GetLastKnownLocation(string provider) => m_last;
 
         public void RequestLocationUpdates(string provider, long minTimeMs, float minDistanceM, ILocationListener listener)
@@ -272,7 +255,6 @@ namespace Android.Opengl
         public void SetEGLContextClientVersion(int version) { }
         public void SetEGLConfigChooser(int redSize, int greenSize, int blueSize, int alphaSize, int depthSize, int stencilSize) { }
         public void SetRenderer(IRenderer renderer) => Renderer = renderer;
-        public void RequestRender() { if (Renderer != null) MainLoop.Post(() => Renderer.OnDrawFrame(null)); }
 
         public void OnResume()
         {
@@ -333,7 +315,6 @@ namespace Android.Net
         readonly string m_value;
         Uri(string value) { m_value = value; }
         public static Uri Parse(string uriString) => new Uri(uriString);
-        public string Scheme => m_value.Contains(":") ? m_value.Substring(0, m_value.IndexOf(':')) : null;
         public override string ToString() => m_value;
     }
 
@@ -425,7 +406,6 @@ namespace Android.Text.Format
         public static string Format(string inFormat, Java.Util.Date inDate) =>
             Java.Text.SimpleDateFormat.Apply(inFormat, DateTimeOffset.FromUnixTimeMilliseconds(inDate.Time).LocalDateTime, System.Globalization.CultureInfo.CurrentCulture);
 
-        public static bool Is24HourFormat(Context context) => true;
     }
 }
 
@@ -439,16 +419,12 @@ namespace Android.Util
         public static int Error(string tag, string format, params object[] args) => Write("E", tag, args.Length == 0 ? format : format + " " + string.Join(" ", args));
         public static int Debug(string tag, string msg) => Write("D", tag, msg);
         public static int Info(string tag, string msg) => Write("I", tag, msg);
-        public static int Warn(string tag, string msg) => Write("W", tag, msg);
-        public static int Verbose(string tag, string msg) => Write("V", tag, msg);
     }
 
     public interface IAttributeSet { }
 
     public class DisplayMetrics : Java.Lang.Object
     {
-        public int WidthPixels { get; set; } = 1080;
-        public int HeightPixels { get; set; } = 1920;
         public float Density { get; set; } = 2.625f;
     }
 
@@ -464,22 +440,6 @@ namespace Android.Runtime
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
     public sealed class GeneratedEnumAttribute : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Constructor)]
-    public sealed class RegisterAttribute : Attribute
-    {
-        public RegisterAttribute(string name) { Name = name; }
-        public RegisterAttribute(string name, string signature, string connector) { Name = name; }
-        public string Name { get; }
-        public bool DoNotGenerateAcw { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed class PreserveAttribute : Attribute
-    {
-        public bool AllMembers { get; set; }
-        public bool Conditional { get; set; }
-    }
 }
 
 namespace Android.Preferences

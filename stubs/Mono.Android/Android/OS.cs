@@ -161,19 +161,6 @@ namespace Android.OS
             return false;
         }
 
-        /// <summary>Pumps until condition holds or timeout; returns the condition.</summary>
-        public static bool RunUntil(Func<bool> condition, TimeSpan timeout)
-        {
-            var end = DateTime.UtcNow + timeout;
-            while (true)
-            {
-                RunPending();
-                if (condition()) return true;
-                if (DateTime.UtcNow >= end) return false;
-                WaitForWork(TimeSpan.FromMilliseconds(20));
-            }
-        }
-
         /// <summary>Drops every queued action and timer (a fresh start between tests).</summary>
         public static void Clear()
         {
@@ -204,7 +191,6 @@ namespace Android.OS
         static readonly Stopwatch s_uptime = Stopwatch.StartNew();
         static TimeSpan s_offset;
 
-        public static TimeSpan Offset => s_offset;
 
         /// <summary>Local time on the device.</summary>
         public static DateTime Now => DateTime.Now + s_offset;
@@ -213,7 +199,6 @@ namespace Android.OS
 
         public static long ElapsedRealtime() => (long)(s_uptime.Elapsed + s_offset).TotalMilliseconds;
 
-        public static long UptimeMillis() => ElapsedRealtime();
 
         /// <summary>Moves the clock forward; alarms, timers and delayed posts that became due run on the next RunPending.</summary>
         public static void Advance(TimeSpan by)
@@ -230,7 +215,6 @@ namespace Android.OS
     public class Looper : Java.Lang.Object
     {
         public static Looper MainLooper { get; } = new Looper();
-        public static Looper MyLooper() => MainLooper;
     }
 
     public class Handler : Java.Lang.Object
@@ -243,15 +227,6 @@ namespace Android.OS
 
     public class Bundle : Java.Lang.Object
     {
-        readonly Dictionary<string, object> m = new Dictionary<string, object>();
-        public void PutString(string key, string value) => m[key] = value;
-        public string GetString(string key) => m.TryGetValue(key, out var v) ? v as string : null;
-        public void PutInt(string key, int value) => m[key] = value;
-        public int GetInt(string key) => m.TryGetValue(key, out var v) && v is int i ? i : 0;
-        public bool ContainsKey(string key) => m.ContainsKey(key);
-        public ICollection<string> KeySet() => m.Keys;
-        public object Get(string key) => m.TryGetValue(key, out var v) ? v : null;
-        internal void Put(string key, object value) => m[key] = value;
     }
 
     public enum BuildVersionCodes { Lollipop = 21, M = 23, N = 24, NMr1 = 25, O = 26, OMr1 = 27, P = 28, Q = 29, R = 30, S = 31, Tiramisu = 33 }
@@ -262,12 +237,10 @@ namespace Android.OS
         {
             public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.Tiramisu;
         }
-        public static string Manufacturer => "stand-in";
-        public static string Model => "stand-in";
     }
 
+    /// <summary>Only named by the AR qibla screen's using alias.</summary>
     public class Environment : Java.Lang.Object
     {
-        public static string DirectoryDownloads => "Download";
     }
 }

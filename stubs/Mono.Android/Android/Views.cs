@@ -38,7 +38,6 @@ namespace Android.Views
         public void StartAnimation(Animation animation) => Animation = animation;
         public void ClearAnimation() => Animation = null;
         public void SetOnTouchListener(IOnTouchListener listener) => TouchListener = listener;
-        public void SetBackgroundColor(Color color) { }
 
         /// <summary>A tap: raises Click.</summary>
         public bool PerformClick()
@@ -99,11 +98,6 @@ namespace Android.Views
         {
             bool OnTouch(View v, MotionEvent e);
         }
-
-        public interface IOnClickListener
-        {
-            void OnClick(View v);
-        }
     }
 
     public class ViewGroup : View
@@ -119,8 +113,6 @@ namespace Android.Views
         public MotionEvent(float x, float y) { X = x; Y = y; }
         public float X { get; }
         public float Y { get; }
-        public float GetX() => X;
-        public float GetY() => Y;
     }
 
     public class GestureDetector : Java.Lang.Object
@@ -166,7 +158,6 @@ namespace Android.Views
     {
         public WindowManagerFlags Flags { get; private set; }
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
-        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
         public bool RequestFeature(WindowFeatures feature) => true;
         public void SetBackgroundDrawable(Drawable drawable) { }
         public void SetStatusBarColor(Color color) { }
@@ -252,8 +243,6 @@ namespace Android.Widget
         public string Text { get; set; } = "";
         public Typeface Typeface { get; private set; }
         public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = tf;
-        public void SetText(string text) => Text = text;
-        public void SetTextColor(Color color) { }
         public override string ToString() => Text;
     }
 
@@ -397,11 +386,9 @@ namespace Android.Graphics
         public Color(int argb) { Argb = argb; }
         public Color(byte r, byte g, byte b, byte a = 255) { Argb = (a << 24) | (r << 16) | (g << 8) | b; }
         public int Argb { get; }
-        public int ToArgb() => Argb;
         public static Color Transparent => new Color(0);
         public static Color White => new Color(unchecked((int)0xFFFFFFFF));
         public static Color Black => new Color(unchecked((int)0xFF000000));
-        public static Color ParseColor(string hex) => new Color(unchecked((int)Convert.ToUInt32(hex.TrimStart('#').Length == 6 ? "FF" + hex.TrimStart('#') : hex.TrimStart('#'), 16)));
     }
 
     public class ColorFilter : Java.Lang.Object { }
