@@ -56,6 +56,7 @@ namespace AndroidX.Core.App
         public static NotificationManagerCompat From(Context context) => new NotificationManagerCompat((NotificationManager)context.GetSystemService(Context.NotificationService));
         public void Notify(int id, Android.App.Notification notification) => m_manager.Notify(id, notification);
         public void Cancel(int id) => m_manager.Cancel(id);
+        public void CancelAll() => m_manager.CancelAll();
     }
 }
 

@@ -352,6 +352,7 @@ namespace Android.App
 
         public NotificationChannel GetNotificationChannel(string id) => m_channels.TryGetValue(id, out var c) ? c : null;
         public void Cancel(int id) => m_active.Remove(id);
+        public void CancelAll() => m_active.Clear();
     }
 
     public class Dialog : Java.Lang.Object

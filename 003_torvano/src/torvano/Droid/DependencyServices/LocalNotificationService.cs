@@ -150,6 +150,8 @@ namespace torvano.Droid.DependencyServices
 
             NotificationManagerCompat notificationManager = NotificationManagerCompat.From(Application.Context);
 
+            // cancelAll() or using NotifyID.
+            notificationManager.CancelAll();
             notificationManager.Cancel(newPrayerId);
 
             #endregion
@@ -177,6 +179,8 @@ namespace torvano.Droid.DependencyServices
 
             NotificationManagerCompat notificationManager = NotificationManagerCompat.From(Application.Context);
 
+            // cancelAll() or using NotifyID.
+            notificationManager.CancelAll();
             notificationManager.Cancel(prayerTimeId);
 
             #endregion
