@@ -7,6 +7,8 @@ namespace Plugin.DeviceOrientation.Abstractions
         Landscape,
         Portrait,
         LandscapeFlipped,
-        PortraitFlipped
+        PortraitFlipped,
+        /// <summary>The app's callers also name the other landscape this way: the same turn as LandscapeFlipped.</summary>
+        LandscapeRight = LandscapeFlipped
     }
 }

@@ -31,9 +31,9 @@ namespace torvano.Pages
             {
                 if (ort == Plugin.DeviceOrientation.Abstractions.DeviceOrientations.Landscape)
                 {
-                    ort = Plugin.DeviceOrientation.Abstractions.DeviceOrientations.LandscapeFlipped;
+                    ort = Plugin.DeviceOrientation.Abstractions.DeviceOrientations.LandscapeRight;
                 }
-                else if (ort == Plugin.DeviceOrientation.Abstractions.DeviceOrientations.LandscapeFlipped)
+                else if (ort == Plugin.DeviceOrientation.Abstractions.DeviceOrientations.LandscapeRight)
                 {
                     ort = Plugin.DeviceOrientation.Abstractions.DeviceOrientations.Landscape;
                 }
@@ -50,11 +50,11 @@ namespace torvano.Pages
 
         private void CurrentOnOrientationChanged(object sender, Plugin.DeviceOrientation.Abstractions.OrientationChangedEventArgs orientationChangedEventArgs)
         {
-            // Landscape maps to -90 and LandscapeFlipped to -270; every other orientation, portrait
+            // Landscape maps to -90 and LandscapeRight to -270; every other orientation, portrait
             // included, resets the rotation to 0.
             if (orientationChangedEventArgs.Orientation == Plugin.DeviceOrientation.Abstractions.DeviceOrientations.Landscape)
                 viewModel._landscapeRotate = -90;
-            else if (orientationChangedEventArgs.Orientation == Plugin.DeviceOrientation.Abstractions.DeviceOrientations.LandscapeFlipped)
+            else if (orientationChangedEventArgs.Orientation == Plugin.DeviceOrientation.Abstractions.DeviceOrientations.LandscapeRight)
                 viewModel._landscapeRotate = -270;
             else
                 viewModel._landscapeRotate = 0;

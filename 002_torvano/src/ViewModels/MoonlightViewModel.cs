@@ -99,7 +99,7 @@ namespace torvano.ViewModels
                 // The AR view is opened only in portrait; in landscape the user gets an alert
                 // instead.
                 if (CrossDeviceOrientation.Current.CurrentOrientation == DeviceOrientations.Landscape
-                      || CrossDeviceOrientation.Current.CurrentOrientation == DeviceOrientations.LandscapeFlipped)
+                      || CrossDeviceOrientation.Current.CurrentOrientation == DeviceOrientations.LandscapeRight)
                 {
                     await Application.Current.MainPage.DisplayAlert("", LocalizationResources.qiblaLandscapeError, LocalizationResources.ok);
                 }

@@ -105,7 +105,7 @@ namespace torvano.ViewModels
                 // AR is refused in landscape; only these two landscape values are checked, so
                 // other orientations pass.
                 if(CrossDeviceOrientation.Current.CurrentOrientation == DeviceOrientations.Landscape ||
-                         CrossDeviceOrientation.Current.CurrentOrientation == DeviceOrientations.LandscapeFlipped)
+                         CrossDeviceOrientation.Current.CurrentOrientation == DeviceOrientations.LandscapeRight)
                 {
                     await Application.Current.MainPage.DisplayAlert("", LocalizationResources.qiblaLandscapeError, LocalizationResources.ok);
                     return;
