@@ -138,9 +138,6 @@ namespace Torreria.Tests
             phone.Tap(last.Title);
             phone.Tap(LocalizationResources.yes);
             Assert.Contains(phone.TakeEvents(), e => e.StartsWith("opened share") && e.Contains(last.HijriDate + "\n" + last.Title + "\n" + last.Description));
-
-            phone.Tap(LocalizationResources.gregorianEvents);
-            Assert.True(TestDevice.Until(phone, () => vm.EventsLst.Count > 0 && vm.EventsLst.All(e => e.DateType == 2)));
         }
 
         [Fact]

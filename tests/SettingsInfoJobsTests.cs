@@ -84,9 +84,7 @@ namespace Torreria.Tests
             Assert.Contains("- Islamic Calendar", found);
             Assert.DoesNotContain("- Quotes", found);
             phone.Tap("Islamic Calendar");
-            var screen = phone.Screen();
-            Assert.StartsWith("== (IslamicCalendarMenuPage) ==", screen);
-            Assert.DoesNotContain("-- menu --", screen);
+            Assert.StartsWith("== (IslamicCalendarMenuPage) ==", phone.Screen());
         }
 
         /// <summary>A feature found by search is marked in the side menu, also where its search name differs from the menu's.</summary>

@@ -67,44 +67,44 @@ namespace torvano.Pages
 				{
 					// This search entry's title differs from its side-menu entry, so the menu is
 					// matched on the mosques title instead.
-					_masterPage.ChangePage(new NearestMasjedPage(), false);
+					_masterPage.ChangePage(new NearestMasjedPage());
 					string strTagert = LocalizationResources.mosques;
 					UpdateSideMenuData(strTagert);
 				}
 
 				else if (title.Equals(LocalizationResources.notification))
 				{
-					_masterPage.ChangePage(new NotificationPage(null, ""), false);
+					_masterPage.ChangePage(new NotificationPage(null, ""));
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.chat))
 				{
-					_masterPage.ChangePage(new ChatPage(), false);
+					_masterPage.ChangePage(new ChatPage());
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.religiousHolidaysEvents))
 				{
-					_masterPage.ChangePage(new ReligiousHolidaysEventsPage(), false);
+					_masterPage.ChangePage(new ReligiousHolidaysEventsPage());
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.islamiccalendar))
 				{
-					_masterPage.ChangePage(new IslamicCalendarMenuPage(), false);
+					_masterPage.ChangePage(new IslamicCalendarMenuPage());
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.quotes))
 				{
-					_masterPage.ChangePage(new QuotesPage(), false);
+					_masterPage.ChangePage(new QuotesPage());
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.torreRiaDes))
 				{
-					_masterPage.ChangePage(new InfoPage(), false);
+					_masterPage.ChangePage(new InfoPage());
 					UpdateSideMenuData(LocalizationResources.torreRia);
 				}
 				else if (title.Equals(LocalizationResources.settings))
 				{
-					_masterPage.ChangePage(new SettingsPage(), false);
+					_masterPage.ChangePage(new SettingsPage());
 					UpdateSideMenuData(title);
 				}
 				else if (title.Equals(LocalizationResources.prayer))
