@@ -675,7 +675,7 @@ namespace Torreria.Host
             Connectivity.NetworkAccess = on ? NetworkAccess.Internet : NetworkAccess.None;
         });
 
-        /// <summary>The user denies or allows a permission (Camera, Location, Storage) in the phone's settings.</summary>
+        /// <summary>The user denies or allows a permission (Camera, Location) in the phone's settings.</summary>
         public void Permission(string name, bool denied) => Xamarin.Essentials.Permissions.SetDenied(name, denied);
 
         /// <summary>Whether the phone has a compass at all.</summary>

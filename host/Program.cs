@@ -12,7 +12,7 @@ namespace Torreria.Host
 @"tap <text> [#n] | type <placeholder> = <text> | toggle <text or n> | date <yyyy-MM-dd> | swipe | scroll | back | menu
 gps <lat> <lng> | heading <deg> | accel <x> <y> <z> | magnet <x> <y> <z> | turn portrait|landscape|portraitflipped|landscapeflipped
 clock <n>m|h|d or <yyyy-MM-dd HH:mm> | widget | widget tap | push <title> | <body> | push-open <title> | <body> | token <token> | store <version>
-network on|off | deny|allow <Camera|Location|Storage> | compass none|on | slide <value>
+network on|off | deny|allow <Camera|Location> | compass none|on | slide <value>
 wait <seconds> | screen | start | close | help | quit";
 
         static int Main()

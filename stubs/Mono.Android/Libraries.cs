@@ -272,7 +272,6 @@ namespace Plugin.CurrentActivity
     public interface ICurrentActivity
     {
         Activity Activity { get; set; }
-        Context AppContext { get; }
         void Init(Application application);
         void Init(Activity activity, Bundle bundle);
     }
@@ -282,15 +281,12 @@ namespace Plugin.CurrentActivity
     {
         public static ICurrentActivity Current { get; } = new CrossCurrentActivity();
 
-        Application m_app;
         bool m_hooked;
 
         public Activity Activity { get; set; }
-        public Context AppContext => m_app ?? Application.Context;
 
         public void Init(Application application)
         {
-            m_app = application;
             if (m_hooked) return;
             m_hooked = true;
             application.RegisterActivityLifecycleCallbacks(new Callbacks(this));

@@ -3,30 +3,12 @@ namespace Plugin.Permissions.Abstractions
 {
     public enum Permission
     {
-        Unknown,
-        Calendar,
-        Camera,
-        Contacts,
-        Location,
-        Microphone,
-        Phone,
-        Photos,
-        Reminders,
-        Sensors,
-        Sms,
-        Storage,
-        Speech,
-        LocationAlways,
-        LocationWhenInUse,
-        MediaLibrary
+        Camera
     }
 
     public enum PermissionStatus
     {
         Denied,
-        Disabled,
-        Granted,
-        Restricted,
-        Unknown
+        Granted
     }
 }

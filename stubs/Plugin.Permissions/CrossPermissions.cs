@@ -18,11 +18,7 @@ namespace Plugin.Permissions
         public Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions) =>
             Task.FromResult(permissions.Distinct().ToDictionary(p => p, Answer));
 
-        /// <summary>The three location permissions share the name "Location".</summary>
-        static PermissionStatus Answer(Permission permission)
-        {
-            string name = permission == Permission.LocationAlways || permission == Permission.LocationWhenInUse ? "Location" : permission.ToString();
-            return Xamarin.Essentials.Permissions.IsDenied(name) ? PermissionStatus.Denied : PermissionStatus.Granted;
-        }
+        static PermissionStatus Answer(Permission permission) =>
+            Xamarin.Essentials.Permissions.IsDenied(permission.ToString()) ? PermissionStatus.Denied : PermissionStatus.Granted;
     }
 }

@@ -17,8 +17,6 @@ namespace Xamarin.Forms
 
         public static bool IsInitialized { get; private set; }
 
-        public static Context Context { get; private set; }
-
         /// <summary>Safe to call more than once: the platform services, device info and ticker are made once.</summary>
         public static void Init(Context activity, Bundle bundle) => Init(activity, bundle, Assembly.GetCallingAssembly());
 
@@ -26,7 +24,6 @@ namespace Xamarin.Forms
         {
             lock (s_lock)
             {
-                Context = activity;
                 PlatformServices.LoadReferences(activity?.GetType().Assembly);
                 PlatformServices.LoadReferences(resourceAssembly);
                 if (!(Try(() => Device.PlatformServices) is PlatformServices))
@@ -50,7 +47,5 @@ namespace Xamarin.Forms
             try { return get(); }
             catch (InvalidOperationException) { return null; }
         }
-
-        public static void SetFlags(params string[] flags) => Device.SetFlags(flags);
     }
 }

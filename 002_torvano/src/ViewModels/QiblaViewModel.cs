@@ -122,7 +122,7 @@ namespace torvano.ViewModels
                 });
                 // AR opens only when camera permission is granted; any other status returns
                 // without telling the user.
-                if (await CommonUtils.CheckPermissions(Permission.Camera) == Plugin.Permissions.Abstractions.PermissionStatus.Granted)
+                if (await CommonUtils.CheckPermissions(Permission.Camera) == PermissionStatus.Granted)
                 {
                     DependencyService.Get<IARService>().OpenAr();
                 }

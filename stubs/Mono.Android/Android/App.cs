@@ -324,21 +324,18 @@ namespace Android.App
         public void SetSound(Android.Net.Uri sound, Android.Media.AudioAttributes audioAttributes) { Sound = sound; AudioAttributes = audioAttributes; }
     }
 
-    /// <summary>Keeps the channels and the notifications shown (Active, by id) and every one posted (Posted, in order).</summary>
+    /// <summary>Keeps the channels and every notification posted (Posted, in order).</summary>
     public class NotificationManager : Java.Lang.Object
     {
         readonly Dictionary<string, NotificationChannel> m_channels = new Dictionary<string, NotificationChannel>();
-        readonly SortedDictionary<int, Notification> m_active = new SortedDictionary<int, Notification>();
 
         internal NotificationManager() { }
 
-        public IReadOnlyDictionary<int, Notification> Active => m_active;
         public List<(int Id, Notification Notification)> Posted { get; } = new List<(int, Notification)>();
         public event Action<int, Notification> Notified;
 
         public void Notify(int id, Notification notification)
         {
-            m_active[id] = notification;
             Posted.Add((id, notification));
             Notified?.Invoke(id, notification);
         }
@@ -351,7 +348,7 @@ namespace Android.App
         }
 
         public NotificationChannel GetNotificationChannel(string id) => m_channels.TryGetValue(id, out var c) ? c : null;
-        public void Cancel(int id) => m_active.Remove(id);
+        public void Cancel(int id) { }
     }
 
     public class Dialog : Java.Lang.Object
