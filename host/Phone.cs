@@ -14,6 +14,8 @@ using Android.Hardware;
 using Android.Locations;
 using Android.OS;
 using Android.Widget;
+using AndroidX.Core.App;
+using Google.Android.Material.Snackbar;
 using Plugin.DeviceOrientation;
 using Plugin.DeviceOrientation.Abstractions;
 using Plugin.FirebasePushNotification;
@@ -47,6 +49,12 @@ namespace Torreria.Host
         static readonly HttpWatch s_http = new HttpWatch();
         static readonly object s_subscriber = new object();
         static Phone s_current;
+        /// <summary>The Android permission each name stands for, as the Android screens ask for it.</summary>
+        static readonly Dictionary<string, string> sAndroidPermissions = new Dictionary<string, string>
+        {
+            ["Camera"] = Android.Manifest.Permission.Camera,
+            ["Location"] = Android.Manifest.Permission.AccessFineLocation
+        };
         static bool s_subscribed;
         readonly Assembly m_appAssembly;
         readonly List<object> m_dialogs = new List<object>();
@@ -55,6 +63,7 @@ namespace Torreria.Host
         Android.App.Application m_application;
         string m_prompt;
         int m_toasts;
+        int mSnackbars;
         int m_line;
         bool m_inCell;
 
@@ -84,11 +93,13 @@ namespace Torreria.Host
             lock (s_events) s_events.Add(line);
         }
 
-        /// <summary>What happened outside the screen since the last call: apps opened, notifications, toasts, errors.</summary>
+        /// <summary>What happened outside the screen since the last call: apps opened, notifications, toasts, snackbars, errors.</summary>
         public List<string> TakeEvents()
         {
             foreach (var t in Toast.Shown.Skip(m_toasts).ToList()) Event("toast: " + t);
             m_toasts = Toast.Shown.Count;
+            foreach (var s in Snackbar.Shown.Skip(mSnackbars).ToList()) Event("snackbar: " + s);
+            mSnackbars = Snackbar.Shown.Count;
             lock (s_events) { var l = s_events.ToList(); s_events.Clear(); return l; }
         }
 
@@ -114,10 +125,11 @@ namespace Torreria.Host
             Settle();
         }
 
-        /// <summary>The app is swiped away from the recent apps: every activity ends.</summary>
+        /// <summary>The app is swiped away from the recent apps: every activity ends, and with its process the push handlers it added.</summary>
         public void Close()
         {
             ActivityStack.Reset();
+            CrossFirebasePushNotification.Current.DropHandlers();
             m_dialogs.Clear();
         }
 
@@ -185,6 +197,8 @@ namespace Torreria.Host
             {
                 var layer = new Layer { Title = "== " + (activity.Title == null ? "" : activity.Title + " ") + "(" + activity.GetType().Name + ") ==" };
                 DrawAndroid(activity.ContentView, layer);
+                foreach (var s in Snackbar.Shown.Where(x => x.IsShown && x.ActionText != null && x.View?.Context == activity))
+                    Add(layer, null, "snackbar: " + s, s.ActionText, 0, s.ClickAction);
                 layers.Add(layer);
                 foreach (var d in Dialog.Showing.OfType<AlertDialog>())
                     layers.Add(new Layer
@@ -312,9 +326,8 @@ namespace Torreria.Host
                     Add(layer, wv, "(web " + url + ")", url, line);
                     return;
                 case Image img:
-                    // An icon shows by its file name in a list row, or when a tap on it does something and nothing around it says what.
-                    var tappable = Tappable(img);
-                    if (img.Source != null && (m_inCell || (tappable != null && !HasText(tappable)))) Add(layer, img, "(" + Source(img.Source) + ")", Source(img.Source), line);
+                    // An icon shows by its file name in a list row, or when a tap on it or its row does something.
+                    if (img.Source != null && (m_inCell || Tappable(img) != null)) Add(layer, img, "(" + Source(img.Source) + ")", Source(img.Source), line);
                     return;
                 case Xamarin.Forms.Maps.Map map:
                     Add(layer, map, "(map)", null, line);
@@ -380,12 +393,6 @@ namespace Torreria.Host
 
         static IEnumerable<Element> Descendants(Element e) =>
             ((IElementController)e).LogicalChildren.SelectMany(c => Enumerable.Prepend(Descendants(c), c));
-
-        static bool HasText(Element e) =>
-            (e is VisualElement v && !v.IsVisible) ? false
-            : e is Label l ? !string.IsNullOrWhiteSpace(l.Text ?? l.FormattedText?.ToString())
-            : e is Button b ? !string.IsNullOrWhiteSpace(b.Text)
-            : ((IElementController)e).LogicalChildren.Any(HasText);
 
         Layer DialogLayer(object dialog)
         {
@@ -475,16 +482,16 @@ namespace Torreria.Host
 
         // ---- input ----
 
-        /// <summary>Taps the nth visible element whose text is text (else contains it), in the top layer.</summary>
-        public void Tap(string text, int nth = 1)
+        /// <summary>Taps the nth visible element whose text is text (else contains it), in the top layer; with no nth, the first such that a tap on it does something, else the first.</summary>
+        public void Tap(string text, int nth = 0)
         {
-            var s = Find(text, nth, null);
+            var s = Find(text, Math.Max(nth, 1), null, nth == 0 ? x => x.Act != null || Tappable(x.Element) != null : (Func<Shown, bool>)null);
             if (s.Act != null) { Do(s.Act); return; }
             var target = Tappable(s.Element) ?? throw new InvalidOperationException("Nothing happens on a tap on \"" + text + "\".");
             Do(() => Activate(target));
         }
 
-        Shown Find(string text, int nth, Func<Shown, bool> filter)
+        Shown Find(string text, int nth, Func<Shown, bool> filter, Func<Shown, bool> prefer = null)
         {
             var top = Layers().Last();
             var items = top.Items.Where(s => s.Key != null && (filter == null || filter(s))).ToList();
@@ -492,7 +499,7 @@ namespace Torreria.Host
             var found = items.Where(s => string.Equals(s.Key.Trim(), t, StringComparison.OrdinalIgnoreCase)).ToList();
             if (found.Count < nth) found = items.Where(s => s.Key.IndexOf(t, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
             if (found.Count < nth) throw new InvalidOperationException("No \"" + text + "\" on the screen (" + top.Title + ").");
-            return found[nth - 1];
+            return (prefer == null ? null : found.FirstOrDefault(prefer)) ?? found[nth - 1];
         }
 
         /// <summary>The element itself or its nearest parent that takes a tap.</summary>
@@ -562,6 +569,15 @@ namespace Torreria.Host
             var calendar = all.OfType<Xamarin.Plugin.Calendar.Controls.Calendar>().FirstOrDefault(c => c.IsVisible);
             if (picker == null && calendar == null) throw new InvalidOperationException("No date picker on the screen.");
             Do(() => { if (picker != null) picker.Date = date; else calendar.SelectedDate = date; });
+        }
+
+        /// <summary>Picks the time in the time picker of the page on screen, as its dialog does; the app's pages hide theirs and open its dialog from a row.</summary>
+        public void PickTime(TimeSpan time)
+        {
+            Element root = Layers().Last().Items.Select(x => x.Element).FirstOrDefault(x => x != null);
+            while (root?.Parent != null && !(root is Page)) root = root.Parent;
+            var picker = (root == null ? null : Descendants(root).OfType<TimePicker>().FirstOrDefault()) ?? throw new InvalidOperationException("No time picker on the screen.");
+            Do(() => picker.Time = time);
         }
 
         /// <summary>Scrolls every list on screen to its end: each row appears in turn.</summary>
@@ -675,8 +691,14 @@ namespace Torreria.Host
             Connectivity.NetworkAccess = on ? NetworkAccess.Internet : NetworkAccess.None;
         });
 
-        /// <summary>The user denies or allows a permission (Camera, Location) in the phone's settings.</summary>
-        public void Permission(string name, bool denied) => Xamarin.Essentials.Permissions.SetDenied(name, denied);
+        /// <summary>The user denies or allows a permission (Camera, Location) in the phone's settings: the Essentials stand-in and the Android screens' own checks answer alike.</summary>
+        public void Permission(string name, bool denied)
+        {
+            Xamarin.Essentials.Permissions.SetDenied(name, denied);
+            if (!sAndroidPermissions.TryGetValue(name, out var android)) return;
+            if (denied) ActivityCompat.DeniedPermissions.Add(android);
+            else ActivityCompat.DeniedPermissions.Remove(android);
+        }
 
         /// <summary>Whether the phone has a compass at all.</summary>
         public void HasCompass(bool has) => Compass.HasSensor = has;

@@ -9,7 +9,7 @@ namespace Torreria.Host
     static class Program
     {
         const string Help =
-@"tap <text> [#n] | type <placeholder> = <text> | toggle <text or n> | date <yyyy-MM-dd> | swipe | scroll | back | menu
+@"tap <text> [#n] | type <placeholder> = <text> | toggle <text or n> | date <yyyy-MM-dd> | time <HH:mm> | swipe | scroll | back | menu
 gps <lat> <lng> | heading <deg> | accel <x> <y> <z> | magnet <x> <y> <z> | turn portrait|landscape|portraitflipped|landscapeflipped
 clock <n>m|h|d or <yyyy-MM-dd HH:mm> | widget | widget tap | push <title> | <body> | push-open <title> | <body> | token <token> | store <version>
 network on|off | deny|allow <Camera|Location> | compass none|on | slide <value>
@@ -64,6 +64,7 @@ wait <seconds> | screen | start | close | help | quit";
                     break;
                 case "toggle": phone.Toggle(arg); break;
                 case "date": phone.PickDate(DateTime.ParseExact(arg, "yyyy-MM-dd", CultureInfo.InvariantCulture)); break;
+                case "time": phone.PickTime(TimeSpan.ParseExact(arg, @"hh\:mm", CultureInfo.InvariantCulture)); break;
                 case "swipe": phone.Swipe(); break;
                 case "scroll": phone.ScrollToEnd(); break;
                 case "back": phone.Back(); break;

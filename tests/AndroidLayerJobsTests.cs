@@ -145,6 +145,21 @@ namespace Torreria.Tests
             screen = phone.Screen();
             Assert.InRange(float.Parse(System.Text.RegularExpressions.Regex.Match(screen, @"imageViewCompass: \(rotate \S+ -> (\S+)\)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), -301, -299);
             Assert.Contains("viewyaw\nviewyawleft: (invisible)\n", screen);
+
+            // With location refused, the screen says so and its OK ends the app.
+            phone.Back();
+            phone.Permission("Location", true);
+            try
+            {
+                phone.Tap("ic_ar");
+                Assert.Contains("snackbar: permission [ok]", phone.TakeEvents());
+                phone.Tap("ok");
+                Assert.Null(ActivityStack.Current);
+            }
+            finally
+            {
+                phone.Permission("Location", false);
+            }
         }
 
         [Fact]
@@ -174,6 +189,7 @@ namespace Torreria.Tests
             {
                 phone.Tap("ic_ar");
                 activity = Assert.IsType<Torreria.Droid.Src.Activities.AugmentedRealityMoonActivity>(ActivityStack.Current);
+                Assert.Contains("snackbar: " + activity.GetString(Resource.String.txt_NoInternet), phone.TakeEvents());
                 screen = phone.Screen();
                 Assert.Contains("txt_waxingmoon: Moon: " + moon.MoonName + "\n", screen);
                 Assert.Contains("txt_lightingiluminatedpercentage: Illumination: " + moon.MoonPercentage + "%\n", screen);

@@ -138,7 +138,7 @@ namespace Torreria.Tests
             phone.Tap(LocalizationResources.other);
             phone.Type(LocalizationResources.enterPrayerType, "Eclipse prayer");
             phone.Toggle(LocalizationResources.alarmReminder);
-            ((AddPrayerViewModel)Top().BindingContext).Prayertime = new TimeSpan(23, 40, 0);
+            phone.PickTime(new TimeSpan(23, 40, 0));
             phone.Tap(LocalizationResources.save);
             Assert.Contains(LocalizationResources.addPrayerAlert, phone.Screen());
             phone.Tap(LocalizationResources.ok);

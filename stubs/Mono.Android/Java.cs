@@ -299,9 +299,15 @@ namespace Javax.Microedition.Khronos.Egl
 
 namespace Xamarin.Android.Net
 {
-    /// <summary>An HttpClientHandler, so requests really go out; .NET does the TLS, so the two SSL hooks are only overridable.</summary>
+    /// <summary>An HttpClientHandler, so requests really go out unless the phone is offline; .NET does the TLS, so the two SSL hooks are only overridable.</summary>
     public class AndroidClientHandler : System.Net.Http.HttpClientHandler
     {
+        /// <summary>With no network (ConnectivityManager.Network null) the host name cannot be resolved, as on a phone without internet.</summary>
+        protected override System.Threading.Tasks.Task<System.Net.Http.HttpResponseMessage> SendAsync(System.Net.Http.HttpRequestMessage request, System.Threading.CancellationToken cancellationToken) =>
+            global::Android.Net.ConnectivityManager.Network == null
+                ? throw new System.Net.Http.HttpRequestException("Unable to resolve host \"" + request.RequestUri.Host + "\": No address associated with hostname")
+                : base.SendAsync(request, cancellationToken);
+
         protected virtual Javax.Net.Ssl.SSLSocketFactory ConfigureCustomSSLSocketFactory(Javax.Net.Ssl.HttpsURLConnection connection) => null;
 
         protected virtual Javax.Net.Ssl.IHostnameVerifier GetSSLHostnameVerifier(Javax.Net.Ssl.HttpsURLConnection connection) => null;

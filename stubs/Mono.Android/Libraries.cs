@@ -240,14 +240,32 @@ namespace Google.Android.Material.Snackbar
         public const int LengthShort = -1;
     }
 
-    /// <summary>Nothing is drawn here: a snackbar is made and shown, and no one taps it.</summary>
+    /// <summary>Nothing is drawn here: each snackbar shown is kept (Shown, in order) for the host to print; one with an action stays on its view's screen until that is tapped or it is dismissed.</summary>
     public class Snackbar : BaseTransientBottomBar
     {
-        Snackbar() { }
-        public static Snackbar Make(View view, string text, int duration) => new Snackbar();
-        public Snackbar SetAction(string text, Action<View> clickHandler) => this;
-        public void Show() { }
-        public void Dismiss() { }
+        /// <summary>Every snackbar shown, in order.</summary>
+        public static List<Snackbar> Shown { get; } = new List<Snackbar>();
+
+        Action<View> mAction;
+
+        Snackbar(View view, string text) { View = view; Text = text; }
+        public View View { get; }
+        public string Text { get; }
+        public string ActionText { get; private set; }
+        public bool IsShown { get; private set; }
+        public static Snackbar Make(View view, string text, int duration) => new Snackbar(view, text);
+        public Snackbar SetAction(string text, Action<View> clickHandler) { ActionText = text; mAction = clickHandler; return this; }
+        public void Show() { IsShown = true; Shown.Add(this); }
+        public void Dismiss() => IsShown = false;
+
+        /// <summary>A tap on its action: the snackbar goes and the handler runs.</summary>
+        public void ClickAction()
+        {
+            Dismiss();
+            mAction(View);
+        }
+
+        public override string ToString() => Text + (ActionText == null ? "" : " [" + ActionText + "]");
     }
 }
 

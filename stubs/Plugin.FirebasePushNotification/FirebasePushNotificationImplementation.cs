@@ -51,6 +51,15 @@ namespace Plugin.FirebasePushNotification
                 OnNotificationReceived?.Invoke(this, new FirebasePushNotificationDataEventArgs(data));
         }
 
+        /// <summary>Called by the host: the app's process ends, and with it the handlers the app added.</summary>
+        public void DropHandlers()
+        {
+            OnTokenRefresh = null;
+            OnNotificationReceived = null;
+            OnNotificationOpened = null;
+            OnNotificationDeleted = null;
+        }
+
         /// <summary>Called by the host: the user taps the shown message.</summary>
         public void RaiseNotificationOpened(IDictionary<string, object> data) =>
             OnNotificationOpened?.Invoke(this, new FirebasePushNotificationResponseEventArgs(data));

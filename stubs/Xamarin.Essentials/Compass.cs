@@ -1,4 +1,4 @@
-// Stands in for Xamarin.Essentials.Compass: the host reports headings with Report while it runs.
+// Stands in for Xamarin.Essentials.Compass: the host reports headings with Report; the last one comes again when it starts.
 using System;
 
 namespace Xamarin.Essentials
@@ -8,11 +8,12 @@ namespace Xamarin.Essentials
         public static event EventHandler<CompassChangedEventArgs> ReadingChanged;
 
         static bool isMonitoring;
+        static double? lastHeading;
 
         /// <summary>Set by the host: false for a device without a compass sensor.</summary>
         public static bool HasSensor { get; set; } = true;
 
-        /// <summary>As on the device, starting a running compass, or one the device lacks, throws.</summary>
+        /// <summary>As on the device, starting a running compass, or one the device lacks, throws; a started one reports the last heading on the main thread.</summary>
         public static void Start(SensorSpeed sensorSpeed)
         {
             if (!HasSensor)
@@ -20,13 +21,16 @@ namespace Xamarin.Essentials
             if (isMonitoring)
                 throw new InvalidOperationException("Compass has already been started.");
             isMonitoring = true;
+            if (lastHeading != null)
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(() => Report(lastHeading.Value));
         }
 
         public static void Stop() => isMonitoring = false;
 
-        /// <summary>Called by the host: a new reading; raised only while the compass runs.</summary>
+        /// <summary>Called by the host: a new reading, kept as the last; raised only while the compass runs.</summary>
         public static void Report(double headingMagneticNorth)
         {
+            lastHeading = headingMagneticNorth;
             if (isMonitoring)
                 ReadingChanged?.Invoke(null, new CompassChangedEventArgs(new CompassData(headingMagneticNorth)));
         }

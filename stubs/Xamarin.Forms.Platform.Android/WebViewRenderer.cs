@@ -1,9 +1,9 @@
-// Stands in for the Android WebViewRenderer: a WebView placed on a page loads its address and tells the page, through Navigating and Navigated.
+// Stands in for the Android WebViewRenderer: a WebView placed on a page loads its address (or fails to, offline) and tells the page, through Navigating and Navigated.
 using System.Runtime.CompilerServices;
 
 namespace Xamarin.Forms.Platform.Android
 {
-    /// <summary>No browser engine here: a URL source counts as loaded once the main thread gets to it.</summary>
+    /// <summary>No browser engine here: a URL source counts as loaded once the main thread gets to it, or as failed while the phone is offline.</summary>
     static class WebViewRenderer
     {
         static readonly ConditionalWeakTable<WebView, object> s_watched = new ConditionalWeakTable<WebView, object>();
@@ -28,7 +28,8 @@ namespace Xamarin.Forms.Platform.Android
             var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, source.Url);
             controller.SendNavigating(navigating);
             if (!navigating.Cancel)
-                controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, source.Url, WebNavigationResult.Success));
+                controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, source.Url,
+                    global::Android.Net.ConnectivityManager.Network == null ? WebNavigationResult.Failure : WebNavigationResult.Success));
         });
     }
 }

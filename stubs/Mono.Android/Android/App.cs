@@ -15,8 +15,10 @@ namespace Android.App
     {
         static Application s_current;
 
-        /// <summary>The package name the manifest would give; the host may set it.</summary>
-        public static string PackageNameValue { get; set; } = "torvano.droid";
+        static string sPackageName;
+
+        /// <summary>The package name the app's manifest gives.</summary>
+        public static string PackageNameValue => sPackageName ?? (sPackageName = ResourceFiles.Package);
 
         /// <summary>As on Android, the documents folder (SpecialFolder.MyDocuments) is the app's own files folder.</summary>
         static Application()
@@ -86,8 +88,8 @@ namespace Android.App
         internal void PerformStop() { IsStarted = false; OnStop(); }
         internal void PerformDestroy() { IsDestroyed = true; OnDestroy(); }
 
-        /// <summary>No layout XML here: the views of the layout are made when first found by id (see View.FindViewById).</summary>
-        public virtual void SetContentView(int layoutResID) { ContentLayoutId = layoutResID; m_content.ClearChildren(); }
+        /// <summary>The views of the layout are made when first found by id (see View.FindViewById).</summary>
+        public virtual void SetContentView(int layoutResID) { ContentLayoutId = m_content.LayoutId = layoutResID; m_content.ClearChildren(); }
         public virtual void SetContentView(View view) { m_content.ClearChildren(); m_content.AddChild(view); }
 
         public T FindViewById<T>(int id) where T : View => m_content.FindViewById<T>(id);
@@ -100,7 +102,8 @@ namespace Android.App
             MainLoop.Post(() => ActivityStack.Remove(this));
         }
 
-        public void FinishAndRemoveTask() => Finish();
+        /// <summary>The app's one task ends: every activity finishes.</summary>
+        public void FinishAndRemoveTask() { foreach (var a in ActivityStack.All.ToList()) a.Finish(); }
 
         /// <summary>Runs at once on the main thread, else is queued to it.</summary>
         public void RunOnUiThread(Action action)

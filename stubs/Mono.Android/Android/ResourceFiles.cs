@@ -1,4 +1,4 @@
-// Stands in for the compiled resources of an Android app: reads the app's Resources/values*/strings.xml and Resources/layout/*.xml copied beside its assembly, by the names in its Resource class.
+// Stands in for the compiled resources of an Android app: reads the app's Resources/values*/strings.xml, Resources/layout/*.xml and Properties/AndroidManifest.xml copied beside its assembly, by the names in its Resource class.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,6 +47,22 @@ namespace Android.Runtime
             }
             return null;
         }
+
+        /// <summary>Gives a view just made the android:visibility and android:text that the layout of that id sets for the view's id.</summary>
+        public static void Apply(Android.Views.View view, int layoutId)
+        {
+            var layout = NameOf("Layout", layoutId);
+            var name = NameOf("Id", view.Id);
+            var file = Path.Combine(Folder, "layout", layout + ".xml");
+            if (layout == null || name == null || !File.Exists(file)) return;
+            var e = XDocument.Load(file).Descendants().FirstOrDefault(x => ((string)x.Attribute(s_android + "id"))?.EndsWith("/" + name) == true);
+            var visibility = (string)e?.Attribute(s_android + "visibility");
+            if (visibility != null) view.Visibility = (Android.Views.ViewStates)Enum.Parse(typeof(Android.Views.ViewStates), visibility, true);
+            if (view is Android.Widget.TextView text && e?.Attribute(s_android + "text") != null) text.Text = (string)e.Attribute(s_android + "text");
+        }
+
+        /// <summary>The package name that the app's Properties/AndroidManifest.xml, copied beside its assembly, gives.</summary>
+        public static string Package => (string)XDocument.Load(Path.Combine(Folder, "..", "Properties", "AndroidManifest.xml")).Root.Attribute("package");
 
         /// <summary>The element name the layouts give the view of that id (e.g. "ProgressBar"), or null.</summary>
         public static string LayoutTag(int id)

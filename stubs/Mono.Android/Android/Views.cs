@@ -1,4 +1,4 @@
-// Stands in for Android.Views, Android.Views.Animations, Android.Widget, Android.Graphics and Android.Appwidget: views made on first lookup by id, kept text, visibility and last animation, and a recording widget manager.
+// Stands in for Android.Views, Android.Views.Animations, Android.Widget, Android.Graphics and Android.Appwidget: views made on first lookup by id with their layout's visibility and text, kept text, visibility and last animation, and a recording widget manager.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +25,8 @@ namespace Android.Views
 
         public Context Context { get; }
         public int Id { get; set; }
+        /// <summary>The layout resource this view and the views found below it come from, or 0.</summary>
+        internal int LayoutId { get; set; }
         public ViewStates Visibility { get; set; } = ViewStates.Visible;
         /// <summary>The animation last started and not cleared (a RotateAnimation keeps its angles).</summary>
         public Animation Animation { get; private set; }
@@ -50,8 +52,9 @@ namespace Android.Views
         internal void AddChild(View view) { if (view != null) m_children[view.Id] = view; }
 
         /// <summary>
-        /// The view of that id below this one. With no layout XML, a view is made the first time its id
-        /// is asked for, of the type asked for (or LayoutInflater.ViewTypes, else View), and kept.
+        /// The view of that id below this one. A view is made the first time its id is asked for, of the
+        /// type asked for (or LayoutInflater.ViewTypes, else View), with the visibility and text its
+        /// layout gives it, and kept.
         /// </summary>
         public T FindViewById<T>(int id) where T : View => (T)Find(id, typeof(T));
 
@@ -80,7 +83,9 @@ namespace Android.Views
             var type = wanted == null || (declared != null && wanted.IsAssignableFrom(declared)) ? declared ?? typeof(View) : wanted;
             var made = Make(type, Context);
             made.Id = id;
+            made.LayoutId = LayoutId;
             if (existing != null) made.Visibility = existing.Visibility;
+            else ResourceFiles.Apply(made, LayoutId);
             m_children[id] = made;
             return made;
         }
@@ -193,7 +198,7 @@ namespace Android.Views
         /// <summary>A root view for the layout; its views are made when found by id.</summary>
         public View Inflate(int resource, ViewGroup root)
         {
-            var v = new ViewGroup(m_context);
+            var v = new ViewGroup(m_context) { LayoutId = resource };
             root?.AddChild(v);
             return v;
         }
