@@ -15,8 +15,10 @@ namespace Android.App
     {
         static Application s_current;
 
-        /// <summary>The package name the manifest would give; the host may set it.</summary>
-        public static string PackageNameValue { get; set; } = "torvano.droid";
+        static string sPackageName;
+
+        /// <summary>The package name the app's manifest gives.</summary>
+        public static string PackageNameValue => sPackageName ?? (sPackageName = ResourceFiles.Package);
 
         /// <summary>As on Android, the documents folder (SpecialFolder.MyDocuments) is the app's own files folder.</summary>
         static Application()
@@ -86,8 +88,8 @@ namespace Android.App
         internal void PerformStop() { IsStarted = false; OnStop(); }
         internal void PerformDestroy() { IsDestroyed = true; OnDestroy(); }
 
-        /// <summary>No layout XML here: the views of the layout are made when first found by id (see View.FindViewById).</summary>
-        public virtual void SetContentView(int layoutResID) { ContentLayoutId = layoutResID; m_content.ClearChildren(); }
+        /// <summary>The views of the layout are made when first found by id (see View.FindViewById).</summary>
+        public virtual void SetContentView(int layoutResID) { ContentLayoutId = m_content.LayoutId = layoutResID; m_content.ClearChildren(); }
         public virtual void SetContentView(View view) { m_content.ClearChildren(); m_content.AddChild(view); }
 
         public T FindViewById<T>(int id) where T : View => m_content.FindViewById<T>(id);
@@ -100,7 +102,8 @@ namespace Android.App
             MainLoop.Post(() => ActivityStack.Remove(this));
         }
 
-        public void FinishAndRemoveTask() => Finish();
+        /// <summary>The app's one task ends: every activity finishes.</summary>
+        public void FinishAndRemoveTask() { foreach (var a in ActivityStack.All.ToList()) a.Finish(); }
 
         /// <summary>Runs at once on the main thread, else is queued to it.</summary>
         public void RunOnUiThread(Action action)
@@ -324,21 +327,20 @@ namespace Android.App
         public void SetSound(Android.Net.Uri sound, Android.Media.AudioAttributes audioAttributes) { Sound = sound; AudioAttributes = audioAttributes; }
     }
 
-    /// <summary>Keeps the channels and the notifications shown (Active, by id) and every one posted (Posted, in order).</summary>
+    /// <summary>Keeps the channels, the notifications shown (by id, until cancelled) and every one posted (Posted, in order).</summary>
     public class NotificationManager : Java.Lang.Object
     {
         readonly Dictionary<string, NotificationChannel> m_channels = new Dictionary<string, NotificationChannel>();
-        readonly SortedDictionary<int, Notification> m_active = new SortedDictionary<int, Notification>();
+        readonly Dictionary<int, Notification> m_shown = new Dictionary<int, Notification>();
 
         internal NotificationManager() { }
 
-        public IReadOnlyDictionary<int, Notification> Active => m_active;
         public List<(int Id, Notification Notification)> Posted { get; } = new List<(int, Notification)>();
         public event Action<int, Notification> Notified;
 
         public void Notify(int id, Notification notification)
         {
-            m_active[id] = notification;
+            m_shown[id] = notification;
             Posted.Add((id, notification));
             Notified?.Invoke(id, notification);
         }
@@ -351,8 +353,8 @@ namespace Android.App
         }
 
         public NotificationChannel GetNotificationChannel(string id) => m_channels.TryGetValue(id, out var c) ? c : null;
-        public void Cancel(int id) => m_active.Remove(id);
-        public void CancelAll() => m_active.Clear();
+        public void Cancel(int id) => m_shown.Remove(id);
+        public void CancelAll() => m_shown.Clear();
     }
 
     public class Dialog : Java.Lang.Object
