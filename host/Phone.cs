@@ -45,83 +45,83 @@ namespace Torreria.Host
             public List<Shown> Items = new List<Shown>();
         }
 
-        static readonly List<string> s_events = new List<string>();
-        static readonly HttpWatch s_http = new HttpWatch();
-        static readonly object s_subscriber = new object();
-        static Phone s_current;
+        static readonly List<string> sEvents = new List<string>();
+        static readonly HttpWatch sHttp = new HttpWatch();
+        static readonly object sSubscriber = new object();
+        static Phone sCurrent;
         /// <summary>The Android permission each name stands for, as the Android screens ask for it.</summary>
         static readonly Dictionary<string, string> sAndroidPermissions = new Dictionary<string, string>
         {
             ["Camera"] = Android.Manifest.Permission.Camera,
             ["Location"] = Android.Manifest.Permission.AccessFineLocation
         };
-        static bool s_subscribed;
-        readonly Assembly m_appAssembly;
-        readonly List<object> m_dialogs = new List<object>();
-        readonly Dictionary<(Element, object), View> m_made = new Dictionary<(Element, object), View>();
-        Dictionary<int, string> m_idNames;
-        Android.App.Application m_application;
-        string m_prompt;
-        int m_toasts;
+        static bool sSubscribed;
+        readonly Assembly mAppAssembly;
+        readonly List<object> mDialogs = new List<object>();
+        readonly Dictionary<(Element, object), View> mMade = new Dictionary<(Element, object), View>();
+        Dictionary<int, string> mIdNames;
+        Android.App.Application mApplication;
+        string mPrompt;
+        int mToasts;
         int mSnackbars;
-        int m_line;
-        bool m_inCell;
+        int mLine;
+        bool mInCell;
 
         static Phone()
         {
-            System.Diagnostics.DiagnosticListener.AllListeners.Subscribe(s_http);
+            System.Diagnostics.DiagnosticListener.AllListeners.Subscribe(sHttp);
             OutsideApp.Opened += line => Event("opened " + line);
             ActivityStack.ExternalStarted += intent => Event("opened " + intent);
             MainLoop.Error += ex => Event("error: " + (ex is TargetInvocationException t ? t.InnerException : ex));
             // Forms' alerts go to the platform, which draws them; the phone made last draws them here.
-            MessagingCenter.Subscribe<Page, AlertArguments>(s_subscriber, Page.AlertSignalName, (p, a) => s_current?.m_dialogs.Add(a));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(s_subscriber, Page.ActionSheetSignalName, (p, a) => s_current?.m_dialogs.Add(a));
-            MessagingCenter.Subscribe<Page, PromptArguments>(s_subscriber, Page.PromptSignalName, (p, a) => { s_current.m_prompt = a.InitialValue; s_current.m_dialogs.Add(a); });
+            MessagingCenter.Subscribe<Page, AlertArguments>(sSubscriber, Page.AlertSignalName, (p, a) => sCurrent?.mDialogs.Add(a));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(sSubscriber, Page.ActionSheetSignalName, (p, a) => sCurrent?.mDialogs.Add(a));
+            MessagingCenter.Subscribe<Page, PromptArguments>(sSubscriber, Page.PromptSignalName, (p, a) => { sCurrent.mPrompt = a.InitialValue; sCurrent.mDialogs.Add(a); });
             // A page gets its renderer when shown; only then do its queued alerts go out.
-            MainLoop.Polling += () => s_current != null && s_current.EnablePages();
+            MainLoop.Polling += () => sCurrent != null && sCurrent.EnablePages();
         }
 
         /// <summary>appAssembly: the Android layer (default torvano.Droid), whose manifest attributes name the application and the launcher.</summary>
         public Phone(Assembly appAssembly = null)
         {
-            m_appAssembly = appAssembly ?? Assembly.Load("torvano.Droid");
-            s_current = this;
+            mAppAssembly = appAssembly ?? Assembly.Load("torvano.Droid");
+            sCurrent = this;
         }
 
         static void Event(string line)
         {
-            lock (s_events) s_events.Add(line);
+            lock (sEvents) sEvents.Add(line);
         }
 
         /// <summary>What happened outside the screen since the last call: apps opened, notifications, toasts, snackbars, errors.</summary>
         public List<string> TakeEvents()
         {
-            foreach (var t in Toast.Shown.Skip(m_toasts).ToList()) Event("toast: " + t);
-            m_toasts = Toast.Shown.Count;
+            foreach (var t in Toast.Shown.Skip(mToasts).ToList()) Event("toast: " + t);
+            mToasts = Toast.Shown.Count;
             foreach (var s in Snackbar.Shown.Skip(mSnackbars).ToList()) Event("snackbar: " + s);
             mSnackbars = Snackbar.Shown.Count;
-            lock (s_events) { var l = s_events.ToList(); s_events.Clear(); return l; }
+            lock (sEvents) { var l = sEvents.ToList(); sEvents.Clear(); return l; }
         }
 
         /// <summary>The launcher icon: creates the application once, then starts the launcher activity unless the app runs.</summary>
         public void Start()
         {
             MainLoop.BindToCurrentThread();
-            var types = m_appAssembly.GetTypes();
-            if (m_application == null)
+            var types = mAppAssembly.GetTypes();
+            if (mApplication == null)
             {
                 var appType = types.First(t => typeof(Android.App.Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null);
-                m_application = (Android.App.Application)Activator.CreateInstance(appType, IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer);
-                m_application.OnCreate();
-                if (!s_subscribed)
+                mApplication = (Android.App.Application)Activator.CreateInstance(appType, IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer);
+                mApplication.OnCreate();
+                if (!sSubscribed)
                 {
-                    s_subscribed = true;
-                    ((NotificationManager)m_application.GetSystemService(Context.NotificationService)).Notified += (id, n) => Event("notification: " + n);
+                    sSubscribed = true;
+                    ((NotificationManager)mApplication.GetSystemService(Context.NotificationService)).Notified += (id, n) => Event("notification: " + n);
                 }
             }
             // As from the launcher: a running app only comes to the front.
             var launcher = types.First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            if (ActivityStack.Current == null) m_application.StartActivity(new Intent(m_application, launcher));
+            if (ActivityStack.Current == null) mApplication.StartActivity(new Intent(mApplication, launcher));
             Settle();
         }
 
@@ -130,7 +130,7 @@ namespace Torreria.Host
         {
             ActivityStack.Reset();
             CrossFirebasePushNotification.Current.DropHandlers();
-            m_dialogs.Clear();
+            mDialogs.Clear();
         }
 
         /// <summary>Runs the main thread until it and the web calls have been quiet for a moment (or seconds have passed).</summary>
@@ -140,7 +140,7 @@ namespace Torreria.Host
             var last = DateTime.UtcNow;
             while (DateTime.UtcNow < end)
             {
-                if (MainLoop.RunPending() > 0 || s_http.Busy) last = DateTime.UtcNow;
+                if (MainLoop.RunPending() > 0 || sHttp.Busy) last = DateTime.UtcNow;
                 else if (DateTime.UtcNow - last > TimeSpan.FromMilliseconds(300)) break;
                 MainLoop.WaitForWork(TimeSpan.FromMilliseconds(20));
             }
@@ -242,8 +242,8 @@ namespace Torreria.Host
                 Draw(popup, popupLayer, 0);
                 layers.Add(popupLayer);
             }
-            m_dialogs.RemoveAll(Answered);
-            var dialog = m_dialogs.FirstOrDefault();
+            mDialogs.RemoveAll(Answered);
+            var dialog = mDialogs.FirstOrDefault();
             if (dialog != null) layers.Add(DialogLayer(dialog));
             return layers;
         }
@@ -327,7 +327,7 @@ namespace Torreria.Host
                     return;
                 case Image img:
                     // An icon shows by its file name in a list row, or when a tap on it or its row does something.
-                    if (img.Source != null && (m_inCell || Tappable(img) != null)) Add(layer, img, "(" + Source(img.Source) + ")", Source(img.Source), line);
+                    if (img.Source != null && (mInCell || Tappable(img) != null)) Add(layer, img, "(" + Source(img.Source) + ")", Source(img.Source), line);
                     return;
                 case Xamarin.Forms.Maps.Map map:
                     Add(layer, map, "(map)", null, line);
@@ -358,7 +358,7 @@ namespace Torreria.Host
             }
             var children = ((IElementController)e).LogicalChildren.ToList();
             if (line == 0 && e is Layout && children.Count > 1 && children.All(c => c is View && !(c is Layout || c is ContentView || c is ScrollView || c is ItemsView<Cell> || c is ItemsView)))
-                line = ++m_line;
+                line = ++mLine;
             foreach (var c in children) Draw(c, layer, line);
         }
 
@@ -369,9 +369,9 @@ namespace Torreria.Host
             foreach (var cell in lv.TemplatedItems.ToList())
             {
                 int first = layer.Items.Count;
-                m_inCell = true;
-                Draw(cell, layer, line != 0 ? line : ++m_line);
-                m_inCell = false;
+                mInCell = true;
+                Draw(cell, layer, line != 0 ? line : ++mLine);
+                mInCell = false;
                 if (layer.Items.Count > first) layer.Items[first].Text = "- " + layer.Items[first].Text;
             }
             if (controller.FooterElement != null) Draw(controller.FooterElement, layer, line);
@@ -380,12 +380,12 @@ namespace Torreria.Host
         /// <summary>Items of a carousel are made from its template once and kept, as a renderer would.</summary>
         View Made(ItemsView owner, object item, DataTemplate template)
         {
-            if (m_made.TryGetValue((owner, item), out var view)) return view;
+            if (mMade.TryGetValue((owner, item), out var view)) return view;
             if (template is DataTemplateSelector selector) template = selector.SelectTemplate(item, owner);
             view = (template?.CreateContent() as View) ?? new Label { Text = item?.ToString() };
             view.BindingContext = item;
             view.Parent = owner;
-            return m_made[(owner, item)] = view;
+            return mMade[(owner, item)] = view;
         }
 
         static string Source(ImageSource source) =>
@@ -413,8 +413,8 @@ namespace Torreria.Host
                 case PromptArguments pr:
                     Add(layer, null, pr.Title, pr.Title, 0);
                     Add(layer, null, pr.Message, pr.Message, 0);
-                    Add(layer, null, "{" + pr.Placeholder + ": " + m_prompt + "}", pr.Placeholder ?? "", 0, () => { });
-                    Add(layer, null, "[" + pr.Accept + "]", pr.Accept, -3, () => pr.SetResult(m_prompt));
+                    Add(layer, null, "{" + pr.Placeholder + ": " + mPrompt + "}", pr.Placeholder ?? "", 0, () => { });
+                    Add(layer, null, "[" + pr.Accept + "]", pr.Accept, -3, () => pr.SetResult(mPrompt));
                     Add(layer, null, "[" + pr.Cancel + "]", pr.Cancel, -3, () => pr.SetResult(null));
                     break;
             }
@@ -449,14 +449,14 @@ namespace Torreria.Host
 
         string IdName(int id)
         {
-            if (m_idNames == null)
+            if (mIdNames == null)
             {
-                m_idNames = new Dictionary<int, string>();
-                var ids = m_appAssembly.GetTypes().FirstOrDefault(t => t.Name == "Id" && t.DeclaringType?.Name == "Resource");
+                mIdNames = new Dictionary<int, string>();
+                var ids = mAppAssembly.GetTypes().FirstOrDefault(t => t.Name == "Id" && t.DeclaringType?.Name == "Resource");
                 foreach (var f in ids?.GetFields(BindingFlags.Public | BindingFlags.Static) ?? new FieldInfo[0])
-                    if (f.FieldType == typeof(int)) m_idNames[(int)f.GetValue(null)] = f.Name;
+                    if (f.FieldType == typeof(int)) mIdNames[(int)f.GetValue(null)] = f.Name;
             }
-            return m_idNames.TryGetValue(id, out var n) ? n : "#" + id;
+            return mIdNames.TryGetValue(id, out var n) ? n : "#" + id;
         }
 
         bool EnablePages()
@@ -538,7 +538,7 @@ namespace Torreria.Host
         public void Type(string placeholder, string text)
         {
             var s = Find(placeholder, 1, x => x.Element is InputView || x.Element is SearchBar || (x.Element == null && x.Act != null && x.Text.StartsWith("{")));
-            if (s.Element == null) { m_prompt = text; return; }
+            if (s.Element == null) { mPrompt = text; return; }
             Do(() =>
             {
                 if (s.Element is Entry en) en.Text = text;
@@ -600,8 +600,8 @@ namespace Torreria.Host
         /// <summary>The back key: a dialog is cancelled, an open side menu closes, a popup may refuse or closes; else the activity has it.</summary>
         public void Back()
         {
-            m_dialogs.RemoveAll(Answered);
-            var dialog = m_dialogs.FirstOrDefault();
+            mDialogs.RemoveAll(Answered);
+            var dialog = mDialogs.FirstOrDefault();
             var main = Xamarin.Forms.Application.Current?.MainPage;
             Page menu = null;
             if (main != null && ActivityStack.Current is Xamarin.Forms.Platform.Android.FormsAppCompatActivity) Leaf(main.Navigation.ModalStack.LastOrDefault() ?? main, ref menu);
@@ -663,7 +663,7 @@ namespace Torreria.Host
         /// <summary>The launcher updates the home-screen widget (placing it first if none is placed); returns its texts.</summary>
         public string Widget()
         {
-            var provider = m_appAssembly.GetTypes().First(t => typeof(AppWidgetProvider).IsAssignableFrom(t) && !t.IsAbstract);
+            var provider = mAppAssembly.GetTypes().First(t => typeof(AppWidgetProvider).IsAssignableFrom(t) && !t.IsAbstract);
             var context = Android.App.Application.Context;
             MainLoop.Post(() =>
             {
@@ -679,7 +679,7 @@ namespace Torreria.Host
         /// <summary>The user taps the home-screen widget.</summary>
         public void TapWidget()
         {
-            var provider = m_appAssembly.GetTypes().First(t => typeof(AppWidgetProvider).IsAssignableFrom(t) && !t.IsAbstract);
+            var provider = mAppAssembly.GetTypes().First(t => typeof(AppWidgetProvider).IsAssignableFrom(t) && !t.IsAbstract);
             var click = AppWidgetManager.ViewsOf(provider)?.Clicks.Values.FirstOrDefault() ?? throw new InvalidOperationException("No widget to tap: update it first.");
             Do(() => click.Send());
         }
@@ -733,19 +733,19 @@ namespace Torreria.Host
         /// <summary>Counts the web calls in flight, so Settle waits for their answers.</summary>
         sealed class HttpWatch : IObserver<System.Diagnostics.DiagnosticListener>, IObserver<KeyValuePair<string, object>>
         {
-            int m_inFlight;
-            long m_lastAnswer;
-            public int InFlight => Volatile.Read(ref m_inFlight);
+            int mInFlight;
+            long mLastAnswer;
+            public int InFlight => Volatile.Read(ref mInFlight);
             /// <summary>A call is in flight, or one was answered so lately that the app may still be reading it.</summary>
-            public bool Busy => InFlight > 0 || DateTime.UtcNow.Ticks - Interlocked.Read(ref m_lastAnswer) < TimeSpan.TicksPerSecond;
+            public bool Busy => InFlight > 0 || DateTime.UtcNow.Ticks - Interlocked.Read(ref mLastAnswer) < TimeSpan.TicksPerSecond;
             public void OnNext(System.Diagnostics.DiagnosticListener listener) { if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this); }
             public void OnNext(KeyValuePair<string, object> e)
             {
-                if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref m_inFlight);
+                if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref mInFlight);
                 else if (e.Key == "System.Net.Http.Response")
                 {
-                    Interlocked.Exchange(ref m_lastAnswer, DateTime.UtcNow.Ticks);
-                    Interlocked.Decrement(ref m_inFlight);
+                    Interlocked.Exchange(ref mLastAnswer, DateTime.UtcNow.Ticks);
+                    Interlocked.Decrement(ref mInFlight);
                 }
             }
             public void OnCompleted() { }

@@ -87,39 +87,39 @@ namespace Java.Util
     /// <summary>A Gregorian calendar in local time; Month is 0-based and out-of-range values roll over, as in Java.</summary>
     public class Calendar : Java.Lang.Object, IComparable<Calendar>
     {
-        DateTime m_local;
+        DateTime mLocal;
 
-        Calendar(DateTime local) { m_local = local; }
+        Calendar(DateTime local) { mLocal = local; }
 
         public static Calendar Instance => new Calendar(new Date().Local);
 
         public static Calendar GetInstance(Locale locale) => Instance;
 
-        public Date Time { get => Date.FromLocal(m_local); set => m_local = value.Local; }
+        public Date Time { get => Date.FromLocal(mLocal); set => mLocal = value.Local; }
 
-        public long TimeInMillis { get => Time.Time; set => m_local = new Date(value).Local; }
+        public long TimeInMillis { get => Time.Time; set => mLocal = new Date(value).Local; }
 
         public int Get(CalendarField field)
         {
             switch (field)
             {
-                case CalendarField.Year: return m_local.Year;
-                case CalendarField.Month: return m_local.Month - 1;
-                case CalendarField.Date: return m_local.Day;
-                case CalendarField.DayOfYear: return m_local.DayOfYear;
-                case CalendarField.DayOfWeek: return (int)m_local.DayOfWeek + 1;
-                case CalendarField.Hour: return m_local.Hour % 12;
-                case CalendarField.HourOfDay: return m_local.Hour;
-                case CalendarField.Minute: return m_local.Minute;
-                case CalendarField.Second: return m_local.Second;
-                case CalendarField.Millisecond: return m_local.Millisecond;
+                case CalendarField.Year: return mLocal.Year;
+                case CalendarField.Month: return mLocal.Month - 1;
+                case CalendarField.Date: return mLocal.Day;
+                case CalendarField.DayOfYear: return mLocal.DayOfYear;
+                case CalendarField.DayOfWeek: return (int)mLocal.DayOfWeek + 1;
+                case CalendarField.Hour: return mLocal.Hour % 12;
+                case CalendarField.HourOfDay: return mLocal.Hour;
+                case CalendarField.Minute: return mLocal.Minute;
+                case CalendarField.Second: return mLocal.Second;
+                case CalendarField.Millisecond: return mLocal.Millisecond;
                 default: throw new ArgumentException(field.ToString());
             }
         }
 
         public void Set(CalendarField field, int value)
         {
-            int y = m_local.Year, mo = m_local.Month - 1, d = m_local.Day, h = m_local.Hour, mi = m_local.Minute, s = m_local.Second, ms = m_local.Millisecond;
+            int y = mLocal.Year, mo = mLocal.Month - 1, d = mLocal.Day, h = mLocal.Hour, mi = mLocal.Minute, s = mLocal.Second, ms = mLocal.Millisecond;
             switch (field)
             {
                 case CalendarField.Year: y = value; break;
@@ -132,20 +132,20 @@ namespace Java.Util
                 case CalendarField.Millisecond: ms = value; break;
                 default: throw new ArgumentException(field.ToString());
             }
-            m_local = new DateTime(y, 1, 1).AddMonths(mo).AddDays(d - 1).AddHours(h).AddMinutes(mi).AddSeconds(s).AddMilliseconds(ms);
+            mLocal = new DateTime(y, 1, 1).AddMonths(mo).AddDays(d - 1).AddHours(h).AddMinutes(mi).AddSeconds(s).AddMilliseconds(ms);
         }
 
         public void Add(CalendarField field, int amount)
         {
             switch (field)
             {
-                case CalendarField.Year: m_local = m_local.AddYears(amount); break;
-                case CalendarField.Month: m_local = m_local.AddMonths(amount); break;
-                case CalendarField.Date: case CalendarField.DayOfYear: case CalendarField.DayOfWeek: m_local = m_local.AddDays(amount); break;
-                case CalendarField.Hour: case CalendarField.HourOfDay: m_local = m_local.AddHours(amount); break;
-                case CalendarField.Minute: m_local = m_local.AddMinutes(amount); break;
-                case CalendarField.Second: m_local = m_local.AddSeconds(amount); break;
-                case CalendarField.Millisecond: m_local = m_local.AddMilliseconds(amount); break;
+                case CalendarField.Year: mLocal = mLocal.AddYears(amount); break;
+                case CalendarField.Month: mLocal = mLocal.AddMonths(amount); break;
+                case CalendarField.Date: case CalendarField.DayOfYear: case CalendarField.DayOfWeek: mLocal = mLocal.AddDays(amount); break;
+                case CalendarField.Hour: case CalendarField.HourOfDay: mLocal = mLocal.AddHours(amount); break;
+                case CalendarField.Minute: mLocal = mLocal.AddMinutes(amount); break;
+                case CalendarField.Second: mLocal = mLocal.AddSeconds(amount); break;
+                case CalendarField.Millisecond: mLocal = mLocal.AddMilliseconds(amount); break;
                 default: throw new ArgumentException(field.ToString());
             }
         }
@@ -178,10 +178,10 @@ namespace Java.Util.Concurrent
 {
     public class TimeUnit : Java.Lang.Object
     {
-        readonly long m_millis;
-        TimeUnit(long millis) { m_millis = millis; }
+        readonly long mMillis;
+        TimeUnit(long millis) { mMillis = millis; }
         public static TimeUnit Milliseconds { get; } = new TimeUnit(1);
-        public long ToSeconds(long duration) => duration * m_millis / 1000;
+        public long ToSeconds(long duration) => duration * mMillis / 1000;
     }
 }
 
@@ -202,20 +202,20 @@ namespace Java.Text
     /// <summary>Java date patterns mapped onto .NET custom formats; "/" and ":" stay literal as in Java.</summary>
     public class SimpleDateFormat : DateFormat
     {
-        readonly string m_pattern;
-        readonly Java.Util.Locale m_locale;
+        readonly string mPattern;
+        readonly Java.Util.Locale mLocale;
 
         public SimpleDateFormat(string pattern) : this(pattern, Java.Util.Locale.Default) { }
-        public SimpleDateFormat(string pattern, Java.Util.Locale locale) { m_pattern = pattern; m_locale = locale; }
+        public SimpleDateFormat(string pattern, Java.Util.Locale locale) { mPattern = pattern; mLocale = locale; }
 
         public override Java.Util.Date Parse(string source)
         {
-            if (source != null && DateTime.TryParseExact(source.Trim(), ToNet(m_pattern), m_locale.Culture, DateTimeStyles.AllowWhiteSpaces, out var d))
+            if (source != null && DateTime.TryParseExact(source.Trim(), ToNet(mPattern), mLocale.Culture, DateTimeStyles.AllowWhiteSpaces, out var d))
                 return Java.Util.Date.FromLocal(d);
             throw new ParseException("Unparseable date: \"" + source + "\"", 0);
         }
 
-        public override string Format(Java.Util.Date date) => Apply(m_pattern, date.Local, m_locale.Culture);
+        public override string Format(Java.Util.Date date) => Apply(mPattern, date.Local, mLocale.Culture);
 
         internal static string Apply(string pattern, DateTime value, CultureInfo culture)
         {

@@ -36,27 +36,27 @@ namespace AndroidX.Core.App
 
         public class Builder : Java.Lang.Object
         {
-            readonly Android.App.Notification m_n = new Android.App.Notification();
-            public Builder(Context context, string channelId) { m_n.ChannelId = channelId; }
-            public Builder SetContentTitle(string title) { m_n.Title = title; return this; }
-            public Builder SetContentText(string text) { m_n.Text = text; return this; }
-            public Builder SetSmallIcon(int icon) { m_n.SmallIcon = icon; return this; }
-            public Builder SetSound(Android.Net.Uri sound) { m_n.Sound = sound; return this; }
-            public Builder SetAutoCancel(bool autoCancel) { m_n.AutoCancel = autoCancel; return this; }
-            public Builder SetPriority(int priority) { m_n.Priority = priority; return this; }
-            public Builder SetDefaults(int defaults) { m_n.Defaults = defaults; return this; }
-            public Android.App.Notification Build() => m_n;
+            readonly Android.App.Notification mN = new Android.App.Notification();
+            public Builder(Context context, string channelId) { mN.ChannelId = channelId; }
+            public Builder SetContentTitle(string title) { mN.Title = title; return this; }
+            public Builder SetContentText(string text) { mN.Text = text; return this; }
+            public Builder SetSmallIcon(int icon) { mN.SmallIcon = icon; return this; }
+            public Builder SetSound(Android.Net.Uri sound) { mN.Sound = sound; return this; }
+            public Builder SetAutoCancel(bool autoCancel) { mN.AutoCancel = autoCancel; return this; }
+            public Builder SetPriority(int priority) { mN.Priority = priority; return this; }
+            public Builder SetDefaults(int defaults) { mN.Defaults = defaults; return this; }
+            public Android.App.Notification Build() => mN;
         }
     }
 
     public class NotificationManagerCompat : Java.Lang.Object
     {
-        readonly NotificationManager m_manager;
-        NotificationManagerCompat(NotificationManager manager) { m_manager = manager; }
+        readonly NotificationManager mManager;
+        NotificationManagerCompat(NotificationManager manager) { mManager = manager; }
         public static NotificationManagerCompat From(Context context) => new NotificationManagerCompat((NotificationManager)context.GetSystemService(Context.NotificationService));
-        public void Notify(int id, Android.App.Notification notification) => m_manager.Notify(id, notification);
-        public void Cancel(int id) => m_manager.Cancel(id);
-        public void CancelAll() => m_manager.CancelAll();
+        public void Notify(int id, Android.App.Notification notification) => mManager.Notify(id, notification);
+        public void Cancel(int id) => mManager.Cancel(id);
+        public void CancelAll() => mManager.CancelAll();
     }
 }
 
@@ -280,9 +280,9 @@ namespace Square.Picasso
 
     public class RequestCreator : Java.Lang.Object
     {
-        readonly int m_resourceId;
-        internal RequestCreator(int resourceId) { m_resourceId = resourceId; }
-        public void Into(ImageView target) => target.SetImageResource(m_resourceId);
+        readonly int mResourceId;
+        internal RequestCreator(int resourceId) { mResourceId = resourceId; }
+        public void Into(ImageView target) => target.SetImageResource(mResourceId);
     }
 }
 
@@ -300,14 +300,14 @@ namespace Plugin.CurrentActivity
     {
         public static ICurrentActivity Current { get; } = new CrossCurrentActivity();
 
-        bool m_hooked;
+        bool mHooked;
 
         public Activity Activity { get; set; }
 
         public void Init(Application application)
         {
-            if (m_hooked) return;
-            m_hooked = true;
+            if (mHooked) return;
+            mHooked = true;
             application.RegisterActivityLifecycleCallbacks(new Callbacks(this));
         }
 
@@ -319,15 +319,15 @@ namespace Plugin.CurrentActivity
 
         class Callbacks : Java.Lang.Object, Application.IActivityLifecycleCallbacks
         {
-            readonly CrossCurrentActivity m_owner;
-            public Callbacks(CrossCurrentActivity owner) { m_owner = owner; }
-            public void OnActivityCreated(Activity activity, Bundle savedInstanceState) => m_owner.Activity = activity;
-            public void OnActivityResumed(Activity activity) => m_owner.Activity = activity;
+            readonly CrossCurrentActivity mOwner;
+            public Callbacks(CrossCurrentActivity owner) { mOwner = owner; }
+            public void OnActivityCreated(Activity activity, Bundle savedInstanceState) => mOwner.Activity = activity;
+            public void OnActivityResumed(Activity activity) => mOwner.Activity = activity;
             public void OnActivityStarted(Activity activity) { }
             public void OnActivityPaused(Activity activity) { }
             public void OnActivityStopped(Activity activity) { }
             public void OnActivitySaveInstanceState(Activity activity, Bundle outState) { }
-            public void OnActivityDestroyed(Activity activity) { if (m_owner.Activity == activity) m_owner.Activity = ActivityStack.Current; }
+            public void OnActivityDestroyed(Activity activity) { if (mOwner.Activity == activity) mOwner.Activity = ActivityStack.Current; }
         }
     }
 }

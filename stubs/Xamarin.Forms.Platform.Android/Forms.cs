@@ -12,8 +12,8 @@ namespace Xamarin.Forms
 {
     public static class Forms
     {
-        static readonly object s_lock = new object();
-        static bool s_registered;
+        static readonly object sLock = new object();
+        static bool sRegistered;
 
         public static bool IsInitialized { get; private set; }
 
@@ -22,7 +22,7 @@ namespace Xamarin.Forms
 
         public static void Init(Context activity, Bundle bundle, Assembly resourceAssembly)
         {
-            lock (s_lock)
+            lock (sLock)
             {
                 PlatformServices.LoadReferences(activity?.GetType().Assembly);
                 PlatformServices.LoadReferences(resourceAssembly);
@@ -31,9 +31,9 @@ namespace Xamarin.Forms
                 if (!(Try(() => Device.Info) is PlatformDeviceInfo))
                     Device.Info = new PlatformDeviceInfo();
                 Device.SetIdiom(TargetIdiom.Phone);
-                if (!s_registered)
+                if (!sRegistered)
                 {
-                    s_registered = true;
+                    sRegistered = true;
                     DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
                     Registrar.RegisterAll(new Type[0]);
                 }

@@ -10,13 +10,13 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>With no renderers, what is on screen is Application.Current.MainPage and its modal stack.</summary>
     public class FormsAppCompatActivity : AppCompatActivity
     {
-        Application m_application;
-        bool m_started;
-        List<Page> m_shown = new List<Page>();
+        Application mApplication;
+        bool mStarted;
+        List<Page> mShown = new List<Page>();
 
         protected void LoadApplication(Application application)
         {
-            m_application = application ?? throw new ArgumentNullException(nameof(application));
+            mApplication = application ?? throw new ArgumentNullException(nameof(application));
             Application.SetCurrentApplication(application);
             global::Android.OS.MainLoop.Polling += SendAppearing;
             // A page put on screen is attached before any later message of the main thread is handled.
@@ -33,7 +33,7 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>As page renderers do when attached to or detached from the window: pages that come on screen appear, pages that leave it disappear.</summary>
         bool SendAppearing()
         {
-            var main = m_application?.MainPage;
+            var main = mApplication?.MainPage;
             var shown = new List<Page>();
             for (var p = main == null ? null : main.Navigation.ModalStack.LastOrDefault() ?? main; p != null; )
             {
@@ -45,9 +45,9 @@ namespace Xamarin.Forms.Platform.Android
                 else p = (p as IPageContainer<Page>)?.CurrentPage;
             }
             shown.RemoveAll(p => p == null);
-            if (shown.SequenceEqual(m_shown)) return false;
-            var gone = m_shown.Except(shown).ToList();
-            m_shown = shown;
+            if (shown.SequenceEqual(mShown)) return false;
+            var gone = mShown.Except(shown).ToList();
+            mShown = shown;
             foreach (var p in gone) ((IPageController)p).SendDisappearing();
             foreach (var p in shown) ((IPageController)p).SendAppearing();
             return true;
@@ -56,21 +56,21 @@ namespace Xamarin.Forms.Platform.Android
         protected override void OnStart()
         {
             base.OnStart();
-            if (m_application == null) return;
-            if (m_started) m_application.SendResume();
-            else { m_started = true; m_application.SendStart(); }
+            if (mApplication == null) return;
+            if (mStarted) mApplication.SendResume();
+            else { mStarted = true; mApplication.SendStart(); }
         }
 
         protected override void OnStop()
         {
             base.OnStop();
-            m_application?.SendSleep();
+            mApplication?.SendSleep();
         }
 
         /// <summary>The top modal page, else the main page, may take the back key; a modal that does not is popped; else the activity ends.</summary>
         public override void OnBackPressed()
         {
-            var main = m_application?.MainPage;
+            var main = mApplication?.MainPage;
             if (main != null)
             {
                 var modal = main.Navigation.ModalStack.LastOrDefault();

@@ -16,13 +16,13 @@ namespace Xamarin.Forms.Platform.Android
 {
     class PlatformServices : IPlatformServices
     {
-        static readonly HashSet<string> s_loaded = new HashSet<string>();
-        static readonly HttpClient s_http = new HttpClient();
+        static readonly HashSet<string> sLoaded = new HashSet<string>();
+        static readonly HttpClient sHttp = new HttpClient();
 
         /// <summary>Loads the assemblies that a, and they in turn, reference, so [assembly: Dependency] in the app and its libraries is found.</summary>
         internal static void LoadReferences(Assembly a)
         {
-            if (a == null || !s_loaded.Add(a.FullName)) return;
+            if (a == null || !sLoaded.Add(a.FullName)) return;
             foreach (var name in a.GetReferencedAssemblies())
             {
                 if (name.Name.StartsWith("System", StringComparison.Ordinal) || name.Name.StartsWith("Microsoft", StringComparison.Ordinal) || name.Name == "netstandard" || name.Name == "mscorlib") continue;
@@ -72,7 +72,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public Color GetNamedColor(string name) => Color.Default;
 
-        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => s_http.GetStreamAsync(uri);
+        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => sHttp.GetStreamAsync(uri);
 
         public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage on the stand-in platform.");
 
@@ -101,23 +101,23 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>Frames every 16 ms of the stand-in clock, each moving animations on by 100 ms, so they finish quickly.</summary>
     class PlatformTicker : Ticker
     {
-        int m_generation;
-        bool m_enabled;
+        int mGeneration;
+        bool mEnabled;
 
         protected override void EnableTimer()
         {
-            if (m_enabled) return;
-            m_enabled = true;
-            int gen = ++m_generation;
+            if (mEnabled) return;
+            mEnabled = true;
+            int gen = ++mGeneration;
             MainLoop.StartTimer(TimeSpan.FromMilliseconds(16), () =>
             {
-                if (!m_enabled || gen != m_generation) return false;
+                if (!mEnabled || gen != mGeneration) return false;
                 SendSignals(100);
-                return m_enabled && gen == m_generation;
+                return mEnabled && gen == mGeneration;
             });
         }
 
-        protected override void DisableTimer() => m_enabled = false;
+        protected override void DisableTimer() => mEnabled = false;
     }
 
     class PlatformDeviceInfo : DeviceInfo

@@ -6,16 +6,16 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>No browser engine here: a URL source counts as loaded once the main thread gets to it, or as failed while the phone is offline.</summary>
     static class WebViewRenderer
     {
-        static readonly ConditionalWeakTable<WebView, object> s_watched = new ConditionalWeakTable<WebView, object>();
+        static readonly ConditionalWeakTable<WebView, object> sWatched = new ConditionalWeakTable<WebView, object>();
 
         public static void Attach(Application application) =>
             application.DescendantAdded += (s, e) => { if (e.Element is WebView view) Watch(view); };
 
         static void Watch(WebView view)
         {
-            if (!s_watched.TryGetValue(view, out _))
+            if (!sWatched.TryGetValue(view, out _))
             {
-                s_watched.Add(view, null);
+                sWatched.Add(view, null);
                 view.PropertyChanged += (s, e) => { if (e.PropertyName == WebView.SourceProperty.PropertyName) Load(view); };
             }
             Load(view);

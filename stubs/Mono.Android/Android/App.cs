@@ -13,7 +13,7 @@ namespace Android.App
 {
     public class Application : ContextWrapper
     {
-        static Application s_current;
+        static Application sCurrent;
 
         static string sPackageName;
 
@@ -27,11 +27,11 @@ namespace Android.App
             System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", System.IO.Directory.CreateDirectory(System.IO.Path.Combine(data, "files")).FullName);
         }
 
-        public Application() { s_current = this; }
-        public Application(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { s_current = this; }
+        public Application() { sCurrent = this; }
+        public Application(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { sCurrent = this; }
 
         /// <summary>The application object (the last one made, else a plain one).</summary>
-        public static Context Context => s_current ?? (s_current = new Application());
+        public static Context Context => sCurrent ?? (sCurrent = new Application());
 
         public virtual void OnCreate() { }
 
@@ -51,10 +51,10 @@ namespace Android.App
 
     public class Activity : ContextWrapper
     {
-        readonly View m_content;
-        Window m_window;
+        readonly View mContent;
+        Window mWindow;
 
-        public Activity() { m_content = new View(this) { Id = Android.Resource.Id.Content }; }
+        public Activity() { mContent = new View(this) { Id = Android.Resource.Id.Content }; }
         public Activity(IntPtr handle, JniHandleOwnership transfer) : this() { }
 
         public Intent Intent { get; set; }
@@ -65,8 +65,8 @@ namespace Android.App
         /// <summary>The layout given to SetContentView(int), or 0.</summary>
         public int ContentLayoutId { get; private set; }
         /// <summary>The activity's root view; its children are the views found by id so far.</summary>
-        public View ContentView => m_content;
-        public Window Window => m_window ?? (m_window = new Window());
+        public View ContentView => mContent;
+        public Window Window => mWindow ?? (mWindow = new Window());
         public override Context ApplicationContext => Application.Context;
         public string Title { get; set; }
 
@@ -89,11 +89,11 @@ namespace Android.App
         internal void PerformDestroy() { IsDestroyed = true; OnDestroy(); }
 
         /// <summary>The views of the layout are made when first found by id (see View.FindViewById).</summary>
-        public virtual void SetContentView(int layoutResID) { ContentLayoutId = m_content.LayoutId = layoutResID; m_content.ClearChildren(); }
-        public virtual void SetContentView(View view) { m_content.ClearChildren(); m_content.AddChild(view); }
+        public virtual void SetContentView(int layoutResID) { ContentLayoutId = mContent.LayoutId = layoutResID; mContent.ClearChildren(); }
+        public virtual void SetContentView(View view) { mContent.ClearChildren(); mContent.AddChild(view); }
 
-        public T FindViewById<T>(int id) where T : View => m_content.FindViewById<T>(id);
-        public View FindViewById(int id) => m_content.FindViewById(id);
+        public T FindViewById<T>(int id) where T : View => mContent.FindViewById<T>(id);
+        public View FindViewById(int id) => mContent.FindViewById(id);
 
         public virtual void Finish()
         {
@@ -118,11 +118,11 @@ namespace Android.App
     /// </summary>
     public static class ActivityStack
     {
-        static readonly List<Activity> s_stack = new List<Activity>();
+        static readonly List<Activity> sStack = new List<Activity>();
         internal static readonly List<Application.IActivityLifecycleCallbacks> Callbacks = new List<Application.IActivityLifecycleCallbacks>();
 
-        public static Activity Current => s_stack.LastOrDefault();
-        public static IReadOnlyList<Activity> All => s_stack;
+        public static Activity Current => sStack.LastOrDefault();
+        public static IReadOnlyList<Activity> All => sStack;
         /// <summary>Intents that no activity of the app handles, in order.</summary>
         public static List<Intent> External { get; } = new List<Intent>();
         public static event Action<Intent> ExternalStarted;
@@ -154,7 +154,7 @@ namespace Android.App
                 if (previous != null && previous.IsResumed) { previous.PerformPause(); Each(c => c.OnActivityPaused(previous)); }
                 var activity = (Activity)Activator.CreateInstance(intent.ComponentType);
                 activity.Intent = intent;
-                s_stack.Add(activity);
+                sStack.Add(activity);
                 activity.PerformCreate(null);
                 Each(c => c.OnActivityCreated(activity, null));
                 if (activity.IsFinishing) return;
@@ -171,7 +171,7 @@ namespace Android.App
             bool wasTop = Current == activity;
             if (activity.IsResumed) { activity.PerformPause(); Each(c => c.OnActivityPaused(activity)); }
             if (activity.IsStarted) { activity.PerformStop(); Each(c => c.OnActivityStopped(activity)); }
-            s_stack.Remove(activity);
+            sStack.Remove(activity);
             if (!activity.IsDestroyed) { activity.PerformDestroy(); Each(c => c.OnActivityDestroyed(activity)); }
             var top = Current;
             if (wasTop && top != null && !top.IsResumed && !top.IsFinishing)
@@ -190,8 +190,8 @@ namespace Android.App
         /// <summary>Finishes and forgets every activity at once (a fresh start between tests).</summary>
         public static void Reset()
         {
-            foreach (var a in s_stack.ToList()) { if (a.IsResumed) a.PerformPause(); if (a.IsStarted) a.PerformStop(); a.PerformDestroy(); }
-            s_stack.Clear();
+            foreach (var a in sStack.ToList()) { if (a.IsResumed) a.PerformPause(); if (a.IsStarted) a.PerformStop(); a.PerformDestroy(); }
+            sStack.Clear();
         }
     }
 
@@ -210,12 +210,12 @@ namespace Android.App
             public bool IsDue => TriggerAtMillis <= (Type == AlarmType.RtcWakeup || Type == AlarmType.Rtc ? SystemClock.CurrentTimeMillis : SystemClock.ElapsedRealtime());
         }
 
-        readonly List<Alarm> m_alarms = new List<Alarm>();
+        readonly List<Alarm> mAlarms = new List<Alarm>();
 
         internal AlarmManager() { MainLoop.Polling += FireDue; }
 
         /// <summary>The alarms set and not yet fired or cancelled.</summary>
-        public IReadOnlyList<Alarm> Alarms { get { lock (m_alarms) return m_alarms.ToList(); } }
+        public IReadOnlyList<Alarm> Alarms { get { lock (mAlarms) return mAlarms.ToList(); } }
         /// <summary>Every operation fired so far, in order.</summary>
         public List<PendingIntent> Fired { get; } = new List<PendingIntent>();
 
@@ -226,25 +226,25 @@ namespace Android.App
         /// <summary>Like Android, an alarm with an equal PendingIntent replaces the earlier one.</summary>
         void Add(AlarmType type, long trigger, long interval, PendingIntent operation)
         {
-            lock (m_alarms)
+            lock (mAlarms)
             {
-                m_alarms.RemoveAll(a => a.Operation.Equals(operation));
-                m_alarms.Add(new Alarm { Type = type, TriggerAtMillis = trigger, IntervalMillis = interval, Operation = operation });
+                mAlarms.RemoveAll(a => a.Operation.Equals(operation));
+                mAlarms.Add(new Alarm { Type = type, TriggerAtMillis = trigger, IntervalMillis = interval, Operation = operation });
             }
             MainLoop.Post(() => { });
         }
 
         public void Cancel(PendingIntent operation)
         {
-            lock (m_alarms) m_alarms.RemoveAll(a => a.Operation.Equals(operation));
+            lock (mAlarms) mAlarms.RemoveAll(a => a.Operation.Equals(operation));
         }
 
         bool FireDue()
         {
             List<Alarm> due;
-            lock (m_alarms)
+            lock (mAlarms)
             {
-                due = m_alarms.Where(a => a.IsDue).OrderBy(a => a.TriggerAtMillis).ToList();
+                due = mAlarms.Where(a => a.IsDue).OrderBy(a => a.TriggerAtMillis).ToList();
                 foreach (var a in due)
                 {
                     if (a.IntervalMillis > 0)
@@ -252,7 +252,7 @@ namespace Android.App
                         long now = a.Type == AlarmType.RtcWakeup || a.Type == AlarmType.Rtc ? SystemClock.CurrentTimeMillis : SystemClock.ElapsedRealtime();
                         while (a.TriggerAtMillis <= now) a.TriggerAtMillis += a.IntervalMillis;
                     }
-                    else m_alarms.Remove(a);
+                    else mAlarms.Remove(a);
                 }
             }
             foreach (var a in due) { Fired.Add(a.Operation); a.Operation.Send(); }
@@ -268,12 +268,12 @@ namespace Android.App
     {
         enum Kind { Activity, Broadcast }
 
-        readonly Kind m_kind;
-        readonly Context m_context;
+        readonly Kind mKind;
+        readonly Context mContext;
 
         PendingIntent(Kind kind, Context context, int requestCode, Intent intent, PendingIntentFlags flags)
         {
-            m_kind = kind; m_context = context; RequestCode = requestCode; Intent = new Intent(intent); Flags = flags;
+            mKind = kind; mContext = context; RequestCode = requestCode; Intent = new Intent(intent); Flags = flags;
         }
 
         public int RequestCode { get; }
@@ -286,13 +286,13 @@ namespace Android.App
         /// <summary>Does what the intent was made for: starts the activity or sends the broadcast.</summary>
         public void Send()
         {
-            var context = m_context ?? Application.Context;
-            if (m_kind == Kind.Activity) context.StartActivity(new Intent(Intent));
-            else if (m_kind == Kind.Broadcast) context.SendBroadcast(new Intent(Intent));
+            var context = mContext ?? Application.Context;
+            if (mKind == Kind.Activity) context.StartActivity(new Intent(Intent));
+            else if (mKind == Kind.Broadcast) context.SendBroadcast(new Intent(Intent));
         }
 
-        public override bool Equals(object obj) => obj is PendingIntent p && p.m_kind == m_kind && p.RequestCode == RequestCode && p.Intent.FilterEquals(Intent);
-        public override int GetHashCode() => HashCode.Combine(m_kind, RequestCode, Intent.Action, Intent.ComponentType);
+        public override bool Equals(object obj) => obj is PendingIntent p && p.mKind == mKind && p.RequestCode == RequestCode && p.Intent.FilterEquals(Intent);
+        public override int GetHashCode() => HashCode.Combine(mKind, RequestCode, Intent.Action, Intent.ComponentType);
     }
 
     public enum NotificationImportance { Unspecified = -1000, None = 0, Min = 1, Low = 2, Default = 3, High = 4, Max = 5 }
@@ -330,8 +330,8 @@ namespace Android.App
     /// <summary>Keeps the channels, the notifications shown (by id, until cancelled) and every one posted (Posted, in order).</summary>
     public class NotificationManager : Java.Lang.Object
     {
-        readonly Dictionary<string, NotificationChannel> m_channels = new Dictionary<string, NotificationChannel>();
-        readonly Dictionary<int, Notification> m_shown = new Dictionary<int, Notification>();
+        readonly Dictionary<string, NotificationChannel> mChannels = new Dictionary<string, NotificationChannel>();
+        readonly Dictionary<int, Notification> mShown = new Dictionary<int, Notification>();
 
         internal NotificationManager() { }
 
@@ -340,7 +340,7 @@ namespace Android.App
 
         public void Notify(int id, Notification notification)
         {
-            m_shown[id] = notification;
+            mShown[id] = notification;
             Posted.Add((id, notification));
             Notified?.Invoke(id, notification);
         }
@@ -348,13 +348,13 @@ namespace Android.App
         /// <summary>As on Android, a channel that exists keeps its sound and importance; only name and description change.</summary>
         public void CreateNotificationChannel(NotificationChannel channel)
         {
-            if (m_channels.TryGetValue(channel.Id, out var old)) { old.Name = channel.Name; old.Description = channel.Description; }
-            else m_channels[channel.Id] = channel;
+            if (mChannels.TryGetValue(channel.Id, out var old)) { old.Name = channel.Name; old.Description = channel.Description; }
+            else mChannels[channel.Id] = channel;
         }
 
-        public NotificationChannel GetNotificationChannel(string id) => m_channels.TryGetValue(id, out var c) ? c : null;
-        public void Cancel(int id) => m_shown.Remove(id);
-        public void CancelAll() => m_shown.Clear();
+        public NotificationChannel GetNotificationChannel(string id) => mChannels.TryGetValue(id, out var c) ? c : null;
+        public void Cancel(int id) => mShown.Remove(id);
+        public void CancelAll() => mShown.Clear();
     }
 
     public class Dialog : Java.Lang.Object
@@ -382,12 +382,12 @@ namespace Android.App
         public string Title { get; private set; }
         public string Message { get; private set; }
         public string PositiveText { get; private set; }
-        EventHandler<DialogClickEventArgs> m_positive;
+        EventHandler<DialogClickEventArgs> mPositive;
 
         /// <summary>What a tap on the positive button does: its handler, then the dialog closes.</summary>
         public void ClickPositive()
         {
-            m_positive?.Invoke(this, new DialogClickEventArgs(-1));
+            mPositive?.Invoke(this, new DialogClickEventArgs(-1));
             Dismiss();
         }
 
@@ -395,14 +395,14 @@ namespace Android.App
 
         public class Builder : Java.Lang.Object
         {
-            readonly AlertDialog m_dialog;
-            public Builder(Context context) { m_dialog = new AlertDialog(context); }
-            public Builder SetTitle(string title) { m_dialog.Title = title; return this; }
-            public Builder SetMessage(string message) { m_dialog.Message = message; return this; }
-            public Builder SetCancelable(bool cancelable) { m_dialog.SetCancelable(cancelable); return this; }
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { m_dialog.PositiveText = text; m_dialog.m_positive = handler; return this; }
-            public AlertDialog Create() => m_dialog;
-            public AlertDialog Show() { m_dialog.Show(); return m_dialog; }
+            readonly AlertDialog mDialog;
+            public Builder(Context context) { mDialog = new AlertDialog(context); }
+            public Builder SetTitle(string title) { mDialog.Title = title; return this; }
+            public Builder SetMessage(string message) { mDialog.Message = message; return this; }
+            public Builder SetCancelable(bool cancelable) { mDialog.SetCancelable(cancelable); return this; }
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { mDialog.PositiveText = text; mDialog.mPositive = handler; return this; }
+            public AlertDialog Create() => mDialog;
+            public AlertDialog Show() { mDialog.Show(); return mDialog; }
         }
     }
 

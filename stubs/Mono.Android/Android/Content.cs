@@ -23,15 +23,15 @@ namespace Android.Content
         public Context() { }
         public Context(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
 
-        static readonly Dictionary<string, Java.Lang.Object> s_services = new Dictionary<string, Java.Lang.Object>();
-        static readonly Dictionary<string, SharedPreferences> s_prefs = new Dictionary<string, SharedPreferences>();
+        static readonly Dictionary<string, Java.Lang.Object> sServices = new Dictionary<string, Java.Lang.Object>();
+        static readonly Dictionary<string, SharedPreferences> sPrefs = new Dictionary<string, SharedPreferences>();
 
         /// <summary>The system services are one per device.</summary>
         public virtual Java.Lang.Object GetSystemService(string name)
         {
-            lock (s_services)
+            lock (sServices)
             {
-                if (!s_services.TryGetValue(name, out var s))
+                if (!sServices.TryGetValue(name, out var s))
                 {
                     switch (name)
                     {
@@ -43,7 +43,7 @@ namespace Android.Content
                         case LayoutInflaterService: s = new Android.Views.LayoutInflater(this); break;
                         default: return null;
                     }
-                    s_services[name] = s;
+                    sServices[name] = s;
                 }
                 return s;
             }
@@ -52,9 +52,9 @@ namespace Android.Content
         /// <summary>Preferences live in memory for the life of the process, one store per name.</summary>
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
         {
-            lock (s_prefs)
+            lock (sPrefs)
             {
-                if (!s_prefs.TryGetValue(name, out var p)) s_prefs[name] = p = new SharedPreferences();
+                if (!sPrefs.TryGetValue(name, out var p)) sPrefs[name] = p = new SharedPreferences();
                 return p;
             }
         }
@@ -126,38 +126,38 @@ namespace Android.Content
 
     class SharedPreferences : Java.Lang.Object, ISharedPreferences
     {
-        readonly Dictionary<string, object> m_values = new Dictionary<string, object>();
+        readonly Dictionary<string, object> mValues = new Dictionary<string, object>();
 
-        public IDictionary<string, object> All { get { lock (m_values) return new Dictionary<string, object>(m_values); } }
-        public bool Contains(string key) { lock (m_values) return m_values.ContainsKey(key); }
+        public IDictionary<string, object> All { get { lock (mValues) return new Dictionary<string, object>(mValues); } }
+        public bool Contains(string key) { lock (mValues) return mValues.ContainsKey(key); }
         public ISharedPreferencesEditor Edit() => new Editor(this);
-        public string GetString(string key, string defValue) { lock (m_values) return m_values.TryGetValue(key, out var v) && v is string s ? s : defValue; }
-        public bool GetBoolean(string key, bool defValue) { lock (m_values) return m_values.TryGetValue(key, out var v) && v is bool b ? b : defValue; }
-        public int GetInt(string key, int defValue) { lock (m_values) return m_values.TryGetValue(key, out var v) && v is int i ? i : defValue; }
+        public string GetString(string key, string defValue) { lock (mValues) return mValues.TryGetValue(key, out var v) && v is string s ? s : defValue; }
+        public bool GetBoolean(string key, bool defValue) { lock (mValues) return mValues.TryGetValue(key, out var v) && v is bool b ? b : defValue; }
+        public int GetInt(string key, int defValue) { lock (mValues) return mValues.TryGetValue(key, out var v) && v is int i ? i : defValue; }
 
         /// <summary>Changes wait in the editor until Apply or Commit, as on Android; Clear goes first.</summary>
         class Editor : Java.Lang.Object, ISharedPreferencesEditor
         {
-            readonly SharedPreferences m_prefs;
-            readonly List<Action<Dictionary<string, object>>> m_changes = new List<Action<Dictionary<string, object>>>();
-            bool m_clear;
+            readonly SharedPreferences mPrefs;
+            readonly List<Action<Dictionary<string, object>>> mChanges = new List<Action<Dictionary<string, object>>>();
+            bool mClear;
 
-            public Editor(SharedPreferences prefs) { m_prefs = prefs; }
-            public ISharedPreferencesEditor PutString(string key, string value) { m_changes.Add(d => { if (value == null) d.Remove(key); else d[key] = value; }); return this; }
-            public ISharedPreferencesEditor PutBoolean(string key, bool value) { m_changes.Add(d => d[key] = value); return this; }
-            public ISharedPreferencesEditor PutInt(string key, int value) { m_changes.Add(d => d[key] = value); return this; }
-            public ISharedPreferencesEditor Remove(string key) { m_changes.Add(d => d.Remove(key)); return this; }
-            public ISharedPreferencesEditor Clear() { m_clear = true; return this; }
+            public Editor(SharedPreferences prefs) { mPrefs = prefs; }
+            public ISharedPreferencesEditor PutString(string key, string value) { mChanges.Add(d => { if (value == null) d.Remove(key); else d[key] = value; }); return this; }
+            public ISharedPreferencesEditor PutBoolean(string key, bool value) { mChanges.Add(d => d[key] = value); return this; }
+            public ISharedPreferencesEditor PutInt(string key, int value) { mChanges.Add(d => d[key] = value); return this; }
+            public ISharedPreferencesEditor Remove(string key) { mChanges.Add(d => d.Remove(key)); return this; }
+            public ISharedPreferencesEditor Clear() { mClear = true; return this; }
             public void Apply() => Commit();
             public bool Commit()
             {
-                lock (m_prefs.m_values)
+                lock (mPrefs.mValues)
                 {
-                    if (m_clear) m_prefs.m_values.Clear();
-                    foreach (var c in m_changes) c(m_prefs.m_values);
+                    if (mClear) mPrefs.mValues.Clear();
+                    foreach (var c in mChanges) c(mPrefs.mValues);
                 }
-                m_changes.Clear();
-                m_clear = false;
+                mChanges.Clear();
+                mClear = false;
                 return true;
             }
         }
@@ -173,7 +173,7 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionMain = "android.intent.action.MAIN";
 
-        readonly Dictionary<string, object> m_extras = new Dictionary<string, object>();
+        readonly Dictionary<string, object> mExtras = new Dictionary<string, object>();
 
         public Intent() { }
         public Intent(string action) { Action = action; }
@@ -182,7 +182,7 @@ namespace Android.Content
         public Intent(Intent other)
         {
             Action = other.Action; Data = other.Data; ComponentType = other.ComponentType; Package = other.Package; Flags = other.Flags;
-            foreach (var kv in other.m_extras) m_extras[kv.Key] = kv.Value;
+            foreach (var kv in other.mExtras) mExtras[kv.Key] = kv.Value;
         }
 
         public string Action { get; set; }
@@ -200,12 +200,12 @@ namespace Android.Content
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
 
-        public Intent PutExtra(string name, string value) { m_extras[name] = value; return this; }
-        public Intent PutExtra(string name, int value) { m_extras[name] = value; return this; }
-        public Intent PutExtra(string name, int[] value) { m_extras[name] = value; return this; }
+        public Intent PutExtra(string name, string value) { mExtras[name] = value; return this; }
+        public Intent PutExtra(string name, int value) { mExtras[name] = value; return this; }
+        public Intent PutExtra(string name, int[] value) { mExtras[name] = value; return this; }
 
-        public string GetStringExtra(string name) => m_extras.TryGetValue(name, out var v) ? v as string : null;
-        public int[] GetIntArrayExtra(string name) => m_extras.TryGetValue(name, out var v) ? v as int[] : null;
+        public string GetStringExtra(string name) => mExtras.TryGetValue(name, out var v) ? v as string : null;
+        public int[] GetIntArrayExtra(string name) => mExtras.TryGetValue(name, out var v) ? v as int[] : null;
 
         /// <summary>Android's filterEquals: action, data, type, package and class, not the extras.</summary>
         public bool FilterEquals(Intent other) =>

@@ -55,42 +55,42 @@ namespace Android.Hardware
     public class SensorManager : Java.Lang.Object
     {
         public const float GravityEarth = 9.80665f;
-        static SensorManager s_device;
-        readonly Dictionary<SensorType, Sensor> m_sensors = new Dictionary<SensorType, Sensor>();
-        readonly List<(ISensorEventListener Listener, Sensor Sensor)> m_listeners = new List<(ISensorEventListener, Sensor)>();
+        static SensorManager sDevice;
+        readonly Dictionary<SensorType, Sensor> mSensors = new Dictionary<SensorType, Sensor>();
+        readonly List<(ISensorEventListener Listener, Sensor Sensor)> mListeners = new List<(ISensorEventListener, Sensor)>();
 
-        internal SensorManager() { s_device = this; }
+        internal SensorManager() { sDevice = this; }
 
         public Sensor GetDefaultSensor(SensorType type)
         {
-            if (!m_sensors.TryGetValue(type, out var s)) m_sensors[type] = s = new Sensor(type);
+            if (!mSensors.TryGetValue(type, out var s)) mSensors[type] = s = new Sensor(type);
             return s;
         }
 
         public bool RegisterListener(ISensorEventListener listener, Sensor sensor, SensorDelay rate)
         {
             if (sensor == null) return false;
-            lock (m_listeners) m_listeners.Add((listener, sensor));
+            lock (mListeners) mListeners.Add((listener, sensor));
             return true;
         }
 
         public void UnregisterListener(ISensorEventListener listener)
         {
-            lock (m_listeners) m_listeners.RemoveAll(l => l.Listener == listener);
+            lock (mListeners) mListeners.RemoveAll(l => l.Listener == listener);
         }
 
         public void UnregisterListener(ISensorEventListener listener, Sensor sensor)
         {
-            lock (m_listeners) m_listeners.RemoveAll(l => l.Listener == listener && l.Sensor == sensor);
+            lock (mListeners) mListeners.RemoveAll(l => l.Listener == listener && l.Sensor == sensor);
         }
 
         /// <summary>A reading of the phone's sensor of that type (e.g. accelerometer m/s², magnetometer µT), queued to its listeners.</summary>
         public static void Feed(SensorType type, params float[] values)
         {
-            var device = s_device ?? (SensorManager)Android.App.Application.Context.GetSystemService(Context.SensorService);
+            var device = sDevice ?? (SensorManager)Android.App.Application.Context.GetSystemService(Context.SensorService);
             var sensor = device.GetDefaultSensor(type);
             List<ISensorEventListener> to;
-            lock (device.m_listeners) to = device.m_listeners.Where(l => l.Sensor == sensor).Select(l => l.Listener).ToList();
+            lock (device.mListeners) to = device.mListeners.Where(l => l.Sensor == sensor).Select(l => l.Listener).ToList();
             foreach (var l in to) MainLoop.Post(() => l.OnSensorChanged(new SensorEvent(sensor, (float[])values.Clone())));
         }
 
@@ -201,34 +201,34 @@ namespace Android.Locations
     {
         public const string GpsProvider = "gps";
         public const string NetworkProvider = "network";
-        static LocationManager s_device;
-        readonly List<ILocationListener> m_listeners = new List<ILocationListener>();
-        Location m_last;
+        static LocationManager sDevice;
+        readonly List<ILocationListener> mListeners = new List<ILocationListener>();
+        Location mLast;
 
-        internal LocationManager() { s_device = this; }
+        internal LocationManager() { sDevice = this; }
 
         public IList<string> GetProviders(Criteria criteria, bool enabledOnly) => new List<string> { GpsProvider, NetworkProvider };
         public string GetBestProvider(Criteria criteria, bool enabledOnly) => GpsProvider;
-        public Location GetLastKnownLocation(string provider) => m_last;
+        public Location GetLastKnownLocation(string provider) => mLast;
 
         public void RequestLocationUpdates(string provider, long minTimeMs, float minDistanceM, ILocationListener listener)
         {
-            lock (m_listeners) if (!m_listeners.Contains(listener)) m_listeners.Add(listener);
+            lock (mListeners) if (!mListeners.Contains(listener)) mListeners.Add(listener);
         }
 
         public void RemoveUpdates(ILocationListener listener)
         {
-            lock (m_listeners) m_listeners.Remove(listener);
+            lock (mListeners) mListeners.Remove(listener);
         }
 
         /// <summary>A GPS fix: kept as the last known location and queued to the listeners.</summary>
         public static void Feed(double latitude, double longitude)
         {
-            var device = s_device ?? (LocationManager)Android.App.Application.Context.GetSystemService(Context.LocationService);
+            var device = sDevice ?? (LocationManager)Android.App.Application.Context.GetSystemService(Context.LocationService);
             var fix = new Location(GpsProvider) { Latitude = latitude, Longitude = longitude, Time = SystemClock.CurrentTimeMillis };
-            device.m_last = fix;
+            device.mLast = fix;
             List<ILocationListener> to;
-            lock (device.m_listeners) to = device.m_listeners.ToList();
+            lock (device.mListeners) to = device.mListeners.ToList();
             foreach (var l in to) MainLoop.Post(() => l.OnLocationChanged(fix));
         }
     }
@@ -250,7 +250,7 @@ namespace Android.Opengl
         public IRenderer Renderer { get; private set; }
         public bool PreserveEGLContextOnPause { get; set; }
         public Rendermode RenderMode { get; set; }
-        bool m_surface;
+        bool mSurface;
 
         public void SetEGLContextClientVersion(int version) { }
         public void SetEGLConfigChooser(int redSize, int greenSize, int blueSize, int alphaSize, int depthSize, int stencilSize) { }
@@ -261,7 +261,7 @@ namespace Android.Opengl
             if (Renderer == null) return;
             MainLoop.Post(() =>
             {
-                if (!m_surface) { Renderer.OnSurfaceCreated(null, new EGLConfig()); Renderer.OnSurfaceChanged(null, 1080, 1920); m_surface = true; }
+                if (!mSurface) { Renderer.OnSurfaceCreated(null, new EGLConfig()); Renderer.OnSurfaceChanged(null, 1080, 1920); mSurface = true; }
                 Renderer.OnDrawFrame(null);
             });
         }
@@ -312,10 +312,10 @@ namespace Android.Net
 {
     public class Uri : Java.Lang.Object
     {
-        readonly string m_value;
-        Uri(string value) { m_value = value; }
+        readonly string mValue;
+        Uri(string value) { mValue = value; }
         public static Uri Parse(string uriString) => new Uri(uriString);
-        public override string ToString() => m_value;
+        public override string ToString() => mValue;
     }
 
     public enum ConnectivityType { Mobile = 0, Wifi = 1, Ethernet = 9 }
@@ -360,10 +360,10 @@ namespace Android.Media
 
         public class Builder : Java.Lang.Object
         {
-            readonly AudioAttributes m_attrs = new AudioAttributes();
-            public Builder SetUsage(AudioUsageKind usage) { m_attrs.Usage = usage; return this; }
-            public Builder SetContentType(AudioContentType contentType) { m_attrs.ContentType = contentType; return this; }
-            public AudioAttributes Build() => m_attrs;
+            readonly AudioAttributes mAttrs = new AudioAttributes();
+            public Builder SetUsage(AudioUsageKind usage) { mAttrs.Usage = usage; return this; }
+            public Builder SetContentType(AudioContentType contentType) { mAttrs.ContentType = contentType; return this; }
+            public AudioAttributes Build() => mAttrs;
         }
     }
 }

@@ -14,14 +14,14 @@ namespace Android.OS
     {
         class Timed { public DateTime Due; public TimeSpan Interval; public Func<bool> Callback; public long Seq; }
 
-        static readonly object s_lock = new object();
-        static readonly Queue<Action> s_queue = new Queue<Action>();
-        static readonly List<Timed> s_timers = new List<Timed>();
-        static readonly AutoResetEvent s_signal = new AutoResetEvent(false);
-        static long s_seq;
-        static int s_mainThreadId = -1;
-        static int s_depth;
-        static readonly MainLoopSynchronizationContext s_context = new MainLoopSynchronizationContext();
+        static readonly object sLock = new object();
+        static readonly Queue<Action> sQueue = new Queue<Action>();
+        static readonly List<Timed> sTimers = new List<Timed>();
+        static readonly AutoResetEvent sSignal = new AutoResetEvent(false);
+        static long sSeq;
+        static int sMainThreadId = -1;
+        static int sDepth;
+        static readonly MainLoopSynchronizationContext sContext = new MainLoopSynchronizationContext();
 
         /// <summary>Called once per pump round, e.g. by the alarm manager and the Forms ticker. Returns true if it did work.</summary>
         public static event Func<bool> Polling;
@@ -29,17 +29,17 @@ namespace Android.OS
         /// <summary>Errors thrown by queued actions; the loop goes on, as a host would report them.</summary>
         public static event Action<Exception> Error;
 
-        public static SynchronizationContext SynchronizationContext => s_context;
+        public static SynchronizationContext SynchronizationContext => sContext;
 
-        public static bool IsMainThread => s_mainThreadId == -1 || s_mainThreadId == System.Environment.CurrentManagedThreadId;
+        public static bool IsMainThread => sMainThreadId == -1 || sMainThreadId == System.Environment.CurrentManagedThreadId;
 
         /// <summary>Makes the calling thread the main thread (the host's loop, or a test).</summary>
-        public static void BindToCurrentThread() => s_mainThreadId = System.Environment.CurrentManagedThreadId;
+        public static void BindToCurrentThread() => sMainThreadId = System.Environment.CurrentManagedThreadId;
 
         public static void Post(Action action)
         {
-            lock (s_lock) s_queue.Enqueue(action);
-            s_signal.Set();
+            lock (sLock) sQueue.Enqueue(action);
+            sSignal.Set();
         }
 
         public static void PostDelayed(Action action, TimeSpan delay) =>
@@ -48,15 +48,15 @@ namespace Android.OS
         /// <summary>Runs callback on the main thread every interval (first after one interval) while it returns true.</summary>
         public static void StartTimer(TimeSpan interval, Func<bool> callback)
         {
-            lock (s_lock) s_timers.Add(new Timed { Due = SystemClock.Now + interval, Interval = interval, Callback = callback, Seq = s_seq++ });
-            s_signal.Set();
+            lock (sLock) sTimers.Add(new Timed { Due = SystemClock.Now + interval, Interval = interval, Callback = callback, Seq = sSeq++ });
+            sSignal.Set();
         }
 
-        public static int PendingCount { get { lock (s_lock) return s_queue.Count; } }
+        public static int PendingCount { get { lock (sLock) return sQueue.Count; } }
 
         public static DateTime? NextTimerDue
         {
-            get { lock (s_lock) { DateTime? d = null; foreach (var t in s_timers) if (d == null || t.Due < d) d = t.Due; return d; } }
+            get { lock (sLock) { DateTime? d = null; foreach (var t in sTimers) if (d == null || t.Due < d) d = t.Due; return d; } }
         }
 
         /// <summary>
@@ -65,34 +65,34 @@ namespace Android.OS
         /// </summary>
         public static int RunPending(int maxSteps = 10000)
         {
-            if (s_depth > 0 && IsMainThread) return 0;
+            if (sDepth > 0 && IsMainThread) return 0;
             BindToCurrentThread();
             var oldContext = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(s_context);
-            s_depth++;
+            SynchronizationContext.SetSynchronizationContext(sContext);
+            sDepth++;
             int ran = 0;
             try
             {
                 while (ran < maxSteps)
                 {
                     Action next = null;
-                    lock (s_lock)
+                    lock (sLock)
                     {
-                        if (s_queue.Count > 0) next = s_queue.Dequeue();
+                        if (sQueue.Count > 0) next = sQueue.Dequeue();
                         else
                         {
                             var now = SystemClock.Now;
                             Timed due = null;
-                            foreach (var t in s_timers) if (t.Due <= now && (due == null || t.Due < due.Due || (t.Due == due.Due && t.Seq < due.Seq))) due = t;
+                            foreach (var t in sTimers) if (t.Due <= now && (due == null || t.Due < due.Due || (t.Due == due.Due && t.Seq < due.Seq))) due = t;
                             if (due != null)
                             {
-                                s_timers.Remove(due);
+                                sTimers.Remove(due);
                                 next = () =>
                                 {
                                     if (due.Callback())
                                     {
                                         due.Due = SystemClock.Now + (due.Interval > TimeSpan.Zero ? due.Interval : TimeSpan.FromMilliseconds(1));
-                                        lock (s_lock) s_timers.Add(due);
+                                        lock (sLock) sTimers.Add(due);
                                     }
                                 };
                             }
@@ -114,7 +114,7 @@ namespace Android.OS
             }
             finally
             {
-                s_depth--;
+                sDepth--;
                 SynchronizationContext.SetSynchronizationContext(oldContext);
             }
             return ran;
@@ -140,7 +140,7 @@ namespace Android.OS
                 var left = due.Value - SystemClock.Now;
                 if (left < max) max = left < TimeSpan.Zero ? TimeSpan.Zero : left;
             }
-            s_signal.WaitOne(max);
+            sSignal.WaitOne(max);
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace Android.OS
         /// <summary>Drops every queued action and timer (a fresh start between tests).</summary>
         public static void Clear()
         {
-            lock (s_lock) { s_queue.Clear(); s_timers.Clear(); }
+            lock (sLock) { sQueue.Clear(); sTimers.Clear(); }
         }
 
         class MainLoopSynchronizationContext : SynchronizationContext
@@ -188,28 +188,28 @@ namespace Android.OS
     /// <summary>The device clock: real time plus an offset that the host moves forward.</summary>
     public static class SystemClock
     {
-        static readonly Stopwatch s_uptime = Stopwatch.StartNew();
-        static TimeSpan s_offset;
+        static readonly Stopwatch sUptime = Stopwatch.StartNew();
+        static TimeSpan sOffset;
 
 
         /// <summary>Local time on the device.</summary>
-        public static DateTime Now => DateTime.Now + s_offset;
+        public static DateTime Now => DateTime.Now + sOffset;
 
-        public static long CurrentTimeMillis => DateTimeOffset.UtcNow.Add(s_offset).ToUnixTimeMilliseconds();
+        public static long CurrentTimeMillis => DateTimeOffset.UtcNow.Add(sOffset).ToUnixTimeMilliseconds();
 
-        public static long ElapsedRealtime() => (long)(s_uptime.Elapsed + s_offset).TotalMilliseconds;
+        public static long ElapsedRealtime() => (long)(sUptime.Elapsed + sOffset).TotalMilliseconds;
 
 
         /// <summary>Moves the clock forward; alarms, timers and delayed posts that became due run on the next RunPending.</summary>
         public static void Advance(TimeSpan by)
         {
             if (by < TimeSpan.Zero) throw new ArgumentOutOfRangeException(nameof(by));
-            s_offset += by;
+            sOffset += by;
             MainLoop.Post(() => { });
         }
 
         /// <summary>Back to real time, as a fresh device between tests; what was set to run keeps its time.</summary>
-        public static void Reset() => s_offset = TimeSpan.Zero;
+        public static void Reset() => sOffset = TimeSpan.Zero;
     }
 
     public class Looper : Java.Lang.Object

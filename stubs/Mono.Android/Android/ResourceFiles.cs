@@ -10,8 +10,8 @@ namespace Android.Runtime
 {
     static class ResourceFiles
     {
-        static readonly XNamespace s_android = "http://schemas.android.com/apk/res/android";
-        static Dictionary<string, string> s_layoutTags;
+        static readonly XNamespace sAndroid = "http://schemas.android.com/apk/res/android";
+        static Dictionary<string, string> sLayoutTags;
 
         /// <summary>The app's generated Resource class (not Android.Resource).</summary>
         static Type ResourceClass =>
@@ -55,10 +55,10 @@ namespace Android.Runtime
             var name = NameOf("Id", view.Id);
             var file = Path.Combine(Folder, "layout", layout + ".xml");
             if (layout == null || name == null || !File.Exists(file)) return;
-            var e = XDocument.Load(file).Descendants().FirstOrDefault(x => ((string)x.Attribute(s_android + "id"))?.EndsWith("/" + name) == true);
-            var visibility = (string)e?.Attribute(s_android + "visibility");
+            var e = XDocument.Load(file).Descendants().FirstOrDefault(x => ((string)x.Attribute(sAndroid + "id"))?.EndsWith("/" + name) == true);
+            var visibility = (string)e?.Attribute(sAndroid + "visibility");
             if (visibility != null) view.Visibility = (Android.Views.ViewStates)Enum.Parse(typeof(Android.Views.ViewStates), visibility, true);
-            if (view is Android.Widget.TextView text && e?.Attribute(s_android + "text") != null) text.Text = (string)e.Attribute(s_android + "text");
+            if (view is Android.Widget.TextView text && e?.Attribute(sAndroid + "text") != null) text.Text = (string)e.Attribute(sAndroid + "text");
         }
 
         /// <summary>The package name that the app's Properties/AndroidManifest.xml, copied beside its assembly, gives.</summary>
@@ -69,7 +69,7 @@ namespace Android.Runtime
         {
             var name = NameOf("Id", id);
             if (name == null) return null;
-            if (s_layoutTags == null)
+            if (sLayoutTags == null)
             {
                 var tags = new Dictionary<string, string>();
                 var dir = Path.Combine(Folder, "layout");
@@ -77,12 +77,12 @@ namespace Android.Runtime
                     foreach (var file in Directory.GetFiles(dir, "*.xml"))
                         foreach (var e in XDocument.Load(file).Descendants())
                         {
-                            var v = (string)e.Attribute(s_android + "id");
+                            var v = (string)e.Attribute(sAndroid + "id");
                             if (v != null) tags[v.Substring(v.IndexOf('/') + 1)] = e.Name.LocalName;
                         }
-                s_layoutTags = tags;
+                sLayoutTags = tags;
             }
-            return s_layoutTags.TryGetValue(name, out var tag) ? tag : null;
+            return sLayoutTags.TryGetValue(name, out var tag) ? tag : null;
         }
     }
 }

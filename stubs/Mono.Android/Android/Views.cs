@@ -16,7 +16,7 @@ namespace Android.Views
 {
     public class View : Java.Lang.Object
     {
-        readonly Dictionary<int, View> m_children = new Dictionary<int, View>();
+        readonly Dictionary<int, View> mChildren = new Dictionary<int, View>();
 
         public View(Context context) { Context = context; }
         public View(Context context, IAttributeSet attrs) : this(context) { }
@@ -32,7 +32,7 @@ namespace Android.Views
         public Animation Animation { get; private set; }
         public IOnTouchListener TouchListener { get; private set; }
         /// <summary>The views below this one found so far, by id.</summary>
-        public IReadOnlyDictionary<int, View> Children => m_children;
+        public IReadOnlyDictionary<int, View> Children => mChildren;
 
         public event EventHandler Click;
 
@@ -48,8 +48,8 @@ namespace Android.Views
             return Click != null;
         }
 
-        internal void ClearChildren() => m_children.Clear();
-        internal void AddChild(View view) { if (view != null) m_children[view.Id] = view; }
+        internal void ClearChildren() => mChildren.Clear();
+        internal void AddChild(View view) { if (view != null) mChildren[view.Id] = view; }
 
         /// <summary>
         /// The view of that id below this one. A view is made the first time its id is asked for, of the
@@ -63,16 +63,16 @@ namespace Android.Views
         View Find(int id, Type wanted)
         {
             if (id == Id) return this;
-            foreach (var c in m_children.Values)
-                if (c.m_children.Count > 0 && c.FindExisting(id) is View deep) return Fit(deep, id, wanted);
-            m_children.TryGetValue(id, out var v);
+            foreach (var c in mChildren.Values)
+                if (c.mChildren.Count > 0 && c.FindExisting(id) is View deep) return Fit(deep, id, wanted);
+            mChildren.TryGetValue(id, out var v);
             return Fit(v, id, wanted);
         }
 
         View FindExisting(int id)
         {
-            if (m_children.TryGetValue(id, out var v)) return v;
-            foreach (var c in m_children.Values) if (c.FindExisting(id) is View d) return d;
+            if (mChildren.TryGetValue(id, out var v)) return v;
+            foreach (var c in mChildren.Values) if (c.FindExisting(id) is View d) return d;
             return null;
         }
 
@@ -86,7 +86,7 @@ namespace Android.Views
             made.LayoutId = LayoutId;
             if (existing != null) made.Visibility = existing.Visibility;
             else ResourceFiles.Apply(made, LayoutId);
-            m_children[id] = made;
+            mChildren[id] = made;
             return made;
         }
 
@@ -122,15 +122,15 @@ namespace Android.Views
 
     public class GestureDetector : Java.Lang.Object
     {
-        readonly IOnGestureListener m_listener;
+        readonly IOnGestureListener mListener;
 
-        public GestureDetector(Context context, IOnGestureListener listener) { m_listener = listener; }
+        public GestureDetector(Context context, IOnGestureListener listener) { mListener = listener; }
 
         /// <summary>Every event is taken as a whole tap: down, then single tap up.</summary>
         public bool OnTouchEvent(MotionEvent e)
         {
-            bool down = m_listener.OnDown(e);
-            return m_listener.OnSingleTapUp(e) || down;
+            bool down = mListener.OnDown(e);
+            return mListener.OnSingleTapUp(e) || down;
         }
 
         public interface IOnGestureListener
@@ -162,13 +162,13 @@ namespace Android.Views
 
     public class LayoutInflater : Java.Lang.Object
     {
-        readonly Context m_context;
+        readonly Context mContext;
 
-        internal LayoutInflater(Context context) { m_context = context; }
+        internal LayoutInflater(Context context) { mContext = context; }
 
         /// <summary>View types by id, set by the host; they come before what the layout files say.</summary>
         public static Dictionary<int, Type> ViewTypes { get; } = new Dictionary<int, Type>();
-        static readonly Dictionary<string, Type> s_byTag = new Dictionary<string, Type>();
+        static readonly Dictionary<string, Type> sByTag = new Dictionary<string, Type>();
 
         /// <summary>The type the app's layout files (Resources/layout beside its assembly) give the view of that id, or null.</summary>
         internal static Type ViewTypeOf(int id)
@@ -176,9 +176,9 @@ namespace Android.Views
             if (ViewTypes.TryGetValue(id, out var t)) return t;
             var tag = ResourceFiles.LayoutTag(id);
             if (tag == null) return null;
-            lock (s_byTag)
+            lock (sByTag)
             {
-                if (!s_byTag.TryGetValue(tag, out t))
+                if (!sByTag.TryGetValue(tag, out t))
                 {
                     var simple = tag.Substring(tag.LastIndexOf('.') + 1);
                     t = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a =>
@@ -187,7 +187,7 @@ namespace Android.Views
                     }).Where(x => x.Name == simple && typeof(View).IsAssignableFrom(x) && !x.IsAbstract)
                       .OrderByDescending(x => string.Equals(x.FullName, tag, StringComparison.OrdinalIgnoreCase)).FirstOrDefault()
                       ?? (tag.EndsWith("Layout") ? typeof(ViewGroup) : typeof(View));
-                    s_byTag[tag] = t;
+                    sByTag[tag] = t;
                 }
             }
             return t;
@@ -198,7 +198,7 @@ namespace Android.Views
         /// <summary>A root view for the layout; its views are made when found by id.</summary>
         public View Inflate(int resource, ViewGroup root)
         {
-            var v = new ViewGroup(m_context) { LayoutId = resource };
+            var v = new ViewGroup(mContext) { LayoutId = resource };
             root?.AddChild(v);
             return v;
         }
@@ -324,32 +324,32 @@ namespace Android.Appwidget
         public const string ActionAppwidgetDeleted = "android.appwidget.action.APPWIDGET_DELETED";
         public const string ExtraAppwidgetIds = "appWidgetIds";
 
-        static readonly AppWidgetManager s_instance = new AppWidgetManager();
-        static int s_nextId = 1;
-        readonly Dictionary<string, List<int>> m_ids = new Dictionary<string, List<int>>();
-        readonly Dictionary<string, RemoteViews> m_views = new Dictionary<string, RemoteViews>();
+        static readonly AppWidgetManager sInstance = new AppWidgetManager();
+        static int sNextId = 1;
+        readonly Dictionary<string, List<int>> mIds = new Dictionary<string, List<int>>();
+        readonly Dictionary<string, RemoteViews> mViews = new Dictionary<string, RemoteViews>();
 
-        public static AppWidgetManager GetInstance(Context context) => s_instance;
+        public static AppWidgetManager GetInstance(Context context) => sInstance;
 
         public int[] GetAppWidgetIds(ComponentName provider) =>
-            m_ids.TryGetValue(provider.ClassName, out var l) ? l.ToArray() : new int[0];
+            mIds.TryGetValue(provider.ClassName, out var l) ? l.ToArray() : new int[0];
 
-        public void UpdateAppWidget(ComponentName provider, RemoteViews views) => m_views[provider.ClassName] = views;
+        public void UpdateAppWidget(ComponentName provider, RemoteViews views) => mViews[provider.ClassName] = views;
         public void UpdateAppWidget(int appWidgetId, RemoteViews views)
         {
-            foreach (var kv in m_ids) if (kv.Value.Contains(appWidgetId)) m_views[kv.Key] = views;
+            foreach (var kv in mIds) if (kv.Value.Contains(appWidgetId)) mViews[kv.Key] = views;
         }
 
         /// <summary>The views last pushed for that provider class, or null.</summary>
         public static RemoteViews ViewsOf(Type provider) =>
-            s_instance.m_views.TryGetValue(Java.Lang.Class.FromType(provider).Name, out var v) ? v : null;
+            sInstance.mViews.TryGetValue(Java.Lang.Class.FromType(provider).Name, out var v) ? v : null;
 
         /// <summary>Puts a widget of that provider on the home screen: ENABLED (first one), then UPDATE, as the launcher does.</summary>
         public static int PlaceWidget(Context context, Type provider)
         {
             var key = Java.Lang.Class.FromType(provider).Name;
-            if (!s_instance.m_ids.TryGetValue(key, out var l)) s_instance.m_ids[key] = l = new List<int>();
-            int id = s_nextId++;
+            if (!sInstance.mIds.TryGetValue(key, out var l)) sInstance.mIds[key] = l = new List<int>();
+            int id = sNextId++;
             l.Add(id);
             if (l.Count == 1) context.SendBroadcast(new Intent(context, provider).SetAction(ActionAppwidgetEnabled));
             SendUpdate(context, provider);
@@ -360,7 +360,7 @@ namespace Android.Appwidget
         public static void SendUpdate(Context context, Type provider)
         {
             var intent = new Intent(context, provider).SetAction(ActionAppwidgetUpdate);
-            intent.PutExtra(ExtraAppwidgetIds, s_instance.GetAppWidgetIds(new ComponentName(context, Java.Lang.Class.FromType(provider))));
+            intent.PutExtra(ExtraAppwidgetIds, sInstance.GetAppWidgetIds(new ComponentName(context, Java.Lang.Class.FromType(provider))));
             context.SendBroadcast(intent);
         }
     }

@@ -33,17 +33,17 @@ namespace Xamarin.Plugin.Calendar.Controls
         public static readonly BindableProperty TodayFillColorProperty = Create(nameof(TodayFillColor), typeof(Color), Color.Default);
         public static readonly BindableProperty TodayOutlineColorProperty = Create(nameof(TodayOutlineColor), typeof(Color), Color.Default);
 
-        DateTime? m_shown;
+        DateTime? mShown;
 
         public Calendar()
         {
-            PrevMonthCommand = new Command(() => { m_shown = ShownMonth.AddMonths(-1); Build(); });
-            NextMonthCommand = new Command(() => { m_shown = ShownMonth.AddMonths(1); Build(); });
+            PrevMonthCommand = new Command(() => { mShown = ShownMonth.AddMonths(-1); Build(); });
+            NextMonthCommand = new Command(() => { mShown = ShownMonth.AddMonths(1); Build(); });
             Build();
         }
 
         /// <summary>The month on show: SelectedDate's, until the header's arrows turn it.</summary>
-        DateTime ShownMonth => m_shown ?? new DateTime(SelectedDate.Year, SelectedDate.Month, 1);
+        DateTime ShownMonth => mShown ?? new DateTime(SelectedDate.Year, SelectedDate.Month, 1);
         public string MonthText => ShownMonth.ToString("MMMM", Culture ?? CultureInfo.CurrentCulture);
         public int Year => ShownMonth.Year;
         public Command PrevMonthCommand { get; }
@@ -71,7 +71,7 @@ namespace Xamarin.Plugin.Calendar.Controls
 
         /// <summary>Properties that change what is shown rebuild the month; the others only take effect on the next build.</summary>
         static BindableProperty Create(string name, Type type, object defaultValue, bool rebuilds = false, BindingMode mode = BindingMode.OneWay) =>
-            BindableProperty.Create(name, type, typeof(Calendar), defaultValue, mode, propertyChanged: rebuilds ? (b, o, n) => { if (name == nameof(SelectedDate)) ((Calendar)b).m_shown = null; ((Calendar)b).Build(); } : (BindableProperty.BindingPropertyChangedDelegate)null);
+            BindableProperty.Create(name, type, typeof(Calendar), defaultValue, mode, propertyChanged: rebuilds ? (b, o, n) => { if (name == nameof(SelectedDate)) ((Calendar)b).mShown = null; ((Calendar)b).Build(); } : (BindableProperty.BindingPropertyChangedDelegate)null);
 
         void Build()
         {
