@@ -1,9 +1,11 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Android.App;
 using Android.Content;
 using FormsEssentials;
+using FormsEssentials.Helper;
 using PrayerPortal;
 using Torreria.Host;
 using Torreria.Models.Home;
@@ -48,18 +50,29 @@ namespace Torreria.Tests
         public void LanguageThenTutorialLeadToTheCityChoice()
         {
             var phone = Launch(null);
-            phone.Tap("العربية");
-            Assert.Equal(FlowDirection.RightToLeft, Top().FlowDirection);
-            Assert.Contains("حدد اللغة", phone.Screen());
-            phone.Tap("English");
-            Assert.Equal(FlowDirection.LeftToRight, Top().FlowDirection);
-            phone.Tap("ic_arrow");
-            Assert.Contains("(TutorialPage)", phone.Screen());
-            phone.Swipe();
-            phone.Swipe();
-            phone.Tap(LocalizationResources.done);
-            Assert.Contains("(CityChoicePage)", phone.Screen());
-            Assert.Equal(torvano.Models.AppLanguage.English, Settings.SelectedLanguage.Language);
+            try
+            {
+                phone.Tap("العربية");
+                Assert.Equal(FlowDirection.RightToLeft, Top().FlowDirection);
+                Assert.Contains("حدد اللغة", phone.Screen());
+                phone.Tap("English");
+                Assert.Equal(FlowDirection.LeftToRight, Top().FlowDirection);
+                phone.Tap("العربية");
+                phone.Tap("ic_arrow");
+                Assert.Contains("(TutorialPage)", phone.Screen());
+                phone.Swipe();
+                phone.Swipe();
+                phone.Tap(LocalizationResources.done);
+                Assert.Contains("(CityChoicePage)", phone.Screen());
+                Assert.Equal(torvano.Models.AppLanguage.Arabic, Settings.SelectedLanguage.Language);
+                // The cities come in the chosen language.
+                Assert.Contains("- الشارقة", TestDevice.WaitFor(phone, "- الشارقة"));
+            }
+            finally
+            {
+                LocalizationResources.Culture = new CultureInfo("en");
+                FormsConstants.AppFlowDirection = FlowDirection.LeftToRight;
+            }
         }
 
         [Fact]
@@ -80,7 +93,7 @@ namespace Torreria.Tests
             Assert.Equal(4, Store.Device(CommonUtils.DeviceId).CityId);
 
             phone.Tap("Hatta");
-            Assert.Contains("Hatta | (ic_checked)", phone.Screen());
+            Assert.Contains("Hatta | (ic_checked)", TestDevice.WaitFor(phone, "Hatta | (ic_checked)"));
         }
 
         [Fact]

@@ -20,9 +20,9 @@ using System.Linq;
 namespace torvano.ViewModels
 {
     /// <summary>
-    /// City picker. It loads the city list, detects the current location and registers the device
-    /// all at once, then saves the chosen city and replaces the main page once the server accepts
-    /// it.
+    /// City picker. It detects the current location and registers the device, loads the city list
+    /// once the registration has answered, then saves the chosen city and replaces the main page
+    /// once the server accepts it.
     /// </summary>
     public class CityChoiceViewModel : BaseViewModel, ICityPick, ISetting, ILocation, IHome
     {
@@ -70,12 +70,13 @@ namespace torvano.ViewModels
                         if (IsShowLoader)
                             DependencyService.Get<ICommonUtils>().ShowLoading("", "");
                     
-                        // The three calls are started one after another, and their callbacks can
+                        // The two calls are started one after another, and their callbacks can
                         // return in any order. Location detection writes Settings.Location, which
                         // onCityPickSuccess reads to choose the highlighted city; a detection that
-                        // comes after the list marks its city itself.
+                        // comes after the list marks its city itself. The city list carries no
+                        // language, so it is asked for once the login has told the server the
+                        // device's language.
                         mlocationcontroller.callLocationDetectionAPI("", "", Settings.SelectedLanguage.Code);
-                        mcityController.callCityPickAPI(CommonUtils.DeviceId, 1);
 
                         string fcmToken = Settings.FCMToken;
                         // Login is always called with a non-empty token; the fixed placeholder
@@ -345,8 +346,9 @@ namespace torvano.ViewModels
         #region Logic methods
 
         /// <summary>
-        /// Saves the login result, user id and moon sync value. A null loginModel throws, and the
-        /// catch logs it.
+        /// Asks for the city list, which the server now names in the device's language, and saves
+        /// the login result, user id and moon sync value. A null loginModel throws, and the catch
+        /// logs it.
         /// </summary>
         public void onLoginSuccess(LoginModel loginModel)
         {
@@ -354,6 +356,7 @@ namespace torvano.ViewModels
             {
                 try
                 {
+                    mcityController.callCityPickAPI(CommonUtils.DeviceId, 1);
                     Settings.LoginModel = loginModel;
                     Settings.UserId = loginModel.UserId;
                     Settings.MoonSync = loginModel.Moon;
@@ -368,7 +371,8 @@ namespace torvano.ViewModels
 
         public void onLoginFailure(string message)
         {
-     
+            // The list still comes, in the server's own language.
+            mcityController.callCityPickAPI(CommonUtils.DeviceId, 1);
         }
 
         public void onPrayerTimeSuccess(List<Prayer> prayerTime)
