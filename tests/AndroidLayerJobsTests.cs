@@ -63,8 +63,10 @@ namespace Torreria.Tests
             Assert.All(rows, r => Assert.Single(prayers, p => p.PGDate == r.PGDate && p.PrayerTypeId == r.PrayerTypeId));
             Assert.All(alarms, a => Assert.Equal(0, a.TriggerAtMillis % 60000));
 
-            // Dhuhr rings with the azan (sound 3); Asr is switched off after its alarm was set.
-            Settings.SelectedPrayerTime = new List<Prayer> { new Prayer { PrayerTypeId = 3, PrayerType = "Dhuhr", SoundId = "3" } };
+            // Dhuhr rings with the azan (sound 3), Fajr's iqamah ten minutes after it; Asr is switched off after its alarm was set.
+            Settings.SelectedPrayerTime = new List<Prayer> { new Prayer { PrayerTypeId = 3, PrayerType = "Dhuhr", SoundId = "3" },
+                new Prayer { PrayerTypeId = 1, PrayerType = "Fajr", SoundId = "5", IsIkamaEnable = true, IkamaMinAfterPrayer = 10 } };
+            torvano.Helpers.CommonUtils.LocalNotification();
             Settings.PrayerNotificationModelList = Settings.PrayerNotificationModelList.Select(x => new PrayerNotificationModel { Id = x.Id, NameEn = x.NameEn, NameAr = x.NameAr, IsTrue = x.Id != 4 }).ToList();
             var tomorrow = SystemClock.Now.Date.AddDays(1).ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
             var maghrib = alarms[prayers.FindIndex(p => p.PGDate == tomorrow && p.PrayerTypeId == 5)];
@@ -76,6 +78,10 @@ namespace Torreria.Tests
             Assert.Equal(new[] { "TORRERIA-Notification-3" }, posted.Where(n => n.Text.Contains(" Dhuhr ")).Select(n => n.ChannelId).Distinct());
             Assert.EndsWith("/raw/azan", Notifications.GetNotificationChannel("TORRERIA-Notification-3").Sound.ToString());
             Assert.DoesNotContain(posted, n => n.Text.Contains(" Asr "));
+            // The iqamah has its own notification: the adhan it follows stays shown.
+            var fajr = Notifications.Posted.Skip(before).Where(p => p.Notification.Text.Contains(" Fajr ")).ToList();
+            Assert.Contains(fajr, p => p.Notification.Title == GlobalSettings.HearIqamahAdhan);
+            Assert.All(fajr, p => Assert.Same(p.Notification, Notifications.Active[p.Id]));
         }
 
         [Fact]

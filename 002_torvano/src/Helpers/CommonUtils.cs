@@ -250,9 +250,12 @@ namespace torvano.Helpers
                         && Enum.IsDefined(typeof(PrayerEnums), prayer.PrayerTypeId)
                         && prayerTime.AddMinutes(setting.IkamaMinAfterPrayer) > now)
                     {
+                        // The iqamah has its own alarm and notification id, counted down from the
+                        // top so that it meets no prayer's id.
                         service.LocalNotification(new Prayer
                         {
                             PrayerTimeId = prayer.PrayerTimeId,
+                            PrayerWithIKamahId = (int.MaxValue - prayer.PrayerTimeId).ToString(),
                             PrayerTypeId = IqamahTypeId,
                             PrayerType = prayer.PrayerType,
                             PGDate = prayer.PGDate,
