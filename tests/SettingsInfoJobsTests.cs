@@ -137,6 +137,7 @@ namespace Torreria.Tests
                 Assert.Equal(FlowDirection.RightToLeft, Xamarin.Forms.Application.Current.MainPage.FlowDirection);
                 phone.Wait(1.2);
                 phone.Menu();
+                Assert.Contains("\n" + DateTime.Today.ToString("dd MMMM yyyy", new CultureInfo("ar-AE")) + "\n", phone.Screen());
                 phone.Tap("الإعدادات");
                 phone.Tap("تغيير موقعي");
                 Assert.Contains("- دبي", TestDevice.WaitFor(phone, "- دبي"));

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using FormsEssentials;
 using torvano.AppResources;
 using torvano.Helpers;
@@ -38,7 +39,7 @@ namespace torvano.ViewModels
                     var moonData = Settings.MoonData;
                     if (moonData != null)
                     {
-                        return CommonUtils.ToConvertDateToString(CommonUtils.ToGetDateFormat(moonData.MoonGDate, "MM/dd/yyyy"), "dd MMMM yyyy");
+                        return CommonUtils.ToGetDateFormat(moonData.MoonGDate, "MM/dd/yyyy").ToString("dd MMMM yyyy", GlobalSettings.Language == Models.AppLanguage.English ? CultureInfo.CurrentCulture : new CultureInfo("ar-AE"));
                     }
                 }
                 catch (Exception ex)

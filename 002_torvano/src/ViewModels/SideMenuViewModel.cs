@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using FormsEssentials;
 using torvano.AppResources;
 using torvano.Helpers;
@@ -126,7 +127,7 @@ namespace torvano.ViewModels
                 Name = moonData.MoonName;
                 Percentage = moonData.MoonPercentage + "%";
                 Description = LocalizationResources.moon;
-                LastUpdate = CommonUtils.ToConvertDateToString(CommonUtils.ToGetDateFormat(moonData.MoonGDate, "MM/dd/yyyy"), "dd MMMM yyyy");
+                LastUpdate = CommonUtils.ToGetDateFormat(moonData.MoonGDate, "MM/dd/yyyy").ToString("dd MMMM yyyy", GlobalSettings.Language == Models.AppLanguage.English ? CultureInfo.CurrentCulture : new CultureInfo("ar-AE"));
             }
             catch (Exception ex)
             {
