@@ -114,6 +114,7 @@ namespace Torreria.Tests
             OpenMenu(phone);
             phone.Tap(LocalizationResources.islamiccalendar);
             phone.PickDate(new DateTime(2080, 1, 1));
+            Assert.Contains(LocalizationResources.prayerErrorMsg, TestDevice.WaitFor(phone, LocalizationResources.prayerErrorMsg));
             phone.Tap(LocalizationResources.ok);
             phone.Tap("ic_pdf");
             phone.Tap(LocalizationResources.gregorianCalendar);

@@ -214,6 +214,8 @@ namespace PrayerPortal
             var city = Store.FindCity(f.Int("city_id"));
             if (city == null) return NoCity(ar);
             if (f.Date("g_date") is not DateTime day) return Fail(400, L(ar, "Invalid date", "تاريخ غير صالح"));
+            // Outside the Hijri calendar's range, as for a timetable: success without data, which the calendar shows as a day with no prayers, event or quote.
+            if (day < Store.Uq.MinSupportedDateTime || day.AddYears(1) > Store.Uq.MaxSupportedDateTime) return new { code = 200, message = L(ar, "No data", "لا توجد بيانات"), data = new { } };
             var hijri = Store.Hijri(day);
             var quote = Store.Quotes[(int)(day - new DateTime(2000, 1, 1)).TotalDays % Store.Quotes.Count];
             return Ok(new
