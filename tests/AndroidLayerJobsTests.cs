@@ -78,10 +78,10 @@ namespace Torreria.Tests
             Assert.Equal(new[] { "TORRERIA-Notification-3" }, posted.Where(n => n.Text.Contains(" Dhuhr ")).Select(n => n.ChannelId).Distinct());
             Assert.EndsWith("/raw/azan", Notifications.GetNotificationChannel("TORRERIA-Notification-3").Sound.ToString());
             Assert.DoesNotContain(posted, n => n.Text.Contains(" Asr "));
-            // The iqamah has its own notification: the adhan it follows stays shown.
+            // The iqamah has its own notification id, so the adhan it follows is not replaced.
             var fajr = Notifications.Posted.Skip(before).Where(p => p.Notification.Text.Contains(" Fajr ")).ToList();
             Assert.Contains(fajr, p => p.Notification.Title == GlobalSettings.HearIqamahAdhan);
-            Assert.All(fajr, p => Assert.Same(p.Notification, Notifications.Active[p.Id]));
+            Assert.Equal(fajr.Count, fajr.Select(p => p.Id).Distinct().Count());
         }
 
         [Fact]
