@@ -25,23 +25,6 @@ namespace Torreria.Tests
         static AlarmManager Alarms => (AlarmManager)Android.App.Application.Context.GetSystemService(Context.AlarmService);
         static NotificationManager Notifications => (NotificationManager)Android.App.Application.Context.GetSystemService(Context.NotificationService);
 
-        /// <summary>Home of a fresh app in Dubai, with no alarm left from before.</summary>
-        static Phone StartAtHome()
-        {
-            TestDevice.Reset();
-            Settings.Location = new Torreria.Models.City.Location { CityName = "Dubai", CityId = 1 };
-            Settings.AppRated = true;
-            Xamarin.Essentials.Geolocation.Current = new Xamarin.Essentials.Location(25.2048, 55.2708);
-            foreach (var a in Alarms.Alarms) Alarms.Cancel(a.Operation);
-            var phone = new Phone();
-            phone.Start();
-            TestDevice.WaitForHome(phone);
-            // Home shuts the side menu once more a second after it shows.
-            phone.Wait(1.2);
-            phone.TakeEvents();
-            return phone;
-        }
-
         /// <summary>The next test finds the device clock at real time and no alarm of these.</summary>
         public void Dispose()
         {
@@ -55,7 +38,7 @@ namespace Torreria.Tests
         [Fact]
         public void PrayerAlarmsPostTheNotificationWithTheChosenSoundUnlessSwitchedOff()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome();
             var alarms = Alarms.Alarms.Where(a => a.Type == AlarmType.RtcWakeup).ToList();
             var prayers = alarms.Select(PrayerOf).ToList();
             // One exact alarm per prayer to come, at its minute (the device clock may be ahead of the app's from earlier tests).
@@ -87,7 +70,7 @@ namespace Torreria.Tests
         [Fact]
         public void AnAlarmMoreThanTenMinutesLatePostsNothing()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome();
             foreach (var a in Alarms.Alarms) Alarms.Cancel(a.Operation);
             // A time already passed is set for the next day, and when it rings the prayer is a day old.
             var past = DateTime.Now.AddMinutes(-15);
@@ -105,7 +88,7 @@ namespace Torreria.Tests
         [Fact]
         public void WidgetShowsTheStoredPrayersEachInItsRowAndOpensTheApp()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome();
             var rows = DataManager<Prayer>.Instance.GetAll();
             var today = rows.Where(p => p.PGDate == DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture)).ToList();
             // After Isha the widget shows tomorrow.
@@ -132,7 +115,7 @@ namespace Torreria.Tests
         [Fact]
         public void ArQiblaTurnsTheDialToTheHeadingAndPointsToMecca()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome();
             phone.Gps(25.2048, 55.2708);
             phone.Tap("ic_group");
             phone.Tap("ic_ar");
@@ -171,7 +154,7 @@ namespace Torreria.Tests
         [Fact]
         public void ArMoonShowsTodaysMoonOnlineAndOfflineAndFollowsTheSensors()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome();
             var moon = Settings.MoonData;
             int image = (int)typeof(Resource.Drawable).GetField(moon.MoonImage.Replace(".png", "")).GetValue(null);
             phone.Menu();

@@ -18,18 +18,6 @@ namespace Torreria.Tests
     /// <summary>The Islamic calendar, timetable PDF, events, quotes and moon jobs, driven as the host does, from Home with a saved city.</summary>
     public class CalendarJobsTests
     {
-        static Phone Start()
-        {
-            TestDevice.Reset();
-            Settings.Location = new Torreria.Models.City.Location { CityName = "Dubai", CityId = 1 };
-            Settings.AppRated = true;
-            var phone = new Phone();
-            phone.Start();
-            TestDevice.WaitForHome(phone);
-            phone.TakeEvents();
-            return phone;
-        }
-
         /// <summary>The page on show: a pushed page, else the side-menu page's detail.</summary>
         static Page Top()
         {
@@ -54,7 +42,7 @@ namespace Torreria.Tests
         [Fact]
         public void CalendarShowsTheDaysHijriDatePrayersEventAndQuoteInBothOrientations()
         {
-            var phone = Start();
+            var phone = TestDevice.StartAtHome();
             try
             {
                 phone.Tap(((HomeViewModel)Top().BindingContext).Time);
@@ -91,7 +79,7 @@ namespace Torreria.Tests
         [Fact]
         public void TimetablePdfIsMadeDownloadedSavedUnderItsNameAndOpened()
         {
-            var phone = Start();
+            var phone = TestDevice.StartAtHome();
             OpenMenu(phone);
             phone.Tap(LocalizationResources.islamiccalendar);
             phone.PickDate(new DateTime(2027, 1, 5));
@@ -110,7 +98,7 @@ namespace Torreria.Tests
         [Fact]
         public void TimetableWithNoDataForThePeriodSaysSo()
         {
-            var phone = Start();
+            var phone = TestDevice.StartAtHome();
             OpenMenu(phone);
             phone.Tap(LocalizationResources.islamiccalendar);
             phone.PickDate(new DateTime(2080, 1, 1));
@@ -125,7 +113,7 @@ namespace Torreria.Tests
         [Fact]
         public void HolidaysPageOnScrollingAndSharesTheTappedEvent()
         {
-            var phone = Start();
+            var phone = TestDevice.StartAtHome();
             OpenMenu(phone);
             phone.Tap(LocalizationResources.religiousHolidaysEvents);
             var vm = (ReligiousHolidaysEventsViewModel)Top().BindingContext;
@@ -144,7 +132,7 @@ namespace Torreria.Tests
         [Fact]
         public void QuotesPageSharesTheTappedQuote()
         {
-            var phone = Start();
+            var phone = TestDevice.StartAtHome();
             OpenMenu(phone);
             phone.Tap(LocalizationResources.quotes);
             TestDevice.Until(phone, () => phone.Screen().Contains("Intentions"));
@@ -158,7 +146,7 @@ namespace Torreria.Tests
         [Fact]
         public void MoonPageShowsThePhaseRiseAndSetByDayAndWeekAndFromStoreOffline()
         {
-            var phone = Start();
+            var phone = TestDevice.StartAtHome();
             try
             {
                 OpenMenu(phone);

@@ -24,25 +24,10 @@ namespace Torreria.Tests
             Xamarin.Essentials.Permissions.SetDenied("Camera", false);
         }
 
-        static Phone StartInDubai()
-        {
-            TestDevice.Reset();
-            Settings.Location = new Torreria.Models.City.Location { CityName = "Dubai", CityId = 1 };
-            Settings.AppRated = true;
-            Geolocation.Current = new Xamarin.Essentials.Location(25.2, 55.27);
-            var phone = new Phone();
-            phone.Start();
-            TestDevice.WaitForHome(phone);
-            // MainMasterPage shuts the side menu a second after it starts.
-            phone.Wait(1.2);
-            phone.TakeEvents();
-            return phone;
-        }
-
         [Fact]
         public void QiblaDialFollowsTheCompassAndTheArButtonNeedsInternetAndCamera()
         {
-            var phone = StartInDubai();
+            var phone = TestDevice.StartAtHome();
             phone.Tap("ic_group");
             phone.Heading(30);
             Assert.Contains("(QiblaPage)", phone.Screen());
@@ -75,7 +60,7 @@ namespace Torreria.Tests
         [Fact]
         public void NearestMosquesListPagesMapFilterAndDirections()
         {
-            var phone = StartInDubai();
+            var phone = TestDevice.StartAtHome();
             phone.Tap("Al Farooq Omar Bin Al Khattab Mosque");
             Assert.Contains("opened launcher: http://maps.google.com/maps?saddr=&daddr=25.183,55.24", phone.TakeEvents());
             phone.Menu();

@@ -19,22 +19,6 @@ namespace Torreria.Tests
     /// <summary>Side menu, search, settings and language, info, chat, push messages, update and rating: driven as the host does, from Home with a saved city.</summary>
     public class SettingsInfoJobsTests
     {
-        static Phone StartAtHome(bool rated = true)
-        {
-            TestDevice.Reset();
-            Settings.Location = new Torreria.Models.City.Location { CityName = "Dubai", CityId = 1 };
-            Settings.AppRated = rated;
-            Settings.IsAppFirst = false;
-            Geolocation.Current = new Location(25.2, 55.27);
-            var phone = new Phone();
-            phone.Start();
-            TestDevice.WaitForHome(phone);
-            // The main page closes its menu once more a second after it is made.
-            phone.Wait(1.2);
-            phone.TakeEvents();
-            return phone;
-        }
-
         /// <summary>Leaves the app with the back key and starts it again from the launcher.</summary>
         static void Restart(Phone phone)
         {
@@ -47,7 +31,7 @@ namespace Torreria.Tests
         [Fact]
         public void SideMenuAndTheLandscapeMenuOpenEachPage()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome(firstLaunch: false);
             phone.Tap("ic_menu");
             var menu = phone.Screen();
             Assert.Contains("-- menu --", menu);
@@ -77,7 +61,7 @@ namespace Torreria.Tests
         [Fact]
         public void SearchFiltersTheFeaturesAndOpensTheOneTapped()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome(firstLaunch: false);
             phone.Tap("ic_search");
             phone.Type("Search", "cal");
             var found = phone.Screen();
@@ -91,7 +75,7 @@ namespace Torreria.Tests
         [Fact]
         public void SearchMarksTheFeatureInTheSideMenu()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome(firstLaunch: false);
             phone.Tap("ic_search");
             phone.Type("Search", "about");
             phone.Tap("About Torreria");
@@ -103,7 +87,7 @@ namespace Torreria.Tests
         [Fact]
         public void SettingsSaveTheClockAndOpenLocationLanguageHelpAndShare()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome(firstLaunch: false);
             try
             {
                 phone.Menu();
@@ -150,7 +134,7 @@ namespace Torreria.Tests
         [Fact]
         public void InfoShowsAboutAppsAndContactRows()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome(firstLaunch: false);
             phone.Menu();
             phone.Tap("Torreria");
             phone.Tap("About Torreria", 2);
@@ -176,7 +160,7 @@ namespace Torreria.Tests
         [Fact]
         public void ChatLoadsTheWebPageOfTheLanguage()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome(firstLaunch: false);
             phone.Menu();
             phone.Tap("Live Chat");
             var screen = phone.Screen();
@@ -187,7 +171,7 @@ namespace Torreria.Tests
         [Fact]
         public void PushTopicTokenAndOpenedMessage()
         {
-            var phone = StartAtHome();
+            var phone = TestDevice.StartAtHome(firstLaunch: false);
             Assert.Contains("general", CrossFirebasePushNotification.Current.SubscribedTopics);
             var before = Xamarin.Forms.Application.Current.MainPage;
             CrossFirebasePushNotification.Current.RaiseTokenRefresh("token-14");
@@ -202,7 +186,7 @@ namespace Torreria.Tests
         [Fact]
         public void UpdateAlertThenRatingPopup()
         {
-            var phone = StartAtHome(rated: false);
+            var phone = TestDevice.StartAtHome(rated: false, firstLaunch: false);
             try
             {
                 var first = phone.Screen();

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Android.App;
+using Android.Content;
 using Android.OS;
 using Torreria.Host;
 using torvano.Helpers;
@@ -21,6 +22,27 @@ namespace Torreria.Tests
             ActivityStack.Reset();
             MainLoop.Clear();
             Settings.ClearEverything();
+        }
+
+        /// <summary>
+        /// Home of a fresh app with Dubai saved, in Dubai, with no alarm left from before. The side-menu
+        /// page shuts its menu once more a second after it starts, so that second is waited out too.
+        /// </summary>
+        public static Phone StartAtHome(bool rated = true, bool firstLaunch = true)
+        {
+            Reset();
+            var alarms = (AlarmManager)Application.Context.GetSystemService(Context.AlarmService);
+            foreach (var a in alarms.Alarms) alarms.Cancel(a.Operation);
+            Settings.Location = new Torreria.Models.City.Location { CityName = "Dubai", CityId = 1 };
+            Settings.AppRated = rated;
+            Settings.IsAppFirst = firstLaunch;
+            Xamarin.Essentials.Geolocation.Current = new Xamarin.Essentials.Location(25.2, 55.27);
+            var phone = new Phone();
+            phone.Start();
+            WaitForHome(phone);
+            phone.Wait(1.2);
+            phone.TakeEvents();
+            return phone;
         }
 
         /// <summary>Home's day comes by a chain of web calls; a test on Home waits for its prayer strip, and the alarms set just after it shows.</summary>
