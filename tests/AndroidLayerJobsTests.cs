@@ -65,6 +65,26 @@ namespace Torreria.Tests
             var fajr = Notifications.Posted.Skip(before).Where(p => p.Notification.Text.Contains(" Fajr ")).ToList();
             Assert.Contains(fajr, p => p.Notification.Title == GlobalSettings.HearIqamahAdhan);
             Assert.Equal(fajr.Count, fajr.Select(p => p.Id).Distinct().Count());
+
+            // Removing all pending notifications cancels their alarms (Isha's to come) and forgets them.
+            Assert.Contains(Alarms.Alarms, a => a.Type == AlarmType.RtcWakeup);
+            DependencyService.Get<ILocalNotificationService>().RemoveAllPendingNotification();
+            Assert.Empty(Settings.LocalNotificationList);
+            Assert.DoesNotContain(Alarms.Alarms, a => a.Type == AlarmType.RtcWakeup);
+
+            // Below Android O a prayer set to silent (sound 0) posts its notification with no sound.
+            Settings.SelectedPrayerTime = new List<Prayer> { new Prayer { PrayerTypeId = 5, PrayerType = "Maghrib", SoundId = "0" } };
+            Build.VERSION.SdkInt = BuildVersionCodes.N;
+            try
+            {
+                DependencyService.Get<ILocalNotificationService>().LocalNotification(new Prayer { PrayerTimeId = 7002, PrayerTypeId = 5, PrayerType = "Maghrib", FinalDateTime = DateTime.Now });
+                phone.Advance(TimeSpan.FromDays(1));
+                Assert.Null(Notifications.Posted.Last(p => p.Id == 7002).Notification.Sound);
+            }
+            finally
+            {
+                Build.VERSION.SdkInt = BuildVersionCodes.Tiramisu;
+            }
         }
 
         [Fact]
@@ -110,6 +130,15 @@ namespace Torreria.Tests
             phone.Settle();
             Assert.IsType<MainActivity>(ActivityStack.Current);
             Assert.Contains("(HomePage)", phone.Screen());
+
+            // Taking the last widget off stops its wake-up alarm.
+            var context = Android.App.Application.Context;
+            var provider = typeof(torvano.Droid.AppWidget.AppWidget);
+            bool Wakeup(AlarmManager.Alarm a) => a.Operation.Intent.Action == "ae.gov.torreria.PrayerTimings.WIDGET_WAKEUP";
+            Assert.Contains(Alarms.Alarms, Wakeup);
+            MainLoop.Post(() => { foreach (var id in AppWidgetManager.GetInstance(context).GetAppWidgetIds(new ComponentName(context, Java.Lang.Class.FromType(provider)))) AppWidgetManager.RemoveWidget(context, provider, id); });
+            phone.Settle();
+            Assert.DoesNotContain(Alarms.Alarms, Wakeup);
         }
 
         [Fact]
@@ -134,6 +163,14 @@ namespace Torreria.Tests
             screen = phone.Screen();
             Assert.InRange(float.Parse(System.Text.RegularExpressions.Regex.Match(screen, @"imageViewCompass: \(rotate \S+ -> (\S+)\)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), -301, -299);
             Assert.Contains("viewyaw\nviewyawleft: (invisible)\n", screen);
+
+            // From Honolulu, more than 180° west of Mecca, facing north: the needle shows Mecca at 336°.
+            phone.Back();
+            phone.Gps(21.3069, -157.8583);
+            phone.Tap("ic_ar");
+            phone.Accelerometer(0, 0, 9.8f);
+            phone.Magnetometer(0, 30, -40);
+            Assert.Matches(@"imageViewNeedle: \(rotate \S+ -> 336\)", phone.Screen());
 
             // With location refused, the screen says so and its OK ends the app.
             phone.Back();

@@ -153,6 +153,19 @@ namespace Java.Util
         public int CompareTo(Calendar other) => TimeInMillis.CompareTo(other.TimeInMillis);
     }
 
+    /// <summary>A time zone by its id; like Java, an unknown id gives GMT.</summary>
+    public class TimeZone : Java.Lang.Object
+    {
+        TimeZone(TimeZoneInfo info) { Info = info; }
+        internal TimeZoneInfo Info { get; }
+
+        public static TimeZone GetTimeZone(string id)
+        {
+            try { return new TimeZone(TimeZoneInfo.FindSystemTimeZoneById(id)); }
+            catch (TimeZoneNotFoundException) { return new TimeZone(TimeZoneInfo.Utc); }
+        }
+    }
+
     public class Locale : Java.Lang.Object
     {
         public Locale(string language) : this(language, "") { }
@@ -197,6 +210,8 @@ namespace Java.Text
     {
         public abstract Java.Util.Date Parse(string source);
         public abstract string Format(Java.Util.Date date);
+        /// <summary>The zone dates are read and written in; null is the device's own.</summary>
+        public Java.Util.TimeZone TimeZone { get; set; }
     }
 
     /// <summary>Java date patterns mapped onto .NET custom formats; "/" and ":" stay literal as in Java.</summary>
@@ -211,11 +226,12 @@ namespace Java.Text
         public override Java.Util.Date Parse(string source)
         {
             if (source != null && DateTime.TryParseExact(source.Trim(), ToNet(mPattern), mLocale.Culture, DateTimeStyles.AllowWhiteSpaces, out var d))
-                return Java.Util.Date.FromLocal(d);
+                return TimeZone == null ? Java.Util.Date.FromLocal(d) : new Java.Util.Date(new DateTimeOffset(TimeZoneInfo.ConvertTimeToUtc(d, TimeZone.Info)).ToUnixTimeMilliseconds());
             throw new ParseException("Unparseable date: \"" + source + "\"", 0);
         }
 
-        public override string Format(Java.Util.Date date) => Apply(mPattern, date.Local, mLocale.Culture);
+        public override string Format(Java.Util.Date date) =>
+            Apply(mPattern, TimeZone == null ? date.Local : TimeZoneInfo.ConvertTimeFromUtc(DateTimeOffset.FromUnixTimeMilliseconds(date.Time).UtcDateTime, TimeZone.Info), mLocale.Culture);
 
         internal static string Apply(string pattern, DateTime value, CultureInfo culture)
         {

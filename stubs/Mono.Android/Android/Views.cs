@@ -314,7 +314,7 @@ namespace Android.Appwidget
 
     /// <summary>
     /// The launcher's widget host: keeps the widgets placed (by provider class) and the views last pushed
-    /// to them. PlaceWidget and SendUpdate are what the host does on the home screen.
+    /// to them. PlaceWidget, RemoveWidget and SendUpdate are what the host does on the home screen.
     /// </summary>
     public class AppWidgetManager : Java.Lang.Object
     {
@@ -354,6 +354,15 @@ namespace Android.Appwidget
             if (l.Count == 1) context.SendBroadcast(new Intent(context, provider).SetAction(ActionAppwidgetEnabled));
             SendUpdate(context, provider);
             return id;
+        }
+
+        /// <summary>Takes that widget off the home screen: DELETED, then DISABLED (last one), as the launcher does.</summary>
+        public static void RemoveWidget(Context context, Type provider, int id)
+        {
+            var l = sInstance.mIds[Java.Lang.Class.FromType(provider).Name];
+            l.Remove(id);
+            context.SendBroadcast(new Intent(context, provider).SetAction(ActionAppwidgetDeleted).PutExtra(ExtraAppwidgetIds, new[] { id }));
+            if (l.Count == 0) context.SendBroadcast(new Intent(context, provider).SetAction(ActionAppwidgetDisabled));
         }
 
         /// <summary>Sends the update broadcast to that provider for all its widgets (the launcher's periodic update).</summary>

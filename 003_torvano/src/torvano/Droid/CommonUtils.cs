@@ -179,8 +179,9 @@ namespace torvano.Droid
         public static string ConvertToDuration(string strDate)
         {
             // The input must match the pattern exactly, e.g. "2020-05-01T10:00:00.000Z". Otherwise
-            // Parse throws, and nothing here catches it.
-            Java.Util.Date fTime = ((Java.Text.DateFormat)new SimpleDateFormat("yyyy-MM-dd'T'HH:mm:ss.SSS'Z'")).Parse(strDate);
+            // Parse throws, and nothing here catches it. The quoted Z is matched only as a letter, so
+            // the time is read in UTC, which the Z stands for.
+            Java.Util.Date fTime = ((Java.Text.DateFormat)new SimpleDateFormat("yyyy-MM-dd'T'HH:mm:ss.SSS'Z'") { TimeZone = Java.Util.TimeZone.GetTimeZone("UTC") }).Parse(strDate);
             long newDateMills = new Java.Util.Date(JavaSystem.CurrentTimeMillis()).Time - fTime.Time;
             long diff = TimeUnit.Milliseconds.ToSeconds(newDateMills);
 
@@ -245,7 +246,8 @@ namespace torvano.Droid
 
         public static string getDayNumber(Java.Util.Date date)
         {
-            return Android.Text.Format.DateFormat.Format("u", date);
+            // Android's DateFormat leaves "u" as a letter; SimpleDateFormat gives Monday 1 to Sunday 7.
+            return ((Java.Text.DateFormat)new SimpleDateFormat("u", Java.Util.Locale.English)).Format(date);
         }
 
         public static Java.Util.Date convertStringToDate(string strdate)

@@ -66,7 +66,7 @@ namespace torvano.Droid
 
         public static void ClearPref(Context context, string PrefName)
         {
-            ISharedPreferences pref = context.GetSharedPreferences(Consts.SharedPrefs.PREFERENCE_NAME, FileCreationMode.Private);
+            ISharedPreferences pref = context.GetSharedPreferences(PrefName, FileCreationMode.Private);
             try
             {
                 ISharedPreferencesEditor editor = pref.Edit();

@@ -201,7 +201,7 @@ namespace torvano.Droid.AppWidget
                     // Must be the same path the app writes to, or the widget reads an empty or
                     // missing database.
                     var docsFolder = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, dbName);
-                    var sqLiteConnection = new SQLiteConnection(docsFolder, SQLiteOpenFlags.ReadOnly, true);
+                    using var sqLiteConnection = new SQLiteConnection(docsFolder, SQLiteOpenFlags.ReadOnly, true);
                     var sqlMananger = new SqlManager<Prayer>(sqLiteConnection);
                     List<Prayer> Prayers = null;
                     List<Prayer> NextDayPrayers = null;
@@ -315,13 +315,17 @@ namespace torvano.Droid.AppWidget
         }
 
         // Runs when the last widget instance is removed; the timer is stopped but kept, so a new
-        // widget re-enables the same instance.
+        // widget re-enables the same instance, and the wake-up alarm is cancelled until OnUpdate
+        // sets it again.
         public override void OnDisabled(Context context)
         {
             if (widgetTimer != null)
             {
                 widgetTimer.Enabled = false;
             }
+            var intent = new Intent(context, typeof(AlarmReceiver));
+            intent.SetAction("ae.gov.torreria.PrayerTimings.WIDGET_WAKEUP");
+            ((AlarmManager)context.GetSystemService(Context.AlarmService)).Cancel(PendingIntent.GetBroadcast(context, 0, intent, 0));
             base.OnDisabled(context);
         }
 

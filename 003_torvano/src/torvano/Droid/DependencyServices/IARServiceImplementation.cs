@@ -34,12 +34,13 @@ namespace torvano.Droid.DependencyServices
         {
             ArCoreApk.Availability availability = ArCoreApk.Instance.CheckAvailability(global::Android.App.Application.Context);
             // A transient result means ARCore is still checking; a recheck is scheduled one second
-            // later, yet this call still goes on to evaluate IsSupported right away.
+            // later and decides then.
             if (availability.IsTransient)
             {
                 var handler = new global::Android.OS.Handler();
                 Action action = new Action(() => { MaybeEnableArButton(activity); });
                 handler.PostDelayed(action, 1000);
+                return;
             }
             if (availability.IsSupported)
             {

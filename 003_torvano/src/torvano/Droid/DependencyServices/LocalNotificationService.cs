@@ -222,7 +222,14 @@ namespace torvano.Droid.DependencyServices
 
         public void RemoveAllPendingNotification()
         {
-            Settings.LocalNotificationList.Clear();
+            var notifications = Settings.LocalNotificationList;
+            foreach (var notification in notifications)
+            {
+                var pendingIntent = PendingIntent.GetBroadcast(Application.Context, notification.Id, CreateIntent(notification.PrayerTimeId), PendingIntentFlags.Immutable);
+                GetAlarmManager().Cancel(pendingIntent);
+            }
+            notifications.Clear();
+            Settings.LocalNotificationList = notifications;
         }
     }
 }

@@ -195,14 +195,15 @@ namespace torvano.Droid.DependencyServices
             if (Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 builder.SetPriority((int)NotificationPriority.Max);
-                // On these versions the chosen sound replaces the default ringtone set in the
-                // switch.
+                // On these versions the chosen sound, or none for silent, replaces the default
+                // ringtone set in the switch.
                 if (soundUri != null)
                 {
                     builder.SetSound(soundUri);
                 }
                 else
                 {
+                    builder.SetSound(null);
                     builder.SetDefaults(0);
                 }
 
