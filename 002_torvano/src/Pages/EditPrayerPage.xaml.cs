@@ -74,7 +74,8 @@ namespace torvano.Pages
                     player.Load(Model.AudioFile);
                     player.Play();
                     // Once playback ends, every row's play flag is cleared, so no row still shows
-                    // as playing.
+                    // as playing. Taken off first, so repeated plays keep a single handler.
+                    player.PlaybackEnded -= Player_PlaybackEnded;
                     player.PlaybackEnded += Player_PlaybackEnded;
 
 
@@ -104,8 +105,10 @@ namespace torvano.Pages
         {
             base.OnDisappearing();
             // The player comes from CrossSimpleAudioPlayer.Current and outlives this page, so the
-            // preview is stopped here or it would keep playing after the screen closes.
+            // preview is stopped and its handler taken off here, or it would keep playing, and the
+            // player would keep this page, after the screen closes.
             player.Stop();
+            player.PlaybackEnded -= Player_PlaybackEnded;
         }
         void TimePicker_Tapped(object sender, EventArgs e)
         {
