@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using Android.App;
 using FormsEssentials.Helper;
 using Plugin.DeviceOrientation.Abstractions;
@@ -56,6 +57,36 @@ namespace Torreria.Tests
             phone.Tap("Quotes");
             Assert.StartsWith("== (QuotesPage) ==", phone.Screen());
             phone.Turn(DeviceOrientations.Portrait);
+        }
+
+        /// <summary>A page left, by the side menu or the back key, no longer hangs on the orientation source.</summary>
+        [Fact]
+        public void PagesLeftLetGoOfTheOrientationEvent()
+        {
+            var phone = TestDevice.StartAtHome(firstLaunch: false);
+            var field = typeof(Plugin.DeviceOrientation.DeviceOrientationImplementation).GetField("OrientationChanged", BindingFlags.NonPublic | BindingFlags.Instance);
+            int Handlers() => ((Delegate)field.GetValue(Plugin.DeviceOrientation.CrossDeviceOrientation.Current))?.GetInvocationList().Length ?? 0;
+            var atHome = Handlers();
+            phone.Tap("Fajr");
+            phone.Tap(LocalizationResources.addprayer);
+            phone.Turn(DeviceOrientations.Landscape);
+            phone.Back();
+            // A turn made while the prayer list was hidden is applied when it shows again: four a row.
+            var shownAgain = phone.Screen();
+            phone.Turn(DeviceOrientations.Portrait);
+            Assert.Matches(@"- \(ic_fajr\).*\(ic_asr\)", shownAgain);
+            phone.Back();
+            Assert.Equal(atHome, Handlers());
+            phone.Menu();
+            phone.Tap("Torreria");
+            var atInfo = Handlers();
+            foreach (var item in new[] { "Live Chat", "Quotes", "Islamic Calendar", "Notifications", "Moon/", "Torreria" })
+            {
+                if (!phone.Screen().Contains("-- menu --")) phone.Menu();
+                phone.Tap(item);
+                if (item == "Moon/") phone.Back();
+            }
+            Assert.Equal(atInfo, Handlers());
         }
 
         [Fact]

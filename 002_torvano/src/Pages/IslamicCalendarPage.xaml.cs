@@ -26,8 +26,8 @@ namespace torvano.Pages
             // if no rotation event ever fires.
             ChangeUI(CrossDeviceOrientation.Current.CurrentOrientation);
 
-            // The handler is attached here and never detached in this class, so the page keeps
-            // receiving orientation events.
+            // The handler is attached here, detached in OnDisappearing and attached again in
+            // OnAppearing.
             CrossDeviceOrientation.Current.OrientationChanged += Current_OrientationChanged;
         }
 
@@ -66,6 +66,22 @@ namespace torvano.Pages
             {
                 ex.LogException();
             }
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // The handler is taken off while the page is hidden, so the orientation source keeps no
+            // closed page; a turn made meanwhile is applied when the page shows again.
+            ChangeUI(CrossDeviceOrientation.Current.CurrentOrientation);
+            CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
+            CrossDeviceOrientation.Current.OrientationChanged += Current_OrientationChanged;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
         }
     }
 }

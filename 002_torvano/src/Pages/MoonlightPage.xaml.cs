@@ -31,8 +31,7 @@ namespace torvano.Pages
             // Applies the layout for the orientation at creation time, because OrientationChanged
             // only fires on later turns.
             ChangeUI(CrossDeviceOrientation.Current.CurrentOrientation);
-            // The handler is added here and never removed, so each page instance stays subscribed
-            // to the global orientation source.
+            // The handler is added here, taken off in OnDisappearing and added again in OnAppearing.
             CrossDeviceOrientation.Current.OrientationChanged += Current_OrientationChanged;
         }
 
@@ -82,11 +81,17 @@ namespace torvano.Pages
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // The handler is taken off while the page is hidden, so the orientation source keeps no
+            // closed page; a turn made meanwhile is applied when the page shows again.
+            ChangeUI(CrossDeviceOrientation.Current.CurrentOrientation);
+            CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
+            CrossDeviceOrientation.Current.OrientationChanged += Current_OrientationChanged;
         }
 
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
         }
 
         public void PerformMoonAnimation(int count)

@@ -38,5 +38,21 @@ namespace torvano.Pages
                 ex.LogException();
             }
         }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // The handler is taken off while the page is hidden, so the orientation source keeps no
+            // closed page; a turn made meanwhile is applied when the page shows again.
+            ChangeUI(Plugin.DeviceOrientation.CrossDeviceOrientation.Current.CurrentOrientation);
+            Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
+            Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged += Current_OrientationChanged;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
+        }
 	}
 }
