@@ -18,9 +18,8 @@ namespace torvano.Pages
         public IslamicCalendarPage()
         {
             InitializeComponent();
-            // PageName takes the gregorianCalendar string, while the header title binds to
-            // islamiccalendar.
-            PageName = LocalizationResources.gregorianCalendar;
+            // PageName takes the islamiccalendar string, as the header title does.
+            PageName = LocalizationResources.islamiccalendar;
             this.BindingContext = new IslamicCalendarViewModel();
             // Applies the starting orientation before subscribing, so the correct view shows even
             // if no rotation event ever fires.
