@@ -119,14 +119,21 @@ namespace Torreria.Tests
             phone.Gps(25.2048, 55.2708);
             phone.Tap("ic_group");
             phone.Tap("ic_ar");
-            Assert.IsType<Torreria.Droid.Src.Activities.AugmentedrealityQuibla>(ActivityStack.Current);
+            var ar = Assert.IsType<Torreria.Droid.Src.Activities.AugmentedrealityQuibla>(ActivityStack.Current);
 
-            // Flat, facing east: the dial turns back 90°, the needle shows Mecca at 258° from Dubai, and the hint says turn left.
+            // Another screen comes on top and goes: the 2D pointer still waits its ten seconds.
+            MainLoop.Post(() => ar.StartActivity(new Intent(ar, typeof(Activity))));
+            phone.Settle();
+            phone.Back();
+            phone.Wait(7);
+            Assert.Contains("img_kiblah: (invisible)", phone.Screen());
+
+            // Flat, facing east: the dial turns back 90°, the needle shows Mecca at 258° from Dubai, 192° left of the heading, and the hint says turn left.
             phone.Accelerometer(0, 0, 9.8f);
             phone.Magnetometer(-30, 0, -40);
             var screen = phone.Screen();
             Assert.Contains("imageViewCompass: (rotate -90 -> -90)", screen);
-            Assert.Matches(@"imageViewNeedle: \(rotate \S+ -> 258\)", screen);
+            Assert.Matches(@"imageViewNeedle: \(rotate \S+ -> -191\.\d+\)", screen);
             Assert.Contains("viewyaw: (invisible)\nviewyawleft\n", screen);
 
             // Facing 300°, past Mecca: the right hint.
@@ -134,6 +141,14 @@ namespace Torreria.Tests
             screen = phone.Screen();
             Assert.InRange(float.Parse(System.Text.RegularExpressions.Regex.Match(screen, @"imageViewCompass: \(rotate \S+ -> (\S+)\)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), -301, -299);
             Assert.Contains("viewyaw\nviewyawleft: (invisible)\n", screen);
+
+            // In Cairo, facing Mecca at 136°: no hint.
+            phone.Back();
+            phone.Gps(30.04, 31.24);
+            phone.Tap("ic_ar");
+            phone.Accelerometer(0, 0, 9.8f);
+            phone.Magnetometer(-20.8f, -21.6f, -40);
+            Assert.Contains("viewyaw: (invisible)\nviewyawleft: (invisible)\n", phone.Screen());
 
             // With location refused, the screen says so and its OK ends the app.
             phone.Back();

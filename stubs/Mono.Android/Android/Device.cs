@@ -261,7 +261,7 @@ namespace Android.Opengl
             if (Renderer == null) return;
             MainLoop.Post(() =>
             {
-                if (!mSurface) { Renderer.OnSurfaceCreated(null, new EGLConfig()); Renderer.OnSurfaceChanged(null, 1080, 1920); mSurface = true; }
+                if (!mSurface) { Width = 1080; Height = 1920; Renderer.OnSurfaceCreated(null, new EGLConfig()); Renderer.OnSurfaceChanged(null, Width, Height); mSurface = true; }
                 Renderer.OnDrawFrame(null);
             });
         }

@@ -28,6 +28,9 @@ namespace Android.Views
         /// <summary>The layout resource this view and the views found below it come from, or 0.</summary>
         internal int LayoutId { get; set; }
         public ViewStates Visibility { get; set; } = ViewStates.Visible;
+        /// <summary>The size in pixels once laid out (only a GLSurfaceView's surface is laid out here), else 0.</summary>
+        public int Width { get; internal set; }
+        public int Height { get; internal set; }
         /// <summary>The animation last started and not cleared (a RotateAnimation keeps its angles).</summary>
         public Animation Animation { get; private set; }
         public IOnTouchListener TouchListener { get; private set; }

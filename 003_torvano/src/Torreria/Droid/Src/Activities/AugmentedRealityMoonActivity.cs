@@ -389,13 +389,18 @@ namespace Torreria.Droid.Src.Activities
             base.OnResume();
             if (ContextCompat.CheckSelfPermission(this, Manifest.Permission.Camera) == Permission.Granted)
             {
-                // Each resume starts a new one-second timer. After ten ticks the 2D fallback can
-                // take over from the 3D model.
+                // Each resume starts a new one-second timer (OnPause stops the last one). After ten
+                // ticks the 2D fallback can take over from the 3D model.
                 this.CountDown();
                 string message = null;
                 try
                 {
-                    mSession = new Session(this);
+                    // The session made on the first resume is resumed again later, so it keeps
+                    // the camera texture name that OnSurfaceCreated gave it.
+                    if (mSession == null)
+                    {
+                        mSession = new Session(this);
+                    }
                 }
                 catch (UnavailableArcoreNotInstalledException)
                 {
@@ -497,6 +502,7 @@ namespace Torreria.Droid.Src.Activities
             if (ContextCompat.CheckSelfPermission(this, Manifest.Permission.Camera) == Permission.Granted)
             {
                 mSensorManager.UnregisterListener(this);
+                timer?.Stop();
                 try
                 {
                     // locationManager is only set once OnResume gets past session creation. A null
@@ -593,7 +599,8 @@ namespace Torreria.Droid.Src.Activities
 
             string locationProvider = locationManager.GetBestProvider(locationCriteria, true);
            
-            Location location = locationManager.GetLastKnownLocation(locationProvider);
+            // With every provider switched off there is no best provider and so no cached fix.
+            Location location = locationProvider == null ? null : locationManager.GetLastKnownLocation(locationProvider);
 
             // With no cached fix, GPS updates start. OnLocationChanged then sets direction and
             // isLocationDetected.
@@ -738,10 +745,9 @@ namespace Torreria.Droid.Src.Activities
                 Matrix.MultiplyMM(projviewmtx, 0, planeTransformation, 0, groundTransformation, 0);
                 Matrix.MultiplyMM(combined, 0, projmtx, 0, projviewmtx, 0);
                
-                // With 16-element matrices both lines read element 8 (16 / 2). These two values
-                // are the hit-test point.
-                x1 = planeTransformation[planeTransformation.Length / 2];
-                y1 = projmtx[projmtx.Length / 2];
+                // The hit-test point is the middle of the view, in screen pixels.
+                x1 = mSurfaceView.Width / 2f;
+                y1 = mSurfaceView.Height / 2f;
                 // Check for object placement
                 foreach (Plane plane in allPlanes)
                 {
@@ -821,6 +827,7 @@ namespace Torreria.Droid.Src.Activities
                             anchor.Pose.ToMatrix(mAnchorMatrix, 0);
                             // Update the model matrix.
                             mVirtualObject.updateModelMatrix(mAnchorMatrix, scaleFactor, -kiblahDirection);
+                            mVirtualObject.Draw(viewmtx, projmtx, lightIntensity);
                         }
                         
                     }

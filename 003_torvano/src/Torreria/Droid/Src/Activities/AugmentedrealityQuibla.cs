@@ -244,7 +244,12 @@ namespace Torreria.Droid.Src.Activities
             string message = null;
             try
             {
-                mSession = new Session(this);
+                // The session made on the first resume is resumed again later, so it keeps the
+                // camera texture name that OnSurfaceCreated gave it.
+                if (mSession == null)
+                {
+                    mSession = new Session(this);
+                }
             }
             catch (UnavailableArcoreNotInstalledException)
             {
@@ -346,9 +351,10 @@ namespace Torreria.Droid.Src.Activities
         protected override void OnPause()
         {
             base.OnPause();
-            // Unhooked here because OnResume hooks it again, so handlers do not pile up across
-            // resumes.
+            // Unhooked and stopped here because OnResume hooks it again and starts a new timer, so
+            // handlers and timers do not pile up across resumes.
             _img_back.Click -= _img_back_Click;
+            timer?.Stop();
             if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.Camera) == Permission.Granted)
             {
 
@@ -443,9 +449,10 @@ namespace Torreria.Droid.Src.Activities
                 criteria.PowerRequirement = Power.Medium;
                 string provider = locationManager.GetBestProvider(criteria, true);
 
-                // With no cached fix, live updates are requested instead. GetBestProvider failures
-                // and a missing permission end in the empty catch with no location.
-                Location pLastLocation = locationManager.GetLastKnownLocation(provider);
+                // With no cached fix, or no best provider while every provider is off, live updates
+                // are requested instead. A missing permission ends in the empty catch with no
+                // location.
+                Location pLastLocation = provider == null ? null : locationManager.GetLastKnownLocation(provider);
                 if (pLastLocation == null)
                 {
                     StartRequestingLocationUpdates();
@@ -607,8 +614,9 @@ namespace Torreria.Droid.Src.Activities
                 Android.Opengl.Matrix.MultiplyMM(cameraScratch, 0, cameraMatrix, 0, scratch, 0);
                 Android.Opengl.Matrix.MultiplyMM(vPMatrix, 0, projmtx, 0, cameraScratch, 0);
 
-                x1 = cameraMatrix[cameraMatrix.Length / 2];
-                y1 = projmtx[projmtx.Length / 2];
+                // The hit-test point is the middle of the view, in screen pixels.
+                x1 = mSurfaceView.Width / 2f;
+                y1 = mSurfaceView.Height / 2f;
 
                 foreach (Plane plane in sortedPlanesTemp)
                 {
@@ -629,7 +637,7 @@ namespace Torreria.Droid.Src.Activities
                                 var trackable = hit.Trackable;
                                 // The 3D pointer is anchored only when the heading is within 90 to
                                 // 180 inclusive and a location has been obtained. This check does
-                                // not follow the latitude/longitude choice made in ProcessCompass.
+                                // not follow the facing window of ProcessCompass.
                                 if (azimuth >= 90 && azimuth <= 180 && isLocationDetected)
                                 {
                                     // && binds tighter than ||, so this reads as (plane hit inside
@@ -867,17 +875,18 @@ namespace Torreria.Droid.Src.Activities
 
                     ra2.FillAfter = true;
 
-                    _needle.StartAnimation(ra2);
+                    _needle.StartAnimation(ra1);
 
-                    _img_kiblah.StartAnimation(ra2);
+                    _img_kiblah.StartAnimation(ra1);
 
-                    // This test chooses which azimuth window counts as facing the target. It is
-                    // 220 to 280 inclusive when latitude is not greater than longitude, and 90 to
-                    // 180 otherwise. Below the window the left hint shows; above it the right hint
-                    // shows.
-                    if (_currentLocation.Latitude <= _currentLocation.Longitude)
+                    // The heading turned so that the bearing to the target falls in the middle of
+                    // the window that counts as facing it: 250 in 220 to 280 inclusive for a
+                    // target west of north, 135 in 90 to 180 otherwise. Below the window the left
+                    // hint shows; above it the right hint shows.
+                    float facing = (azimuth - direction + (direction < 0 ? 250 : 135) + 360) % 360;
+                    if (direction < 0)
                     {
-                        if (azimuth >= 220 && azimuth <= 280)
+                        if (facing >= 220 && facing <= 280)
                         {
                             _view.Visibility = ViewStates.Invisible;
                             _view.Invalidate();
@@ -896,7 +905,7 @@ namespace Torreria.Droid.Src.Activities
                                 }
                             }
                         }
-                        else if (azimuth < 220)
+                        else if (facing < 220)
                         {
                             _view.Visibility = ViewStates.Invisible;
                             _view.Invalidate();
@@ -918,7 +927,7 @@ namespace Torreria.Droid.Src.Activities
                                 }
                             }
                         }
-                        else if (azimuth > 280)
+                        else if (facing > 280)
                         {
                             _view.ClearAnimation();
                             _view.Visibility = ViewStates.Visible;
@@ -953,7 +962,7 @@ namespace Torreria.Droid.Src.Activities
                     }
                     else
                     {
-                        if (azimuth >= 90 && azimuth <= 180)
+                        if (facing >= 90 && facing <= 180)
                         {
                             _view.Visibility = ViewStates.Invisible;
                             _view.Invalidate();
@@ -970,7 +979,7 @@ namespace Torreria.Droid.Src.Activities
                                 }
                             }
                         }
-                        else if (azimuth < 90)
+                        else if (facing < 90)
                         {
                             _view.Visibility = ViewStates.Invisible;
                             _view.Invalidate();
@@ -991,7 +1000,7 @@ namespace Torreria.Droid.Src.Activities
                                 }
                             }
                         }
-                        else if (azimuth > 180)
+                        else if (facing > 180)
                         {
                             _view.ClearAnimation();
                             _view.Visibility = ViewStates.Visible;
