@@ -179,13 +179,13 @@ namespace Torreria.Tests
             phone.Magnetometer(-20.8f, -21.6f, -40);
             Assert.Contains("viewyaw: (invisible)\nviewyawleft: (invisible)\n", phone.Screen());
 
-            // From Honolulu, more than 180° west of Mecca, facing north: the needle shows Mecca at 336°.
+            // From Honolulu, more than 180° west of Mecca, facing north: the needle shows Mecca at 337°, 23° left of the heading.
             phone.Back();
             phone.Gps(21.3069, -157.8583);
             phone.Tap("ic_ar");
             phone.Accelerometer(0, 0, 9.8f);
             phone.Magnetometer(0, 30, -40);
-            Assert.Matches(@"imageViewNeedle: \(rotate \S+ -> 336\)", phone.Screen());
+            Assert.Matches(@"imageViewNeedle: \(rotate \S+ -> -23\.\d+\)", phone.Screen());
 
             // With location refused, the screen says so and its OK ends the app.
             phone.Back();
