@@ -21,6 +21,7 @@ namespace Torreria.Tests
             Geolocation.Current = null;
             Compass.HasSensor = true;
             Connectivity.NetworkAccess = NetworkAccess.Internet;
+            Android.Net.ConnectivityManager.Network = Android.Net.ConnectivityType.Wifi;
             Xamarin.Essentials.Permissions.SetDenied("Camera", false);
         }
 
@@ -79,6 +80,15 @@ namespace Torreria.Tests
             PopupNavigation.Instance.PopupStack.Last().FindDescendant<CustomSlider>().Value = 2;
             phone.Tap(LocalizationResources.save);
             Assert.DoesNotContain("Al Salam", TestDevice.WaitFor(phone, "3.56 | Al Farooq"));
+            // Paging offline, then with a failing request, neither blocks nor skips the next page.
+            phone.Network(false);
+            phone.ScrollToEnd();
+            phone.Tap(LocalizationResources.ok);
+            phone.Network(true);
+            Android.Net.ConnectivityManager.Network = null;
+            phone.ScrollToEnd();
+            phone.Tap(LocalizationResources.ok);
+            Android.Net.ConnectivityManager.Network = Android.Net.ConnectivityType.Wifi;
             phone.ScrollToEnd();
             Assert.Contains("Al Salam Mosque", TestDevice.WaitFor(phone, "Al Salam Mosque"));
             Assert.Contains("Al Noor Mosque", phone.Screen());
@@ -86,11 +96,24 @@ namespace Torreria.Tests
             phone.Tap("Al Salam Mosque");
             Assert.Contains("opened launcher: http://maps.google.com/maps?saddr=&daddr=25.113,55.2", phone.TakeEvents());
 
+            // Jummah and Time both chosen ask for the same mosques whichever was tapped last.
+            phone.Tap("ic_search");
+            phone.Tap("Jumuah prayer");
+            phone.Tap("Time");
+            phone.Tap(LocalizationResources.save);
+            string timeLast = TestDevice.WaitFor(phone, "3.56 | Al Farooq");
+            phone.Tap("ic_search");
+            phone.Tap("Jumuah prayer");
+            phone.Tap("Jumuah prayer");
+            phone.Tap(LocalizationResources.save);
+            Assert.Equal(timeLast, TestDevice.WaitFor(phone, "3.56 | Al Farooq"));
+
             phone.Tap("ic_search");
             PopupNavigation.Instance.PopupStack.Last().FindDescendant<CustomSlider>().Value = 0.1;
             phone.Tap(LocalizationResources.save);
             Assert.Contains(LocalizationResources.noResultfound, TestDevice.WaitFor(phone, LocalizationResources.noResultfound));
             Assert.DoesNotContain("- 3.56 | Al Farooq", phone.Screen());
+            Assert.DoesNotContain("(pin ", phone.Screen());
         }
     }
 

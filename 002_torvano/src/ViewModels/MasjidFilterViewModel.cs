@@ -287,8 +287,8 @@ namespace torvano.ViewModels
                     return new Command(() =>
                     {
                         // Each toggle re-derives Jamatime from both flags: Time off with Jummah on
-                        // gives 0, both off gives 2, Time on with Jummah on gives 2, Time on with
-                        // Jummah off gives 0.
+                        // gives 0, both off gives 2, Time on with Jummah on gives 1, as Jummah's
+                        // command does, Time on with Jummah off gives 0.
                         TimeViewSelected = !TimeViewSelected;
                         if (!TimeViewSelected)
                         {
@@ -302,7 +302,7 @@ namespace torvano.ViewModels
                         }
                         else
                         {
-                            Jamatime = 2;
+                            Jamatime = 1;
 
 
                             if (!JummahViewSelected)

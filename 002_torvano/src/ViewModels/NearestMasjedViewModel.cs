@@ -87,13 +87,17 @@ namespace torvano.ViewModels
                 }
                 else
                 {
+                    // Nothing was requested, so the flags and the page are reset as on a failure.
+                    IsBusy = false;
+                    IsPullRefreshing = false;
+                    DependencyService.Get<ICommonUtils>().DismissLoading();
+                    if (page > 1) page--;
                     await NavigationServices.DisplayAlert(LocalizationResources.noInternet, LocalizationResources.ok,
                                         CommonUtils.CommonAlertConfig());
                 }
             }
             catch (Exception ex)
             {
-                // Only this path clears IsBusy locally; in the offline branch it is left set.
                 IsBusy = false;
                 ex.LogException();
             }
@@ -161,9 +165,8 @@ namespace torvano.ViewModels
                     NearstMasjedLst = new ObservableCollection<Mosque>(MosquesList);
                     IsListEmpty = MosquesList.Count == 0;
 
-                    // The map is only told to refresh when there is at least one pin.
-                    if (MapPins.Any())
-                        UpdateMapPins?.Invoke();
+                    // The map is told to refresh even with no pin, so pins of old results go.
+                    UpdateMapPins?.Invoke();
 
                 });
 
@@ -183,6 +186,8 @@ namespace torvano.ViewModels
                     IsBusy = false;
                     IsPullRefreshing = false;
                     DependencyService.Get<ICommonUtils>().DismissLoading();
+                    // The failed page is asked for again on the next load more.
+                    if (page > 1) page--;
                     await NavigationServices.DisplayAlert(message, LocalizationResources.ok);
                 });
             }
