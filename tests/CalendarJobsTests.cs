@@ -120,6 +120,17 @@ namespace Torreria.Tests
             TestDevice.Until(phone, () => vm.EventsLst.Count > 0);
             int first = vm.EventsLst.Count;
             Assert.Contains(vm.EventsLst[0].Title, phone.Screen());
+            try
+            {
+                // Paging offline neither blocks nor skips the next page once back online.
+                phone.Network(false);
+                phone.ScrollToEnd();
+                phone.Tap(LocalizationResources.ok);
+            }
+            finally
+            {
+                phone.Network(true);
+            }
             phone.ScrollToEnd();
             Assert.True(TestDevice.Until(phone, () => vm.EventsLst.Count > first));
             Assert.All(vm.EventsLst, e => Assert.Equal(1, e.DateType));
@@ -137,6 +148,18 @@ namespace Torreria.Tests
             phone.Tap(LocalizationResources.quotes);
             TestDevice.Until(phone, () => phone.Screen().Contains("Intentions"));
             Assert.Contains("(QuotesPage)", phone.Screen());
+            try
+            {
+                // Paging offline leaves no busy footer behind.
+                phone.Network(false);
+                phone.ScrollToEnd();
+                phone.Tap(LocalizationResources.ok);
+                Assert.DoesNotContain("(busy)", phone.Screen());
+            }
+            finally
+            {
+                phone.Network(true);
+            }
             phone.Tap("Intentions");
             Assert.Contains(LocalizationResources.shareMessage, phone.Screen());
             phone.Tap(LocalizationResources.yes);

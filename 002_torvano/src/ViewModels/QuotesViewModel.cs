@@ -110,8 +110,7 @@ namespace torvano.ViewModels
         {
             try
             {
-                // IsBusy blocks LoadMore until a callback clears it; on the offline path nothing
-                // clears it, so paging stays blocked.
+                // IsBusy blocks LoadMore until a callback clears it, or the offline path below.
                 IsBusy = true;
                 if (CommonUtils.IsConnected)
                 {
@@ -119,6 +118,9 @@ namespace torvano.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
+                    IsPullRefreshing = false;
+                    if (page > 1) page--;
                     await Application.Current.MainPage.DisplayAlert("", LocalizationResources.noInternet, LocalizationResources.ok);
                 }
             }
@@ -186,6 +188,8 @@ namespace torvano.ViewModels
                 {
                     IsBusy = false;
                     IsPullRefreshing = false;
+                    // The failed page is asked for again on the next load more.
+                    if (page > 1) page--;
                     if(!string.IsNullOrEmpty(message))
                     {
                         await Application.Current.MainPage.DisplayAlert("", message, LocalizationResources.ok);

@@ -123,6 +123,9 @@ namespace torvano.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
+                    IsPullRefreshing = false;
+                    if (page > 1) page--;
                     await Application.Current.MainPage.DisplayAlert("", LocalizationResources.noInternet, LocalizationResources.ok);
                 }
             }
@@ -196,7 +199,8 @@ namespace torvano.ViewModels
                 {
                     IsBusy = false;
                     IsPullRefreshing = false;
-
+                    // The failed page is asked for again on the next load more.
+                    if (page > 1) page--;
                 });
 
             }
