@@ -38,8 +38,8 @@ namespace torvano.ViewModels
         }
 
         /// <summary>
-        /// IsBusy is reset on an exception here, but offline it stays true after the alert, so
-        /// LoadMore is blocked until a successful reply.
+        /// IsBusy is reset on an exception here, and offline before the alert, so LoadMore is not
+        /// blocked.
         /// </summary>
         public async void LoadData()
         {
@@ -53,6 +53,9 @@ namespace torvano.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
+                    IsPullRefreshing = false;
+                    if (page > 1) page--;
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", LocalizationResources.noInternet, LocalizationResources.ok);
                 }
             }
@@ -72,52 +75,59 @@ namespace torvano.ViewModels
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    IsBusy = false;
-                    IsPullRefreshing = false;
-
-                    // Page 1 replaces the accumulated list; results from a stale later-page
-                    // request can still be appended after a refresh.
-                    if (page == 1)
+                    try
                     {
-                        notificationsList.Clear();
-                    }
+                        IsBusy = false;
+                        IsPullRefreshing = false;
 
-                    // An empty page stops LoadMore; the flag is never cleared, not even by
-                    // pull-to-refresh.
-                    if (notificationModel.Count == 0)
+                        // Page 1 replaces the accumulated list; results from a stale later-page
+                        // request can still be appended after a refresh.
+                        if (page == 1)
+                        {
+                            notificationsList.Clear();
+                        }
+
+                        // An empty page stops LoadMore until pull-to-refresh clears the flag.
+                        if (notificationModel.Count == 0)
+                        {
+                            IsLastPage = true;
+                        }
+
+                        foreach (var obj in notificationModel)
+                        {
+
+
+                            obj.DisPlayTitle = $"{obj.Title} ({obj.Duration}{LocalizationResources.days})";
+
+                            string hijridate = obj.HijriDate;
+                            // Expects day/month/year; a malformed HijriDate throws, and the catch
+                            // below drops the page.
+                            string[] dateArr = hijridate.Split('/');
+                            string dates = dateArr[0];
+                            string months = dateArr[1];
+                            string years = dateArr[2];
+
+                            var month = CommonUtils.Higrimonthtoletter(months);
+                            obj.EventHijriDate = $"{ dates} { month} {years}";
+
+
+                            // A failed parse yields DateTime.MinValue and shows "01 January 0001".
+                            DateTime.TryParse(obj.GeorgianDate, out var EventDateTime);
+                            obj.EventGregorianDate = EventDateTime.ToString("dd MMMM yyyy");
+                        }
+
+                        notificationsList.AddRange(notificationModel);
+                        // Rebuilt from the full list so the view receives one property change rather
+                        // than item inserts.
+                        NotificationLst = new ObservableCollection<Notification>(notificationsList);
+
+
+                    }
+                    catch (Exception ex)
                     {
-                        IsLastPage = true;
+                        // A malformed item drops this page instead of escaping the main-thread callback.
+                        ex.LogException();
                     }
-
-                    foreach (var obj in notificationModel)
-                    {
-
-
-                        obj.DisPlayTitle = $"{obj.Title} ({obj.Duration}{LocalizationResources.days})";
-
-                        string hijridate = obj.HijriDate;
-                        // Expects day/month/year; a malformed HijriDate throws inside the
-                        // main-thread callback, which the surrounding try does not catch.
-                        string[] dateArr = hijridate.Split('/');
-                        string dates = dateArr[0];
-                        string months = dateArr[1];
-                        string years = dateArr[2];
-
-                        var month = CommonUtils.Higrimonthtoletter(months);
-                        obj.EventHijriDate = $"{ dates} { month} {years}";
-
-
-                        // A failed parse yields DateTime.MinValue and shows "01 January 0001".
-                        DateTime.TryParse(obj.GeorgianDate, out var EventDateTime);
-                        obj.EventGregorianDate = EventDateTime.ToString("dd MMMM yyyy");
-                    }
-
-                    notificationsList.AddRange(notificationModel);
-                    // Rebuilt from the full list so the view receives one property change rather
-                    // than item inserts.
-                    NotificationLst = new ObservableCollection<Notification>(notificationsList);
-
-
                 });
             }
             catch (Exception ex)
@@ -139,6 +149,8 @@ namespace torvano.ViewModels
                 {
                     IsBusy = false;
                     IsPullRefreshing = false;
+                    // The failed page is asked for again on the next load more.
+                    if (page > 1) page--;
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", message, LocalizationResources.ok);
                 });
             }
@@ -195,6 +207,7 @@ namespace torvano.ViewModels
         {
             IsPullRefreshing = true;
             page = 1;
+            IsLastPage = false;
             LoadData();
         }
 

@@ -40,8 +40,8 @@ namespace torvano.ViewModels
         }
 
         /// <summary>
-        /// Sets IsBusy before the call; offline it stays true after the alert, which blocks
-        /// LoadMore until a refresh gets a reply.
+        /// Sets IsBusy before the call; offline it is cleared again before the alert, so a later
+        /// refresh or load more is not blocked.
         /// </summary>
         public async void LoadData()
         {
@@ -53,6 +53,9 @@ namespace torvano.ViewModels
             }
             else
             {
+                IsBusy = false;
+                IsPullRefreshing = false;
+                if (page > 1) page--;
                 await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", LocalizationResources.noInternet, LocalizationResources.ok);
             }
         }
@@ -63,51 +66,58 @@ namespace torvano.ViewModels
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    IsBusy = false;
-                    IsPullRefreshing = false;
-
-                    // Uses the current page at callback time, so a refresh while a later page is
-                    // loading can clear or mix results.
-                    if (page == 1)
+                    try
                     {
-                        notificationsList.Clear();
-                    }
+                        IsBusy = false;
+                        IsPullRefreshing = false;
 
-                    // An empty page ends paging; IsLastPage is never reset, so after
-                    // pull-to-refresh no more pages load.
-                    if (notificationModel.Count == 0)
+                        // Uses the current page at callback time, so a refresh while a later page is
+                        // loading can clear or mix results.
+                        if (page == 1)
+                        {
+                            notificationsList.Clear();
+                        }
+
+                        // An empty page ends paging until pull-to-refresh resets IsLastPage.
+                        if (notificationModel.Count == 0)
+                        {
+                            IsLastPage = true;
+                        }
+
+                        foreach (var obj in notificationModel)
+                        {
+
+
+                            obj.DisPlayTitle = $"{obj.Title} ({obj.Duration}{LocalizationResources.days})";
+
+                            string hijridate = obj.HijriDate;
+                            // HijriDate must be day/month/year; fewer parts throw, and the catch
+                            // below drops the page.
+                            string[] dateArr = hijridate.Split('/');
+                            string dates = dateArr[0];
+                            string months = dateArr[1];
+                            string years = dateArr[2];
+
+                            var month = CommonUtils.Higrimonthtoletter(months);
+                            obj.EventHijriDate = $"{ dates} { month} {years}";
+
+                            // An unparsable GeorgianDate leaves DateTime.MinValue, shown as "01
+                            // January 0001".
+                            DateTime.TryParse(obj.GeorgianDate, out var EventDateTime);
+                            obj.EventGregorianDate = EventDateTime.ToString("dd MMMM yyyy");
+                        }
+
+                        notificationsList.AddRange(notificationModel);
+                        // A new collection each time rebinds the whole list, not only the added rows.
+                        NotificationLst = new ObservableCollection<Notification>(notificationsList);
+
+
+                    }
+                    catch (Exception ex)
                     {
-                        IsLastPage = true;
+                        // A malformed item drops this page instead of escaping the main-thread callback.
+                        ex.LogException();
                     }
-
-                    foreach (var obj in notificationModel)
-                    {
-
-
-                        obj.DisPlayTitle = $"{obj.Title} ({obj.Duration}{LocalizationResources.days})";
-
-                        string hijridate = obj.HijriDate;
-                        // HijriDate must be day/month/year; fewer parts throw inside the UI
-                        // callback, outside the surrounding try.
-                        string[] dateArr = hijridate.Split('/');
-                        string dates = dateArr[0];
-                        string months = dateArr[1];
-                        string years = dateArr[2];
-
-                        var month = CommonUtils.Higrimonthtoletter(months);
-                        obj.EventHijriDate = $"{ dates} { month} {years}";
-
-                        // An unparsable GeorgianDate leaves DateTime.MinValue, shown as "01
-                        // January 0001".
-                        DateTime.TryParse(obj.GeorgianDate, out var EventDateTime);
-                        obj.EventGregorianDate = EventDateTime.ToString("dd MMMM yyyy");
-                    }
-
-                    notificationsList.AddRange(notificationModel);
-                    // A new collection each time rebinds the whole list, not only the added rows.
-                    NotificationLst = new ObservableCollection<Notification>(notificationsList);
-
-
                 });
             }
             catch (Exception ex)
@@ -127,6 +137,8 @@ namespace torvano.ViewModels
                 {
                     IsBusy = false;
                     IsPullRefreshing = false;
+                    // The failed page is asked for again on the next load more.
+                    if (page > 1) page--;
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", message, LocalizationResources.ok);
                 });
             }
@@ -179,6 +191,7 @@ namespace torvano.ViewModels
         {
             IsPullRefreshing = true;
             page = 1;
+            IsLastPage = false;
             LoadData();
         }
 

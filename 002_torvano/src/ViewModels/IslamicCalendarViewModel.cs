@@ -89,6 +89,7 @@ namespace torvano.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
                     await Application.Current.MainPage.DisplayAlert(string.Empty, AppResources.LocalizationResources.noInternet, AppResources.LocalizationResources.ok);
                 }
             }
@@ -188,15 +189,16 @@ namespace torvano.ViewModels
 
                 if (prayerList.Count > 0)
                 {
-                    // Dates may arrive with or without leading zeros, so three forms are tried:
-                    // for 3 Jan 2024 these are "01/03/2024", "1/03/2024" and "01/3/2024".
-                    // "1/3/2024" matches none of them.
+                    // Dates may arrive with or without leading zeros, so four forms are tried:
+                    // for 3 Jan 2024 these are "01/03/2024", "1/03/2024", "01/3/2024" and
+                    // "1/3/2024".
                     string FirstFormat = SelectedDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                     string SecondFormat = SelectedDate.ToString("M/dd/yyyy", CultureInfo.InvariantCulture);
                     string ThirdFormat = SelectedDate.ToString("MM/d/yyyy", CultureInfo.InvariantCulture);
+                    string FourthFormat = SelectedDate.ToString("M/d/yyyy", CultureInfo.InvariantCulture);
                     // The date filter only runs for lists of six or more; shorter lists are kept
                     // whole.
-                    prayerList = prayerList.Count >= 6 ? prayerList.Where(x => x.PGDate == FirstFormat || x.PGDate == SecondFormat || x.PGDate == ThirdFormat).ToList() : prayerList;
+                    prayerList = prayerList.Count >= 6 ? prayerList.Where(x => x.PGDate == FirstFormat || x.PGDate == SecondFormat || x.PGDate == ThirdFormat || x.PGDate == FourthFormat).ToList() : prayerList;
 
                     foreach (var item in prayerList)
                     {

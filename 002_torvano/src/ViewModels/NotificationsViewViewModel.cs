@@ -60,6 +60,9 @@ namespace torvano.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
+                    IsPullRefreshing = false;
+                    if (page > 1) page--;
                     await Application.Current.MainPage.DisplayAlert("", LocalizationResources.noInternet,
                                         LocalizationResources.ok);
                 }
@@ -78,57 +81,65 @@ namespace torvano.ViewModels
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    IsBusy = false;
-                    IsPullRefreshing = false;
-                    if (notificationModel.Count == 0)
+                    try
                     {
-                        IsLastPage = true;
-                    }
-
-                    foreach (var notification in notificationModel)
-                    {
-                        // For example, a title "Ramadan" with duration 30 becomes "Ramadan (30"
-                        // followed by the localized days word and ")".
-                        notification.DisPlayTitle = string.Format("{0} ({1}{2})", notification.Title, notification.Duration, LocalizationResources.days);
-                        var humanDate = notification.HijriDate;
-                        // HijriDate must be in day/month/year form; fewer than three parts throws,
-                        // and the catch drops the whole page.
-                        var arrHumanDate = humanDate.Split('/');
-                        var day = arrHumanDate[0];
-                        var month = arrHumanDate[1];
-                        var year = arrHumanDate[2];
-
-                        var stLetter = CommonUtils.Higrimonthtoletter(month);
-
-                        notification.EventHijriDate = string.Format("{0} {1} {2}", day, stLetter, year);
-
-                        // If GeorgianDate cannot be parsed, dateValue stays DateTime.MinValue and
-                        // is shown as "01 January 0001".
-                        DateTime dateValue;
-                        DateTime.TryParse(notification.GeorgianDate, out dateValue);
-
-                        notification.EventGregorianDate = dateValue.ToString("dd MMMM yyyy");
-
-                        // With a null Type, the Image property is never assigned.
-                        if(notification.Type!=null)
+                        IsBusy = false;
+                        IsPullRefreshing = false;
+                        if (notificationModel.Count == 0)
                         {
-                            if (notification.Type.Equals("Event"))
+                            IsLastPage = true;
+                        }
+
+                        foreach (var notification in notificationModel)
+                        {
+                            // For example, a title "Ramadan" with duration 30 becomes "Ramadan (30"
+                            // followed by the localized days word and ")".
+                            notification.DisPlayTitle = string.Format("{0} ({1}{2})", notification.Title, notification.Duration, LocalizationResources.days);
+                            var humanDate = notification.HijriDate;
+                            // HijriDate must be in day/month/year form; fewer than three parts throws,
+                            // and the catch drops the whole page.
+                            var arrHumanDate = humanDate.Split('/');
+                            var day = arrHumanDate[0];
+                            var month = arrHumanDate[1];
+                            var year = arrHumanDate[2];
+
+                            var stLetter = CommonUtils.Higrimonthtoletter(month);
+
+                            notification.EventHijriDate = string.Format("{0} {1} {2}", day, stLetter, year);
+
+                            // If GeorgianDate cannot be parsed, dateValue stays DateTime.MinValue and
+                            // is shown as "01 January 0001".
+                            DateTime dateValue;
+                            DateTime.TryParse(notification.GeorgianDate, out dateValue);
+
+                            notification.EventGregorianDate = dateValue.ToString("dd MMMM yyyy");
+
+                            // With a null Type, the Image property is never assigned.
+                            if(notification.Type!=null)
                             {
-                                notification.Image = "ic_event_more.png";
-                            }
-                            else if (notification.Type.Equals("Quote"))
-                            {
-                                notification.Image = "ic_quote_more.png";
-                            }
-                            else
-                            {
-                                notification.Image = "ic_noti.png";
-                            }
-                        }                        
+                                if (notification.Type.Equals("Event"))
+                                {
+                                    notification.Image = "ic_event_more.png";
+                                }
+                                else if (notification.Type.Equals("Quote"))
+                                {
+                                    notification.Image = "ic_quote_more.png";
+                                }
+                                else
+                                {
+                                    notification.Image = "ic_noti.png";
+                                }
+                            }                        
+                        }
+                        notificationsList.AddRange(notificationModel);
+                        // The whole accumulated list is rebound each time a page arrives.
+                        NotificationLst = new ObservableCollection<Notification>(notificationsList);
                     }
-                    notificationsList.AddRange(notificationModel);
-                    // The whole accumulated list is rebound each time a page arrives.
-                    NotificationLst = new ObservableCollection<Notification>(notificationsList);
+                    catch (Exception ex)
+                    {
+                        // A malformed item drops this page instead of escaping the main-thread callback.
+                        ex.LogException();
+                    }
                 });
             }
             catch (Exception ex)
@@ -145,6 +156,8 @@ namespace torvano.ViewModels
                 {
                     IsBusy = false;
                     IsPullRefreshing = false;
+                    // The failed page is asked for again on the next load more.
+                    if (page > 1) page--;
                     // An empty failure message closes quietly with no alert.
                     if (!string.IsNullOrEmpty(message))
                     {
@@ -202,7 +215,7 @@ namespace torvano.ViewModels
         }
 
         /// <summary>
-        /// Starts again from page 1 with an empty buffer; IsLastPage is not reset.
+        /// Starts again from page 1 with an empty buffer and paging enabled again.
         /// </summary>
         void RefreshData(object obj)
         {
@@ -210,6 +223,7 @@ namespace torvano.ViewModels
             IsPullRefreshing = true;
             notificationsList = new List<Notification>();
             page = 1;
+            IsLastPage = false;
             LoadData();
         }
 
@@ -247,16 +261,16 @@ namespace torvano.ViewModels
                         _isChecked = isChecked;
                         if (isChecked)
                         {
-                            // Sends 24 when checked and 12 when unchecked; NotifyStatus still
-                            // holds the previous value because it is only updated on success.
+                            // Sends the chosen status, and 24 when checked and 12 when unchecked;
+                            // NotifyStatus is only updated on success.
                             mSettingController.callUpdateSettingsAPI(CommonUtils.DeviceId, Device.RuntimePlatform
-                                , Settings.NotifyStatus, Settings.SelectedLanguage.Code
+                                , isChecked, Settings.SelectedLanguage.Code
                                 , Settings.Location.CityId.ToString(), 24);
                         }
                         else
                         {
                             mSettingController.callUpdateSettingsAPI(CommonUtils.DeviceId, Device.RuntimePlatform
-                                , Settings.NotifyStatus, Settings.SelectedLanguage.Code
+                                , isChecked, Settings.SelectedLanguage.Code
                                 , Settings.Location.CityId.ToString(), 12);
                         }
                     }
