@@ -97,6 +97,11 @@ namespace Torreria.Tests
                 Assert.True(saved.Contains(LocalizationResources.settingsSuccess), saved);
                 Assert.Equal(12, Store.Device(CommonUtils.DeviceId).TimeFormat);
                 phone.Tap("OK");
+                // The notifications switch sends the status just chosen.
+                new torvano.ViewModels.NotificationsViewViewModel().NotificationCheckedChange(false);
+                TestDevice.WaitFor(phone, LocalizationResources.settingsSuccess);
+                Assert.False(Store.Device(CommonUtils.DeviceId).Notify);
+                phone.Tap("OK");
                 phone.Tap("Change my location");
                 Assert.StartsWith("== (CityChoicePage) ==", phone.Screen());
                 phone.Back();
