@@ -80,7 +80,9 @@ namespace Torreria.Tests
             phone.Menu();
             phone.Tap("Torreria");
             var atInfo = Handlers();
-            foreach (var item in new[] { "Live Chat", "Quotes", "Islamic Calendar", "Notifications", "Moon/", "Torreria" })
+            phone.Tap("About");
+            phone.Back();
+            foreach (var item in new[] { "Live Chat", "Quotes", "Islamic Calendar", "Notifications", "Moon/", "Mosques", "Religious Holidays & Events", "Settings", "Home", "Home", "Torreria" })
             {
                 if (!phone.Screen().Contains("-- menu --")) phone.Menu();
                 phone.Tap(item);

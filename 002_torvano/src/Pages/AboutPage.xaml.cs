@@ -18,7 +18,7 @@ namespace torvano.Pages
 
             // Applies the margin at startup, since the event fires only on later changes.
             ChangeUI(CrossDeviceOrientation.Current.CurrentOrientation);
-            // The handler is added here and never removed in the shown code.
+            // The handler is added here, taken off in OnDisappearing and added again in OnAppearing.
             CrossDeviceOrientation.Current.OrientationChanged += Current_OrientationChanged;
         }
 
@@ -47,6 +47,22 @@ namespace torvano.Pages
             {
                 ex.LogException(false);
             }
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // The handler is taken off while the page is hidden, so the orientation source keeps no
+            // closed page; a turn made meanwhile is applied when the page shows again.
+            ChangeUI(CrossDeviceOrientation.Current.CurrentOrientation);
+            CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
+            CrossDeviceOrientation.Current.OrientationChanged += Current_OrientationChanged;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
         }
     }
 }

@@ -135,6 +135,11 @@ namespace torvano.Pages
             // OnDisappearing, so a hidden page does not animate or rebuild pins.
             viewModel.MapListAction += MapListHideShow;
             viewModel.UpdateMapPins += UpdateMapPins;
+            // The handler is taken off while the page is hidden, so the orientation source keeps no
+            // closed page; a turn made meanwhile is applied when the page shows again.
+            ChangeUI(Plugin.DeviceOrientation.CrossDeviceOrientation.Current.CurrentOrientation);
+            Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
+            Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged += Current_OrientationChanged;
         }
 
         protected override void OnDisappearing()
@@ -143,6 +148,7 @@ namespace torvano.Pages
 
             viewModel.MapListAction -= MapListHideShow;
             viewModel.UpdateMapPins -= UpdateMapPins;
+            Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
         }
 
         void MapListHideShow()

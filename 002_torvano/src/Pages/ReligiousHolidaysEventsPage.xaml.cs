@@ -90,6 +90,22 @@ namespace torvano.Pages
                 ex.LogException();
             }
         }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // The handler is taken off while the page is hidden, so the orientation source keeps no
+            // closed page; a turn made meanwhile is applied when the page shows again.
+            ChangeUI(CrossDeviceOrientation.Current.CurrentOrientation);
+            CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
+            CrossDeviceOrientation.Current.OrientationChanged += Current_OrientationChanged;
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
+        }
         private async void listView_FlowItemTapped(object sender, ItemTappedEventArgs e)
         {
             try
