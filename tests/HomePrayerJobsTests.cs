@@ -94,6 +94,21 @@ namespace Torreria.Tests
 
             phone.Tap("Hatta");
             Assert.Contains("Hatta | (ic_checked)", TestDevice.WaitFor(phone, "Hatta | (ic_checked)"));
+
+            // A fix that comes after the page opened is found when the list is pulled down, on a
+            // phone whose numbers have another decimal mark too.
+            Geolocation.Current = new Xamarin.Essentials.Location(25.35, 55.42);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+            try
+            {
+                Top().FindDescendant<ListView>().BeginRefresh();
+                Assert.Contains("Sharjah | (ic_checked)", TestDevice.WaitFor(phone, "Sharjah | (ic_checked)"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Android.App;
 using FormsEssentials.Controls;
@@ -91,6 +92,26 @@ namespace Torreria.Tests
             phone.Tap(LocalizationResources.save);
             Assert.Contains(LocalizationResources.noResultfound, TestDevice.WaitFor(phone, LocalizationResources.noResultfound));
             Assert.DoesNotContain("- 3.56 | Al Farooq", phone.Screen());
+
+            // Opened before the phone has a fix, the page finds the mosques on the next search once
+            // it has one, on a phone whose numbers have another decimal mark too.
+            Geolocation.Current = null;
+            phone.Menu();
+            phone.Tap(LocalizationResources.mosques);
+            phone.Tap(LocalizationResources.ok);
+            Geolocation.Current = new Location(25.2, 55.27);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+            try
+            {
+                phone.Tap("ic_search");
+                phone.Tap(LocalizationResources.save);
+                Assert.Contains("3.56 | Al Farooq", TestDevice.WaitFor(phone, "3.56 | Al Farooq"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 

@@ -5,6 +5,7 @@ using Torreria.Utils;
 using Torreria.Views;
 using Newtonsoft.Json;
 using System;
+using System.Globalization;
 using System.Net.Http;
 using Xamarin.Essentials;
 
@@ -53,11 +54,13 @@ namespace Torreria.ControllerImpl
         {
             try
             {
+                // The constructor's lookup may not have finished, or found no cached position.
+                userLocation = userLocation ?? await Geolocation.GetLastKnownLocationAsync() ?? await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium, TimeSpan.FromSeconds(10)));
                 // A request is sent only when neither coordinate prints as "0.0". Otherwise the
                 // view gets the GPS message.
                 if (!userLocation.Latitude.ToString().Equals("0.0") && !userLocation.Longitude.ToString().Equals("0.0"))
                 {
-                    await mHttpClientHelper.GetLocation(userLocation.Latitude.ToString(), userLocation.Longitude.ToString(), lang, (Result) =>
+                    await mHttpClientHelper.GetLocation(userLocation.Latitude.ToString(CultureInfo.InvariantCulture), userLocation.Longitude.ToString(CultureInfo.InvariantCulture), lang, (Result) =>
                     {
                         BaseModel<Models.City.Location> response = JsonConvert.DeserializeObject<BaseModel<Models.City.Location>>(Result.Content.ReadAsStringAsync().Result);
                         // This endpoint signals success with code 111, not the 200 used elsewhere.

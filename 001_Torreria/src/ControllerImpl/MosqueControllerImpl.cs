@@ -5,6 +5,7 @@ using Torreria.Utils;
 using Torreria.Views;
 using Newtonsoft.Json;
 using System;
+using System.Globalization;
 using System.Net.Http;
 using Xamarin.Essentials;
 
@@ -54,10 +55,12 @@ namespace Torreria.ControllerImpl
         {
             try
             {
+                // The constructor's lookup may not have finished, or found no cached position.
+                userLocation = userLocation ?? await Geolocation.GetLastKnownLocationAsync() ?? await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium, TimeSpan.FromSeconds(10)));
                 // The search runs only when neither coordinate's string form equals "0.0".
                 if (!userLocation.Latitude.ToString().Equals("0.0") && !userLocation.Longitude.ToString().Equals("0.0"))
                 {
-                    await mHttpClientHelper.GetNearByMosque(userLocation.Latitude.ToString(), userLocation.Longitude.ToString(), radius, page, woman_corner, specials_places, mosque_type, languageId, (Result) =>
+                    await mHttpClientHelper.GetNearByMosque(userLocation.Latitude.ToString(CultureInfo.InvariantCulture), userLocation.Longitude.ToString(CultureInfo.InvariantCulture), radius, page, woman_corner, specials_places, mosque_type, languageId, (Result) =>
                     {
                         BaseArrayModel<Mosque> response = JsonConvert.DeserializeObject<BaseArrayModel<Mosque>>(Result.Content.ReadAsStringAsync().Result);
                         // Only code 200 delivers the mosque list.
