@@ -78,9 +78,13 @@ namespace Torreria.Models.Home
                 {
                     CultureInfo provider = CultureInfo.InvariantCulture;
                     string[] split = PrayerTime.Split(':');
-                    // Only the first two characters after the colon are read, so "05:30 PM" gives
-                    // 5:30; the hour is taken as written and any AM/PM suffix is ignored.
+                    // Only the first two characters after the colon are read as minutes; a twelve-hour
+                    // marker after them (AM/PM, or ص/م in Arabic) sets the half of the day, so
+                    // "05:30 PM" gives 17:30 and "12:10 AM" gives 0:10.
                     ts = new TimeSpan(Convert.ToInt16(split[0]), Convert.ToInt16(split[1].Substring(0, 2)), 0);
+                    string marker = split[1].Substring(2).Trim();
+                    if (marker == "AM" || marker == "PM" || marker == "ص" || marker == "م")
+                        ts = new TimeSpan(ts.Hours % 12 + (marker == "PM" || marker == "م" ? 12 : 0), ts.Minutes, 0);
                 }
                 myDate = myDate + ts;
 

@@ -16,8 +16,10 @@ namespace Torreria.Models.Notification
         public string SeenDate { get; set; }
         public string Date { get; set; }
         /// <summary>
-        /// Both imageURL and ImageURL are mapped because they are separate keys.
+        /// Both imageURL and ImageURL are mapped because they are separate keys; SQLite column
+        /// names ignore case, so imageURL is stored under a column of its own name.
         /// </summary>
+        [Column("imageURLKey")]
         public string imageURL { get; set; }
         public string EventId { get; set; }
         public string GeorgianDate { get; set; }
