@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -147,6 +148,7 @@ namespace Torreria.Tests
         public void MoonPageShowsThePhaseRiseAndSetByDayAndWeekAndFromStoreOffline()
         {
             var phone = TestDevice.StartAtHome();
+            var culture = CultureInfo.CurrentCulture;
             try
             {
                 OpenMenu(phone);
@@ -168,6 +170,12 @@ namespace Torreria.Tests
                 Assert.Equal(DayOfWeek.Saturday, vm.SelectDate.DayOfWeek);
                 phone.Tap(LocalizationResources.moon, 2);
                 Assert.True(vm.IsMoonSelected);
+                // With French day names on the device, the day before Saturday shows Friday's moon.
+                CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+                phone.Tap("ic_round_back", 1);
+                string friday = vm.SelectDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                Assert.True(TestDevice.Until(phone, () => vm.MoonRise == vm.arrayMoonDataList.Single(m => m.MoonGDate == friday).MoonRise), vm.MoonRise);
+                CultureInfo.CurrentCulture = culture;
 
                 phone.Back();
                 Connectivity.NetworkAccess = NetworkAccess.None;
@@ -178,6 +186,7 @@ namespace Torreria.Tests
             }
             finally
             {
+                CultureInfo.CurrentCulture = culture;
                 Connectivity.NetworkAccess = NetworkAccess.Internet;
             }
         }

@@ -119,9 +119,30 @@ namespace Torreria.Tests
             Assert.All(Settings.LocalNotificationList, n => Assert.Contains(Alarms.Alarms, a => a.Operation.RequestCode == n.Id));
 
             Settings.IS24Hour = false;
-            phone.Menu();
-            phone.Tap(LocalizationResources.home);
-            Assert.Matches(@"Fajr \| \d:\d\d AM\n", phone.Screen());
+            // A device culture with no AM/PM designators still finds a prayer to come, not one past.
+            var culture = CultureInfo.CurrentCulture;
+            var noAmPm = (CultureInfo)CultureInfo.GetCultureInfo("en-US").Clone();
+            noAmPm.DateTimeFormat.AMDesignator = noAmPm.DateTimeFormat.PMDesignator = "";
+            CultureInfo.CurrentCulture = noAmPm;
+            try
+            {
+                phone.Menu();
+                phone.Tap(LocalizationResources.home);
+                Assert.Matches(@"Fajr \| \d:\d\d AM\n", phone.Screen());
+                vm = (HomeViewModel)((MainMasterPage)((NavigationPage)Xamarin.Forms.Application.Current.MainPage).CurrentPage).Detail.BindingContext;
+                Assert.True(vm.WeatherData.Single(p => p.IsNextPrayer).PrayerDateTime > DateTime.Now.AddMinutes(-1));
+                // A device on the Hijri calendar still asks for the day by its Gregorian date.
+                string hijriDay = vm.Name;
+                CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+                phone.Menu();
+                phone.Tap(LocalizationResources.home);
+                vm = (HomeViewModel)((MainMasterPage)((NavigationPage)Xamarin.Forms.Application.Current.MainPage).CurrentPage).Detail.BindingContext;
+                Assert.True(TestDevice.Until(phone, () => vm.Name == hijriDay && phone.Screen().Contains("Fajr |")), phone.Screen());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -161,6 +182,27 @@ namespace Torreria.Tests
             // Its reminder was switched off: no alarm rings for it.
             var row = DataManager<Prayer>.Instance.GetAll().Single(p => p.PrayerType == "Eclipse prayer");
             Assert.DoesNotContain(Settings.LocalNotificationList, n => n.PrayerTimeId == row.PrayerTimeId);
+
+            // A type whose name holds "Other" also asks for the prayer's own name, and saves that.
+            var others = new TypeRow(12, "Other prayers", "صلوات أخرى", "Write its name.", "اكتب اسمها.", null, null);
+            Store.Types.Add(others);
+            try
+            {
+                phone.Tap("Fajr");
+                phone.Tap(LocalizationResources.addprayer);
+                phone.Tap("ic_down");
+                phone.Tap("Other prayers");
+                phone.Tap(LocalizationResources.save);
+                Assert.Contains(LocalizationResources.enterPrayerType, phone.Screen().Split("-- dialog --").Last());
+                phone.Tap(LocalizationResources.ok);
+                phone.Type(LocalizationResources.enterPrayerType, "Rain prayer");
+                phone.Tap(LocalizationResources.save);
+                Assert.Contains(Store.Alarms, a => a.User == Settings.UserId && a.Text == "Rain prayer");
+            }
+            finally
+            {
+                Store.Types.Remove(others);
+            }
         }
 
         [Fact]

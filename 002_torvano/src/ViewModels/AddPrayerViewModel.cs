@@ -151,29 +151,28 @@ namespace torvano.ViewModels
                 string prayerTime = string.Format("{0}:{1}", Prayertime.Hours.ToString("#00"), Prayertime.Minutes.ToString("#00"));
 
                 // Prayers is set only through SelectedPrayerType, so an empty value means no type
-                // was picked.
-                if (string.IsNullOrEmpty(Prayers))
+                // was picked; a cleared selection keeps the old name, so it is checked too.
+                if (string.IsNullOrEmpty(Prayers) || SelectedPrayerType == null)
                 {
                     await NavigationServices.DisplayAlert(string.Empty, LocalizationResources.selectPrayerType, LocalizationResources.ok, CommonUtils.CommonAlertConfig());
                     return;
                 }
 
-                // The "other" type needs a user-written description, which is sent in place of the
-                // type name.
-                if (!string.IsNullOrEmpty(Prayers) && Prayers == LocalizationResources.other && string.IsNullOrEmpty(PrayerDescription))
+                // The "other" type (any type SelectedPrayerType put in free-text mode) needs a
+                // user-written description, which is sent in place of the type name.
+                if (!string.IsNullOrEmpty(Prayers) && IsPrayerOther && string.IsNullOrEmpty(PrayerDescription))
                 {
                     await NavigationServices.DisplayAlert(string.Empty, LocalizationResources.enterPrayerType, LocalizationResources.ok, CommonUtils.CommonAlertConfig());
                     return;
                 }
 
-                // Prayers is non-empty only after a non-null type was selected, so
-                // SelectedPrayerType is set here.
+                // SelectedPrayerType was checked above, so it is set here.
                 var prayerType = SelectedPrayerType.PrayerTypeId;
 
                 DependencyService.Get<FormsEssentials.DependencyServices.ICommonUtils>().ShowLoading(string.Empty, string.Empty);
                 // Arguments are positional, and the empty string and alarmison fill fixed API
                 // slots. The loader is dismissed in the add success or failure callback.
-                mPrayerViewController.callAddPrayerAPI(Settings.UserId, objPrayer.PGDate, prayerTime, Prayers.Equals(LocalizationResources.other) ? PrayerDescription : Prayers, Settings.SelectedLanguage.Code,
+                mPrayerViewController.callAddPrayerAPI(Settings.UserId, objPrayer.PGDate, prayerTime, IsPrayerOther ? PrayerDescription : Prayers, Settings.SelectedLanguage.Code,
                                                        Settings.CityId, actionMode, prayerType, "", alarmison);
             }
             catch (Exception ex)

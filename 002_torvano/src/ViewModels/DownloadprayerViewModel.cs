@@ -36,7 +36,7 @@ namespace torvano.ViewModels
         /// choice, not the choice that started a request.
         /// </summary>
         public int date_type = 1;//Hijri PDF type 1, Gregorian PDF 2
-        public int month_type = 1;//MOnthly PDF type 1, Yearly PDF 2
+        public int month_type = 1;//MOnthly PDF type 1, Yearly PDF 12
         public DownloadprayerViewModel(DateTime selectedDate)
         {
             _selectedDate = selectedDate;
@@ -223,7 +223,7 @@ namespace torvano.ViewModels
             {
                 // The date is sent as month-day-year with zero padding, for example "03-05-"
                 // followed by the four-digit year.
-                mPrayersPDFController.callPrayersPDFAPI(date_type, Settings.Location.CityId, _selectedDate.ToString("MM-dd-yyyy"), Settings.SelectedLanguage.Code, CommonUtils.DeviceId);
+                mPrayersPDFController.callPrayersPDFAPI(date_type, Settings.Location.CityId, CommonUtils.ToConvertDateToString(_selectedDate, "MM-dd-yyyy"), Settings.SelectedLanguage.Code, CommonUtils.DeviceId);
             }
             catch (Exception ex)
             {
@@ -234,7 +234,7 @@ namespace torvano.ViewModels
         {
             try
             {
-                mPrayersPDFController.callPrayersYearlyPDFAPI(date_type, Settings.Location.CityId, _selectedDate.ToString("MM-dd-yyyy"), Settings.SelectedLanguage.Code, CommonUtils.DeviceId);
+                mPrayersPDFController.callPrayersYearlyPDFAPI(date_type, Settings.Location.CityId, CommonUtils.ToConvertDateToString(_selectedDate, "MM-dd-yyyy"), Settings.SelectedLanguage.Code, CommonUtils.DeviceId);
             }
             catch (Exception ex)
             {
@@ -245,7 +245,7 @@ namespace torvano.ViewModels
         {
             try
             {
-                mRamadanPDFController.callRamadanPDFAPI(Settings.Location.CityId, _selectedDate.ToString("MM-dd-yyyy"), Settings.SelectedLanguage.Code, CommonUtils.DeviceId);
+                mRamadanPDFController.callRamadanPDFAPI(Settings.Location.CityId, CommonUtils.ToConvertDateToString(_selectedDate, "MM-dd-yyyy"), Settings.SelectedLanguage.Code, CommonUtils.DeviceId);
             }
             catch (Exception ex)
             {

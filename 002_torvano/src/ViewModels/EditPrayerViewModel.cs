@@ -242,8 +242,8 @@ namespace torvano.ViewModels
         }
 
         /// <summary>
-        /// async void: callers cannot await it and the loader is dismissed only on success, so a
-        /// thrown exception leaves the loading overlay shown.
+        /// async void: callers cannot await it; the loader is dismissed on success and in the
+        /// catch, so a thrown exception does not leave the loading overlay shown.
         /// </summary>
         public async void RemoveIkamaPryerData()
         {
@@ -309,6 +309,7 @@ namespace torvano.ViewModels
             }
             catch (Exception ex)
             {
+                DependencyService.Get<ICommonUtils>().DismissLoading();
                 ex.LogException();
             }
         }
@@ -325,7 +326,7 @@ namespace torvano.ViewModels
                 var loader = DependencyService.Get<ICommonUtils>();
                 loader.ShowLoading("");
                 // Null when no option is selected, which makes the next assignments throw; the
-                // exception is only logged.
+                // exception is logged and the loader dismissed.
                 var selectedAdhanSound = ListData.FirstOrDefault(x => x.IsSelected);
                 var listPrayerData = Helpers.Settings.SelectedPrayerTime;
                 foreach(var prayer in listPrayerData)
@@ -365,7 +366,7 @@ namespace torvano.ViewModels
                                         DateTime datetime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
                                         // Every stored PGDate must be MM/dd/yyyy; one bad row
                                         // throws and falls back to 5 minutes.
-                                        var PrayerByMonth = FormsEssentials.DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == datetime).ToList();
+                                        var PrayerByMonth = FormsEssentials.DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) == datetime).ToList();
                                         if (PrayerByMonth != null && PrayerByMonth.Count > 0)
                                         {
                                             var dateParts = PrayerByMonth[0].PHDate.Split('/');
@@ -406,6 +407,7 @@ namespace torvano.ViewModels
             }
             catch (Exception ex)
             {
+                DependencyService.Get<ICommonUtils>().DismissLoading();
                 ex.LogException();
             }
 

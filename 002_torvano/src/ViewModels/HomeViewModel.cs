@@ -295,11 +295,11 @@ namespace torvano.ViewModels
         }
         public void CallCalendarDetailApi()
         {
-            // This reads Settings.Location and Settings.LoginModel without null checks, so it is
-            // expected to run after login has set LoginModel. The "RefreshPrayerApiDashboard"
-            // handler calls it directly.
-            mCalendarDetailController.callCalendarDetailAPI(SelectedDate.ToUniversalTime().ToString("yyyy-MM-dd"),
-                                                            Settings.SelectedLanguage.Code, Settings.Location.CityId.ToString(), Settings.LoginModel.UserId);
+            // This reads Settings.LoginModel without a null check, so it is expected to run after
+            // login has set LoginModel. With no saved location it asks for city "1", as the login
+            // does. The "RefreshPrayerApiDashboard" handler calls it directly.
+            mCalendarDetailController.callCalendarDetailAPI(SelectedDate.ToUniversalTime().ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
+                                                            Settings.SelectedLanguage.Code, Settings.Location?.CityId.ToString() ?? "1", Settings.LoginModel.UserId);
         }
 
         void BindData()
@@ -336,11 +336,11 @@ namespace torvano.ViewModels
                 catch (Exception ex)
                 {
                 }
-                // Every stored row is parsed as "MM/dd/yyyy" with the current culture. One
-                // malformed PGDate throws and the outer catch skips the whole bind. The stored
+                // Every stored row is parsed as "MM/dd/yyyy", the server's form, whatever the
+                // device's date separator. One malformed PGDate throws and the outer catch skips the whole bind. The stored
                 // table holds only the latest calendarDetailApiSuccess response, since that
                 // handler deletes all rows before inserting.
-                List<Prayer> PrayerList = DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == SelectedDate.Date).ToList();
+                List<Prayer> PrayerList = DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", CultureInfo.InvariantCulture) == SelectedDate.Date).ToList();
                 Prayer NextPrayerModel = null;
                 foreach (Prayer model in PrayerList)
                 {
@@ -448,12 +448,12 @@ namespace torvano.ViewModels
                     model.CellColor = Application.Current.Resources["white"].ToString();
                     if (NextPrayerModel == null)
                     {
-                        // The current clock time is formatted and reparsed with no culture, so it
-                        // carries today's date and drops seconds; TTime from ParseExact also
+                        // The current clock time is formatted and reparsed with the prayers'
+                        // culture, so its AM/PM marker is kept; it carries today's date and drops seconds; TTime from ParseExact also
                         // carries today's date, so the comparison works on time of day only.
                         // Example: at 13:05:40 the left side is 13:05:00 today, and a 13:05 prayer
                         // is not yet in the past.
-                        if (DateTime.Parse(DateTime.Now.ToString(calendarFormat)) < TTime)
+                        if (DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider) < TTime)
                         {
                             model.IsNextPrayer = true;
                             model.CellColor = AppColorResources.yellow;
@@ -469,7 +469,7 @@ namespace torvano.ViewModels
                     // Both operands are times on today's date at minute resolution, so the
                     // difference is whole minutes. Example: next prayer 15:30 at 13:05:40 gives
                     // 02:25.
-                    var ttt = DateTime.ParseExact(NextPrayerModel.PrayerTime, calendarFormat, provider) - DateTime.Parse(DateTime.Now.ToString(calendarFormat));
+                    var ttt = DateTime.ParseExact(NextPrayerModel.PrayerTime, calendarFormat, provider) - DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider);
                     RemainingTime = string.Format("{0}:{1}", ttt.Hours.ToString("D2"), ttt.Minutes.ToString("D2"));
 
                     NextPrayerType = NextPrayerModel.PrayerType;
@@ -504,7 +504,7 @@ namespace torvano.ViewModels
                 // The same filter shifted one day, used after today's last prayer. When tomorrow
                 // is not stored, the list is empty and Time and RemainingTime keep their old
                 // values.
-                List<Prayer> PrayerList = DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == (SelectedDate.Date.AddDays(1))).ToList();
+                List<Prayer> PrayerList = DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", CultureInfo.InvariantCulture) == (SelectedDate.Date.AddDays(1))).ToList();
                 foreach (Prayer model in PrayerList)
                 {
                     if (model.PrayerTypeId == 1)
@@ -550,7 +550,7 @@ namespace torvano.ViewModels
                     model.PrayerTime = CommonUtils.ToConvert24to12(model.PrayerTime);
                     // The date and the time are parsed apart and then joined, so PrayerDateTime
                     // carries tomorrow's date and comes after any time today.
-                    DateTime pDate = DateTime.ParseExact(model.PGDate, "MM/dd/yyyy", provider);
+                    DateTime pDate = DateTime.ParseExact(model.PGDate, "MM/dd/yyyy", CultureInfo.InvariantCulture);
                     DateTime pTime = DateTime.ParseExact(model.PrayerTime, calendarFormat, provider);
                     model.PrayerDateTime = pDate + pTime.TimeOfDay;
                 }
@@ -563,10 +563,10 @@ namespace torvano.ViewModels
                     if (NextPrayerModel == null)
                     {
                         // Unlike the same-day check, TTime here carries tomorrow's date from
-                        // PGDate, while the left side is today's clock time reparsed with no
-                        // culture, so every row with a parseable PrayerDateTime on the next day
+                        // PGDate, while the left side is today's clock time reparsed with the
+                        // same culture, so every row with a parseable PrayerDateTime on the next day
                         // counts as later and the first one in the sorted list is chosen.
-                        if (DateTime.Parse(DateTime.Now.ToString(calendarFormat)) < TTime)
+                        if (DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider) < TTime)
                         {
                             model.IsNextPrayer = true;
                             model.CellColor = AppColorResources.yellow;
@@ -580,7 +580,7 @@ namespace torvano.ViewModels
                     // PrayerDateTime is tomorrow's date plus the prayer time, so across midnight
                     // the span is over a day. Example: Fajr 04:40 tomorrow at 22:10 today gives
                     // 6:30; Hours wraps at 24 and Days is not shown.
-                    var ttt = NextPrayerModel.PrayerDateTime - DateTime.Parse(DateTime.Now.ToString(calendarFormat));
+                    var ttt = NextPrayerModel.PrayerDateTime - DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider);
                     RemainingTime = string.Format("{0}:{1}", ttt.Hours.ToString("D2"), ttt.Minutes.ToString("D2"));
                     NextPrayerType = NextPrayerModel.PrayerType;
                     RemainingDateTime = NextPrayerModel.PrayerDateTime;

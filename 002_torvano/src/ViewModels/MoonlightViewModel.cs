@@ -144,10 +144,9 @@ namespace torvano.ViewModels
             try
             {
                 SelectDate = date;
-                // Matches abbreviated English day names, so under a culture with other
-                // abbreviations selectedIndex keeps its previous value. Sunday maps to 0, Monday
-                // to 1 and so on.
-                string timeString = SelectDate.ToString("ddd");
+                // Matches abbreviated English day names, so the day is named in the invariant
+                // culture whatever the device's. Sunday maps to 0, Monday to 1 and so on.
+                string timeString = SelectDate.ToString("ddd", CultureInfo.InvariantCulture);
                 if (timeString.Equals("Mon"))
                 {
                     selectedIndex = 1;

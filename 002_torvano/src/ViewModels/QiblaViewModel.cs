@@ -114,8 +114,8 @@ namespace torvano.ViewModels
                 Device.BeginInvokeOnMainThread(() => {
                     DependencyService.Get<ICommonUtils>().ShowLoading("", "");
                 });
-                 // The loading overlay covers only the location lookup; if it throws,
-                 // DismissLoading is skipped and the overlay stays up.
+                 // The loading overlay covers only the location lookup, which catches its own
+                 // failures and gives null, so DismissLoading always follows.
                  await CommonUtils.GetUserLocation();
                 Device.BeginInvokeOnMainThread(() => {
                     DependencyService.Get<ICommonUtils>().DismissLoading();

@@ -105,15 +105,17 @@ namespace torvano.ViewModels
             {
                 Device.BeginInvokeOnMainThread(async() =>
                 {
+                    try
+                    {
                     if (CommonUtils.IsConnected)
                     {
-                        // The loading overlay is dismissed only by one of the two update
-                        // callbacks.
+                        // The loading overlay is dismissed by one of the two update callbacks, or
+                        // by the catch below.
                         DependencyService.Get<ICommonUtils>().ShowLoading("", "");
                         if (isChecked)
                         {
                             // Needs a selected language and location; if either is null the
-                            // exception is logged and the overlay stays up.
+                            // exception is logged and the overlay dismissed.
                             mSettingController.callUpdateSettingsAPI(CommonUtils.DeviceId, Device.RuntimePlatform, Helpers.Settings.NotifyStatus, Helpers.Settings.SelectedLanguage.Code, Helpers.Settings.Location.CityId.ToString(), 24);
                         }
                         else
@@ -125,6 +127,12 @@ namespace torvano.ViewModels
                     else
                     {
                         await Application.Current.MainPage.DisplayAlert("", LocalizationResources.noInternet, LocalizationResources.ok);
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        DependencyService.Get<ICommonUtils>().DismissLoading();
+                        ex.LogException();
                     }
                 });
             }
