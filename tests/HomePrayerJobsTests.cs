@@ -119,6 +119,7 @@ namespace Torreria.Tests
             Assert.All(Settings.LocalNotificationList, n => Assert.Contains(Alarms.Alarms, a => a.Operation.RequestCode == n.Id));
 
             Settings.IS24Hour = false;
+            string hijriDay = vm.Name;
             // A device culture with no AM/PM designators still finds a prayer to come, not one past.
             var culture = CultureInfo.CurrentCulture;
             var noAmPm = (CultureInfo)CultureInfo.GetCultureInfo("en-US").Clone();
@@ -132,7 +133,6 @@ namespace Torreria.Tests
                 vm = (HomeViewModel)((MainMasterPage)((NavigationPage)Xamarin.Forms.Application.Current.MainPage).CurrentPage).Detail.BindingContext;
                 Assert.True(vm.WeatherData.Single(p => p.IsNextPrayer).PrayerDateTime > DateTime.Now.AddMinutes(-1));
                 // A device on the Hijri calendar still asks for the day by its Gregorian date.
-                string hijriDay = vm.Name;
                 CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
                 phone.Menu();
                 phone.Tap(LocalizationResources.home);
