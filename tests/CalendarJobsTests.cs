@@ -64,6 +64,20 @@ namespace Torreria.Tests
                 Assert.Contains("Tue, 05 Jan 2027", phone.Screen());
                 phone.Turn(DeviceOrientations.Portrait);
 
+                // A device on the Hijri calendar still asks for the day by its Gregorian date.
+                var culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+                try
+                {
+                    phone.PickDate(new DateTime(2027, 1, 6));
+                    Assert.True(TestDevice.Until(phone, () => phone.Screen().Contains("28 Rajab 1448")), phone.Screen());
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
+                phone.PickDate(new DateTime(2027, 1, 5));
+
                 phone.Tap("Isra and Mi'raj");
                 Assert.Contains("(EventListPage)", phone.Screen());
                 phone.Back();

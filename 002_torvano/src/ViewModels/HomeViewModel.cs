@@ -337,9 +337,9 @@ namespace torvano.ViewModels
                 {
                 }
                 // Every stored row is parsed as "MM/dd/yyyy", the server's form, whatever the
-                // device's date separator. One malformed PGDate throws and the outer catch skips the whole bind. The stored
-                // table holds only the latest calendarDetailApiSuccess response, since that
-                // handler deletes all rows before inserting.
+                // device's date separator. One malformed PGDate throws and the outer catch skips
+                // the whole bind. The stored table holds only the latest calendarDetailApiSuccess
+                // response, since that handler deletes all rows before inserting.
                 List<Prayer> PrayerList = DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", CultureInfo.InvariantCulture) == SelectedDate.Date).ToList();
                 Prayer NextPrayerModel = null;
                 foreach (Prayer model in PrayerList)
@@ -449,8 +449,9 @@ namespace torvano.ViewModels
                     if (NextPrayerModel == null)
                     {
                         // The current clock time is formatted and reparsed with the prayers'
-                        // culture, so its AM/PM marker is kept; it carries today's date and drops seconds; TTime from ParseExact also
-                        // carries today's date, so the comparison works on time of day only.
+                        // culture, so its AM/PM marker is kept; it carries today's date and drops
+                        // seconds; TTime from ParseExact also carries today's date, so the
+                        // comparison works on time of day only.
                         // Example: at 13:05:40 the left side is 13:05:00 today, and a 13:05 prayer
                         // is not yet in the past.
                         if (DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider) < TTime)

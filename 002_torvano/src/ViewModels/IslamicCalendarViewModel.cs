@@ -82,7 +82,7 @@ namespace torvano.ViewModels
                     DependencyService.Get<ICommonUtils>().ShowLoading();
                     // Needs SelectedLanguage, Location and LoginModel in settings; a null one
                     // throws and lands in the catch below.
-                    mCalendarDetailController.callCalendarDetailAPI(dateTime.ToString("yyyy-MM-dd"), Settings.SelectedLanguage.Code, Settings.Location.CityId.ToString(), Settings.LoginModel.UserId);
+                    mCalendarDetailController.callCalendarDetailAPI(CommonUtils.ToConvertDateToString(dateTime, "yyyy-MM-dd"), Settings.SelectedLanguage.Code, Settings.Location.CityId.ToString(), Settings.LoginModel.UserId);
                     // Loading is dismissed right after the call returns; the success and failure
                     // callbacks dismiss it again.
                     DependencyService.Get<ICommonUtils>().DismissLoading();

@@ -107,27 +107,27 @@ namespace torvano.ViewModels
                 {
                     try
                     {
-                    if (CommonUtils.IsConnected)
-                    {
-                        // The loading overlay is dismissed by one of the two update callbacks, or
-                        // by the catch below.
-                        DependencyService.Get<ICommonUtils>().ShowLoading("", "");
-                        if (isChecked)
+                        if (CommonUtils.IsConnected)
                         {
-                            // Needs a selected language and location; if either is null the
-                            // exception is logged and the overlay dismissed.
-                            mSettingController.callUpdateSettingsAPI(CommonUtils.DeviceId, Device.RuntimePlatform, Helpers.Settings.NotifyStatus, Helpers.Settings.SelectedLanguage.Code, Helpers.Settings.Location.CityId.ToString(), 24);
+                            // The loading overlay is dismissed by one of the two update callbacks, or
+                            // by the catch below.
+                            DependencyService.Get<ICommonUtils>().ShowLoading("", "");
+                            if (isChecked)
+                            {
+                                // Needs a selected language and location; if either is null the
+                                // exception is logged and the overlay dismissed.
+                                mSettingController.callUpdateSettingsAPI(CommonUtils.DeviceId, Device.RuntimePlatform, Helpers.Settings.NotifyStatus, Helpers.Settings.SelectedLanguage.Code, Helpers.Settings.Location.CityId.ToString(), 24);
+                            }
+                            else
+                            {
+                                mSettingController.callUpdateSettingsAPI(CommonUtils.DeviceId, Device.RuntimePlatform, Helpers.Settings.NotifyStatus, Helpers.Settings.SelectedLanguage.Code, Helpers.Settings.Location.CityId.ToString(), 12);
+                            }
+
                         }
                         else
                         {
-                            mSettingController.callUpdateSettingsAPI(CommonUtils.DeviceId, Device.RuntimePlatform, Helpers.Settings.NotifyStatus, Helpers.Settings.SelectedLanguage.Code, Helpers.Settings.Location.CityId.ToString(), 12);
+                            await Application.Current.MainPage.DisplayAlert("", LocalizationResources.noInternet, LocalizationResources.ok);
                         }
-
-                    }
-                    else
-                    {
-                        await Application.Current.MainPage.DisplayAlert("", LocalizationResources.noInternet, LocalizationResources.ok);
-                    }
                     }
                     catch (Exception ex)
                     {
