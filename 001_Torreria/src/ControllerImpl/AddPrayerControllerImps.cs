@@ -50,7 +50,6 @@ namespace Torreria.ControllerImpl
             }
             catch (Exception ex)
             {
-                var messgae = ex.Message;
                 // The view gets a generic text; the exception message is not shown.
                 mPrayerView.onAddCustomPrayerFailure("Something went wrong");
             }
@@ -81,7 +80,6 @@ namespace Torreria.ControllerImpl
             }
             catch (Exception ex)
             {
-                var messgae = ex.Message;
                 mPrayerView.onPrayerTypeFailure("Something went wrong");
 
             }

@@ -47,7 +47,6 @@ namespace Torreria.ControllerImpl
             }
             catch (Exception ex)
             {
-                var messgae = ex.Message;
                 // The view gets a generic text instead of the exception message.
                 mAllDataACCDateView.onAlldataACCDateFailure("Something went wrong");
             }

@@ -48,10 +48,9 @@ namespace Torreria.ControllerImpl
             }
             catch (Exception e)
             {
-                // The exception text is captured but not shown. The view always receives the same
+                // The exception text is not shown. The view always receives the same
                 // fixed text for any thrown error, whether it came from the network or from
                 // parsing.
-                var message = e.Message;
                 mCauseChatView.onChatCauseFailure("Something went wrong");
             }
         }

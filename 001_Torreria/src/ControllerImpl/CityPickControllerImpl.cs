@@ -48,9 +48,7 @@ namespace Torreria.ControllerImpl
             }
             catch (Exception e)
             {
-                // Every exception collapses to the same fixed failure text. The captured message
-                // is not used.
-                var message = e.Message;
+                // Every exception collapses to the same fixed failure text.
                 mCityPickView.onCityPickFailure("Something went wrong");
             }
         }

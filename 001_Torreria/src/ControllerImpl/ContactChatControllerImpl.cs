@@ -55,7 +55,6 @@ namespace Torreria.ControllerImpl
             {
                 // Validation failures never reach this block, because they return early. Only
                 // request or parse errors produce the fixed text.
-                var message = e.Message;
                 mContactChatView.onContactChatFailure("Something went wrong");
             }
         }

@@ -48,7 +48,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // The exception text is discarded. The view gets a fixed failure string.
-                var message = e.Message;
                 mConversationView.onConversationFailure("Something went wrong");
             }
         }

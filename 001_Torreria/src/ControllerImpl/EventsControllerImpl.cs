@@ -49,7 +49,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // Every thrown error becomes the same fixed failure text.
-                var message = e.Message;
                 mEventsView.onEventsFailure("Something went wrong");
             }
         }

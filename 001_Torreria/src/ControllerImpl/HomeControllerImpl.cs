@@ -49,7 +49,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // A login exception reports the fixed text, not the exception message.
-                var message = e.Message;
                 mHomeView.onLoginFailure("Something went wrong");
             }
         }
@@ -79,7 +78,6 @@ namespace Torreria.ControllerImpl
             }
             catch (Exception e)
             {
-                var message = e.Message;
                 mHomeView.onPrayerNextDaysFailure("Something went wrong");
             }
         }
@@ -108,7 +106,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // Every exception maps to the fixed failure string.
-                var message = e.Message;
                 mHomeView.onPrayerTimeFailure("Something went wrong");
             }
         }

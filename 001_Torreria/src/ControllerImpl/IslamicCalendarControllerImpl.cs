@@ -47,7 +47,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // The exception text is ignored. The view always receives the fixed message.
-                var message = e.Message;
                 mIslamicCalendarView.calendarDetailApiFailure("Something went wrong");
             }
 

@@ -85,7 +85,6 @@ namespace Torreria.ControllerImpl
             {
                 // Any exception here, including one raised while reading userLocation, reports the
                 // fixed text.
-                var message = e.Message;
                 mLocationView.onLocatoinDetectionFailure("Something went wrong");
             }
         }

@@ -83,7 +83,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // Unlike most controllers here, any exception is reported as a GPS problem.
-                var message = e.Message;
                 mMosqueView.onNearByMosqueFailure("Please check you GPS connection");
             }
         }

@@ -50,8 +50,7 @@ namespace Torreria.ControllerImpl
             {
                 // Unlike the other controllers, this passes the raw exception message to the view
                 // instead of a fixed text.
-                var message = e.Message;
-                mNotificationView.onNotificationsFailure(message);
+                mNotificationView.onNotificationsFailure(e.Message);
             }
         }
 
@@ -81,8 +80,7 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // The raw exception message is shown here as well.
-                var message = e.Message;
-                mNotificationView.onNotificationsFailure(message);
+                mNotificationView.onNotificationsFailure(e.Message);
             }
         }
     }

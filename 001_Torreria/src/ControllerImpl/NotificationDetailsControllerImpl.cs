@@ -48,7 +48,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // The exception is reduced to the fixed failure text.
-                var message = e.Message;
                 mNotificationView.onNNotificationFailure("Something went wrong");
             }
         }
@@ -79,7 +78,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // Every thrown error gives the fixed text.
-                var message = e.Message;
                 mNotificationView.onNNotificationFailure("Something went wrong");
             }
         }
@@ -108,7 +106,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // The exception text is discarded in favour of the fixed message.
-                var message = e.Message;
                 mNotificationView.onNNotificationFailure("Something went wrong");
             }
         }

@@ -47,7 +47,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // Every exception becomes the fixed failure string.
-                var message = e.Message;
                 mNotificationView.onNotificationsFailure("Something went wrong");
             }
         }

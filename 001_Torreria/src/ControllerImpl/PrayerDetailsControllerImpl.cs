@@ -46,7 +46,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // Any exception gives the fixed failure text.
-                var message = e.Message;
                 mPrayerView.onDeletePrayerFailure("Something went wrong");
             }
         }

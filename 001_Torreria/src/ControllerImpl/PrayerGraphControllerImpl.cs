@@ -45,7 +45,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // The exception text is ignored. The view gets the fixed message.
-                var message = e.Message;
                 mPrayerGraphView.onPrayerGraphFailure("Something went wrong");
             }
         }

@@ -47,7 +47,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // Every thrown error maps to the fixed failure text.
-                var message = e.Message;
                 mPrayerSettingsView.onUpdateAlarmFailure("Something went wrong");
             }
         }

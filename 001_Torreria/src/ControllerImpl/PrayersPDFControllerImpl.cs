@@ -50,7 +50,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // The exception is reduced to the fixed text.
-                var message = e.Message;
                 mPrayersPDFView.onPrayersPDFFailure("Something went wrong");
             }
 
@@ -80,7 +79,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // Every exception gives the fixed failure text.
-                var message = e.Message;
                 mPrayersPDFView.onPrayersPDFFailure("Something went wrong");
             }
         }

@@ -47,7 +47,6 @@ namespace Torreria.ControllerImpl
             catch (Exception e)
             {
                 // Every exception becomes the fixed failure text.
-                var message = e.Message;
                 mQuotesView.onQuotesFailure("Something went wrong");
             }
         }

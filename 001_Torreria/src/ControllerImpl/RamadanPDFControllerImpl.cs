@@ -52,7 +52,6 @@ namespace Torreria.ControllerImpl
             }
             catch (Exception e)
             {
-                _ = e.Message;
                 // Any exception caught here reaches the view as one fixed message, and its own
                 // text is dropped.
                 mRamadanPDFView.onRamadanPDFFailure("Something went wrong");

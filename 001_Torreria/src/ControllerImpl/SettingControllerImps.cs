@@ -50,7 +50,6 @@ namespace Torreria.ControllerImpl
             }
             catch (Exception e)
             {
-                _ = e.Message;
                 // Exceptions caught here are reported with a fixed message, so the view never sees
                 // their detail.
                 mUpdateSettingsView.onUpdateSettingsFailure("Something went wrong");

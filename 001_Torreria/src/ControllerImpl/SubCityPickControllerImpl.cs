@@ -47,7 +47,6 @@ namespace Torreria.ControllerImpl
             }
             catch (Exception e)
             {
-                _ = e.Message;
                 // A caught exception is reported with a fixed message.
                 mSubCityPickView.onSubCityPickFailure("Something went wrong");
             }

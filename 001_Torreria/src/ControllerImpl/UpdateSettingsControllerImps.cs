@@ -48,7 +48,6 @@ namespace Torreria.ControllerImpl
             }
             catch (Exception e)
             {
-                _ = e.Message;
                 // A caught exception is reported with a fixed message.
                 mUpdateSettingsView.onUpdateSettingsFailure("Something went wrong");
             }
