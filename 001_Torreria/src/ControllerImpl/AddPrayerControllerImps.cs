@@ -37,7 +37,7 @@ namespace Torreria.ControllerImpl
                     var response = JsonConvert.DeserializeObject<BaseArrayModel<Prayer>>(Result.Content.ReadAsStringAsync().Result);
 
                     // Any code other than 200 passes the server's message to the view.
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mPrayerView.onAddCustomPrayerSuccess(response.data);
                     }
@@ -66,7 +66,7 @@ namespace Torreria.ControllerImpl
                 await mHttpClientHelper.GetPrayerType(language,userId, (Result) => {
                     var response = JsonConvert.DeserializeObject<BaseArrayModel<PrayerType>>(Result.Content.ReadAsStringAsync().Result);
 
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mPrayerView.onPrayerTypeSuccess(response.data);
 

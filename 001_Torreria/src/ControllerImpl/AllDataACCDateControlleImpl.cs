@@ -34,7 +34,7 @@ namespace Torreria.ControllerImpl
                 await mHttpClientHelper.GetAllDataACCDate(date,language_id,city_id,userId, (Result) => {
                     // The body is read synchronously on the callback thread.
                     var response = JsonConvert.DeserializeObject<BaseModel<AllData>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mAllDataACCDateView.onAlldataACCDateSuccess(response.data);
                     }

@@ -36,7 +36,7 @@ namespace Torreria.ControllerImpl
                     // other than 200 is routed to the failure callback, using the server's own
                     // message.
                     BaseArrayModel<ChatCause> response = JsonConvert.DeserializeObject<BaseArrayModel<ChatCause>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mCauseChatView.onChatCauseSuccess(response.data);
                     }

@@ -36,7 +36,7 @@ namespace Torreria.ControllerImpl
                     // Only code 200 counts as success. Any other code passes the server message
                     // through to the view.
                     BaseArrayModel<CityPick> response = JsonConvert.DeserializeObject<BaseArrayModel<CityPick>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mCityPickView.onCityPickSuccess(response.data);
                     }

@@ -41,7 +41,7 @@ namespace Torreria.ControllerImpl
                     // This response carries only a code and a message, with no data. The message
                     // is shown on both success and failure.
                     BaseMessageModel response = JsonConvert.DeserializeObject<BaseMessageModel>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mContactChatView.onContactChatSuccess(response.message);
                     }

@@ -35,7 +35,7 @@ namespace Torreria.ControllerImpl
                     // The thread is deserialised as a list of ChatCause, the same model used for
                     // the cause list. Success requires code 200.
                     BaseArrayModel<ChatCause> response = JsonConvert.DeserializeObject<BaseArrayModel<ChatCause>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mConversationView.onConversationSuccess(response.data);
                     }

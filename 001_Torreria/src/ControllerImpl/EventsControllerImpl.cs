@@ -36,7 +36,7 @@ namespace Torreria.ControllerImpl
                     // Only code 200 delivers data. Any other code forwards the server message to
                     // the failure callback.
                     BaseArrayModel<Events> response = JsonConvert.DeserializeObject<BaseArrayModel<Events>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mEventsView.onEventsSuccess(response.data);
                     }

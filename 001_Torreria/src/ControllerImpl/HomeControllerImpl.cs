@@ -36,7 +36,7 @@ namespace Torreria.ControllerImpl
                     // Deserialises a single-object envelope, unlike the two prayer calls below,
                     // which expect arrays.
                     var response = JsonConvert.DeserializeObject<Models.Base.BaseModel<LoginModel>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mHomeView.onLoginSuccess(response.data);
                     }
@@ -66,7 +66,7 @@ namespace Torreria.ControllerImpl
                     // Uses the same Prayer list model as callPrayerTimeAPI. Only code 200 counts
                     // as success.
                     var response = JsonConvert.DeserializeObject<Models.Base.BaseArrayModel<Prayer>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mHomeView.onPrayerNextDaysSuccess(response.data);
                     }
@@ -93,7 +93,7 @@ namespace Torreria.ControllerImpl
                 await mHttpClientHelper.GetPrayerTime(date, language, cityId, userId, (Result) =>
                 {
                     var response = JsonConvert.DeserializeObject<Models.Base.BaseArrayModel<Prayer>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mHomeView.onPrayerTimeSuccess(response.data);
                     }

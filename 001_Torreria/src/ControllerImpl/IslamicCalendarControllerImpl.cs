@@ -34,7 +34,7 @@ namespace Torreria.ControllerImpl
                     // The response holds a single IslamicCalendarModel, not a list. Success
                     // requires code 200.
                     BaseModel<IslamicCalendarModel> response = JsonConvert.DeserializeObject<BaseModel<IslamicCalendarModel>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mIslamicCalendarView.calendarDetailApiSuccess(response.data);
                     }

@@ -64,7 +64,7 @@ namespace Torreria.ControllerImpl
                     {
                         BaseArrayModel<Mosque> response = JsonConvert.DeserializeObject<BaseArrayModel<Mosque>>(Result.Content.ReadAsStringAsync().Result);
                         // Only code 200 delivers the mosque list.
-                        if (response.code == 200)
+                        if (response.code == ApiConst.CODE_SUCCESS)
                         {
                             mMosqueView.onNearByMosqueSuccess(response.data);
                         }

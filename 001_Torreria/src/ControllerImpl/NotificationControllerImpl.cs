@@ -36,7 +36,7 @@ namespace Torreria.ControllerImpl
                     // Only code 200 delivers data. Any other code passes the server message to the
                     // failure callback.
                     BaseArrayModel<Models.Notification.Notification> response = JsonConvert.DeserializeObject<BaseArrayModel<Models.Notification.Notification>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mNotificationView.onNotificationsSuccess(response.data);
                     }
@@ -67,7 +67,7 @@ namespace Torreria.ControllerImpl
                     // Event fields that Notification does not declare are dropped during
                     // deserialisation.
                     BaseArrayModel<Models.Notification.Notification> response = JsonConvert.DeserializeObject<BaseArrayModel<Models.Notification.Notification>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mNotificationView.onNotificationsSuccess(response.data);
                     }

@@ -35,7 +35,7 @@ namespace Torreria.ControllerImpl
                 {
                     // Deserialises a single Notification object.
                     BaseModel<Models.Notification.Notification> response = JsonConvert.DeserializeObject<BaseModel<Models.Notification.Notification>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mNotificationView.onNotificationSuccess(response.data);
                     }
@@ -65,7 +65,7 @@ namespace Torreria.ControllerImpl
                     // The event detail reuses the Notification model, so the view cannot tell
                     // which endpoint answered.
                     BaseModel<Models.Notification.Notification> response = JsonConvert.DeserializeObject<BaseModel<Models.Notification.Notification>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mNotificationView.onNotificationSuccess(response.data);
                     }
@@ -93,7 +93,7 @@ namespace Torreria.ControllerImpl
                 {
                     // Any code other than 200 forwards the server message as a failure.
                     BaseModel<Models.Notification.Notification> response = JsonConvert.DeserializeObject<BaseModel<Models.Notification.Notification>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mNotificationView.onNotificationSuccess(response.data);
                     }

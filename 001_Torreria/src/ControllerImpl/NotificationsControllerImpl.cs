@@ -34,7 +34,7 @@ namespace Torreria.ControllerImpl
                 {
                     // Only code 200 passes the list to the view.
                     BaseArrayModel<Models.Notification.Notification> response = JsonConvert.DeserializeObject<BaseArrayModel<Models.Notification.Notification>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mNotificationView.onNotificationsSuccess(response.data);
                     }

@@ -33,7 +33,7 @@ namespace Torreria.ControllerImpl
                 {
                     // The reply is message-only and carries no data.
                     var response = JsonConvert.DeserializeObject<BaseMessageModel>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mPrayerView.onDeletePrayerSuccess(response.message);
                     }

@@ -32,7 +32,7 @@ namespace Torreria.ControllerImpl
                 {
                     // Expects a single PrayerGraphModel. Only code 200 is treated as success.
                     BaseModel<PrayerGraphModel> response = JsonConvert.DeserializeObject<BaseModel<PrayerGraphModel>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mPrayerGraphView.onPrayerGraphSuccess(response.data);
                     }

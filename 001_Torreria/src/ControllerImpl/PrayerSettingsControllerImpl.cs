@@ -34,7 +34,7 @@ namespace Torreria.ControllerImpl
                     // The reply carries only a code and a message. Code 200 means the update
                     // succeeded.
                     var response = JsonConvert.DeserializeObject<BaseMessageModel>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mPrayerSettingsView.onUpdateAlarmSuccess(response.message);
                     }

@@ -37,7 +37,7 @@ namespace Torreria.ControllerImpl
                     // PrayersPDF is parsed directly, not through a Base envelope. Success returns
                     // only the filename.
                     PrayersPDF response = JsonConvert.DeserializeObject<PrayersPDF>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mPrayersPDFView.onPrayersPDFSuccess(response.filename);
                     }
@@ -66,7 +66,7 @@ namespace Torreria.ControllerImpl
                 {
                     // Only code 200 yields the filename. Otherwise the server message is shown.
                     PrayersPDF response = JsonConvert.DeserializeObject<PrayersPDF>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mPrayersPDFView.onPrayersPDFSuccess(response.filename);
                     }

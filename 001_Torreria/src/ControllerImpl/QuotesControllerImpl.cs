@@ -34,7 +34,7 @@ namespace Torreria.ControllerImpl
                 {
                     // Only code 200 delivers the quotes to the view.
                     BaseArrayModel<Quotes> response = JsonConvert.DeserializeObject<BaseArrayModel<Quotes>>(Result.Content.ReadAsStringAsync().Result);
-                    if (response.code == 200)
+                    if (response.code == ApiConst.CODE_SUCCESS)
                     {
                         mQuotesView.onQuotesSuccess(response.data);
                     }

@@ -39,7 +39,7 @@ namespace Torreria.ControllerImpl
                     RamadanPDF model = JsonConvert.DeserializeObject<RamadanPDF>(string_data);
                     // Success is decided by the code field in the JSON body, not by the HTTP
                     // status; only 200 counts.
-                    if (model.code == 200)
+                    if (model.code == ApiConst.CODE_SUCCESS)
                     {
                         // Only the file name is handed on, not the whole response model.
                         mRamadanPDFView.onRamadanPDFSuccess(model.filename);

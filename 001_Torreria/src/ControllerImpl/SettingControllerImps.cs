@@ -38,7 +38,7 @@ namespace Torreria.ControllerImpl
                     var model = JsonConvert.DeserializeObject<Torreria.Models.Settings>(string_data);
                     // A code of 200 in the body means success; any other code sends the server's
                     // message to the failure callback.
-                    if (model.code == 200)
+                    if (model.code == ApiConst.CODE_SUCCESS)
                     {
                         mUpdateSettingsView.onUpdateSettingsSuccess(model.data);
                     }

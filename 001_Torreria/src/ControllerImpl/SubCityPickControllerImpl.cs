@@ -33,7 +33,7 @@ namespace Torreria.ControllerImpl
                     // The list arrives in a BaseArrayModel, and its data field goes to the view
                     // unchanged.
                     BaseArrayModel<SubCityPick> model = JsonConvert.DeserializeObject<BaseArrayModel<SubCityPick>>(string_data);
-                    if (model.code == 200)
+                    if (model.code == ApiConst.CODE_SUCCESS)
                     {
                         mSubCityPickView.onSubCityPickSuccess(model.data);
                     }

@@ -36,7 +36,7 @@ namespace Torreria.ControllerImpl
                     // get different types.
                     var model = JsonConvert.DeserializeObject<UpdateSettings>(string_data);
                     // Only a code of 200 in the body counts as success.
-                    if (model.code == 200)
+                    if (model.code == ApiConst.CODE_SUCCESS)
                     {
                         mUpdateSettingsView.onUpdateSettingsSuccess(model.data);
                     }
