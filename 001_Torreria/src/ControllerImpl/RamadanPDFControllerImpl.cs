@@ -35,8 +35,7 @@ namespace Torreria.ControllerImpl
                 {
                     // The response body is read synchronously inside the callback before it is
                     // parsed.
-                    var string_data = Result.Content.ReadAsStringAsync().Result;
-                    RamadanPDF model = JsonConvert.DeserializeObject<RamadanPDF>(string_data);
+                    RamadanPDF model = JsonConvert.DeserializeObject<RamadanPDF>(Result.Content.ReadAsStringAsync().Result);
                     // Success is decided by the code field in the JSON body, not by the HTTP
                     // status; only 200 counts.
                     if (model.code == ApiConst.CODE_SUCCESS)

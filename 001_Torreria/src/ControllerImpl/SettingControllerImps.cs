@@ -32,10 +32,9 @@ namespace Torreria.ControllerImpl
             {
                 await mHttpClientHelper.UpdateSettings(device_id, device_type, notification_status, language, city_id, time_format, (Result) =>
                 {
-                    var string_data = Result.Content.ReadAsStringAsync().Result;
                     // The type is fully qualified, so this parses into Torreria.Models.Settings
                     // rather than the UpdateSettings model.
-                    var model = JsonConvert.DeserializeObject<Torreria.Models.Settings>(string_data);
+                    var model = JsonConvert.DeserializeObject<Torreria.Models.Settings>(Result.Content.ReadAsStringAsync().Result);
                     // A code of 200 in the body means success; any other code sends the server's
                     // message to the failure callback.
                     if (model.code == ApiConst.CODE_SUCCESS)

@@ -29,10 +29,9 @@ namespace Torreria.ControllerImpl
                 // CountryId selects which country's sub-cities are returned.
                 await mHttpClientHelper.GetSubCityPick(device_id, CountryId, (Result) =>
                 {
-                    var string_data = Result.Content.ReadAsStringAsync().Result;
                     // The list arrives in a BaseArrayModel, and its data field goes to the view
                     // unchanged.
-                    BaseArrayModel<SubCityPick> model = JsonConvert.DeserializeObject<BaseArrayModel<SubCityPick>>(string_data);
+                    BaseArrayModel<SubCityPick> model = JsonConvert.DeserializeObject<BaseArrayModel<SubCityPick>>(Result.Content.ReadAsStringAsync().Result);
                     if (model.code == ApiConst.CODE_SUCCESS)
                     {
                         mSubCityPickView.onSubCityPickSuccess(model.data);

@@ -31,10 +31,9 @@ namespace Torreria.ControllerImpl
                 // identical parameters.
                 await mHttpClientHelper.UpdateSettings(device_id, device_type, notification_status, language, city_id, time_format, (Result) =>
                 {
-                    var string_data = Result.Content.ReadAsStringAsync().Result;
                     // The reply model here differs from SettingControllerImps, so the two views
                     // get different types.
-                    var model = JsonConvert.DeserializeObject<UpdateSettings>(string_data);
+                    var model = JsonConvert.DeserializeObject<UpdateSettings>(Result.Content.ReadAsStringAsync().Result);
                     // Only a code of 200 in the body counts as success.
                     if (model.code == ApiConst.CODE_SUCCESS)
                     {

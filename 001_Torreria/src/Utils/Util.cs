@@ -62,14 +62,12 @@ namespace Torreria.Utils
             // The format is fixed and uses the invariant culture, so the text does not change with
             // the device locale.
             DateTime date_today = DateTime.Now.ToLocalTime();
-            string str_date_Today = date_today.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
-            return str_date_Today;
+            return date_today.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
         }
 
         public static string encode(string ch)
         {
-            string encoded = WebUtility.UrlEncode(ch);
-            return encoded;
+            return WebUtility.UrlEncode(ch);
         }
 
     }

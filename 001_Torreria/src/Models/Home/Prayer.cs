@@ -70,13 +70,11 @@ namespace Torreria.Models.Home
                 TimeSpan ts = new TimeSpan();
                 if (!string.IsNullOrEmpty(PGDate))
                 {
-                    CultureInfo provider = CultureInfo.InvariantCulture;
-                    myDate = DateTime.ParseExact(PGDate, "MM/dd/yyyy", provider);
+                    myDate = DateTime.ParseExact(PGDate, "MM/dd/yyyy", CultureInfo.InvariantCulture);
                 }
 
                 if (!string.IsNullOrEmpty(PrayerTime))
                 {
-                    CultureInfo provider = CultureInfo.InvariantCulture;
                     string[] split = PrayerTime.Split(':');
                     // Only the first two characters after the colon are read as minutes; a twelve-hour
                     // marker after them (AM/PM, or ص/م in Arabic) sets the half of the day, so
