@@ -53,14 +53,13 @@ namespace Torreria.ControllerImpl
         }
 
         /// <summary>
-        /// The parameter is named NotificationId but is passed as the event id. The result is
-        /// parsed as a Notification.
+        /// Loads one event by id. The result is parsed as a Notification.
         /// </summary>
-        public async void callEventDetailAPI(int NotificationId)
+        public async void callEventDetailAPI(int EventId)
         {
             try
             {
-                await mHttpClientHelper.GetEventDetail(NotificationId, (Result) =>
+                await mHttpClientHelper.GetEventDetail(EventId, (Result) =>
                 {
                     // The event detail reuses the Notification model, so the view cannot tell
                     // which endpoint answered.
@@ -85,11 +84,11 @@ namespace Torreria.ControllerImpl
         /// <summary>
         /// Loads a quote by id through the same Notification model and callbacks.
         /// </summary>
-        public async void callQuoteDetailAPI(int NotificationId)
+        public async void callQuoteDetailAPI(int QuoteId)
         {
             try
             {
-                await mHttpClientHelper.GetQuoteDetail(NotificationId, (Result) =>
+                await mHttpClientHelper.GetQuoteDetail(QuoteId, (Result) =>
                 {
                     // Any code other than 200 forwards the server message as a failure.
                     BaseModel<Models.Notification.Notification> response = JsonConvert.DeserializeObject<BaseModel<Models.Notification.Notification>>(Result.Content.ReadAsStringAsync().Result);

@@ -245,14 +245,14 @@ namespace Torreria.Utils
         }
 
         /// <summary>
-        /// The parameter is named NotificationId but is sent as event_id.
+        /// The id is sent as event_id.
         /// </summary>
-        public async Task GetEventDetail(int NotificationId, Action<HttpResponseMessage> action)
+        public async Task GetEventDetail(int EventId, Action<HttpResponseMessage> action)
         {
             //defining params to send in api
             IEnumerable<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>()
             {
-                new KeyValuePair<string, string>("event_id", NotificationId.ToString())
+                new KeyValuePair<string, string>("event_id", EventId.ToString())
             };
             //making api call
             var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "Event/Event", new FormUrlEncodedContent(param)).ConfigureAwait(false);
@@ -260,14 +260,14 @@ namespace Torreria.Utils
         }
 
         /// <summary>
-        /// The parameter is named NotificationId but is sent as quote_id.
+        /// The id is sent as quote_id.
         /// </summary>
-        public async Task GetQuoteDetail(int NotificationId, Action<HttpResponseMessage> action)
+        public async Task GetQuoteDetail(int QuoteId, Action<HttpResponseMessage> action)
         {
             //defining params to send in api
             IEnumerable<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>()
             {
-                new KeyValuePair<string, string>("quote_id", NotificationId.ToString())
+                new KeyValuePair<string, string>("quote_id", QuoteId.ToString())
             };
             //making api call
             var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "Quote/Quote", new FormUrlEncodedContent(param)).ConfigureAwait(false);
@@ -275,16 +275,16 @@ namespace Torreria.Utils
         }
 
         /// <summary>
-        /// The city_id argument goes out under the form field "country_id". GetSubCityPick sends
-        /// the same argument under "city_id".
+        /// The country_id argument goes out under the form field "country_id". GetSubCityPick
+        /// sends its id argument under "city_id".
         /// </summary>
-        public async Task GetCityPick(String device_id, int city_id, Action<HttpResponseMessage> action)
+        public async Task GetCityPick(String device_id, int country_id, Action<HttpResponseMessage> action)
         {
             //defining params to send in api
             IEnumerable<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>()
             {
                 new KeyValuePair<string, string>("device_id", device_id),
-                new KeyValuePair<string, string>("country_id", city_id.ToString()),
+                new KeyValuePair<string, string>("country_id", country_id.ToString()),
             };
             //making api call
             var returnResult = await mHttpClient.PostAsync(ApiConst.TORRERIA_BASE_URL + "City/AllCities", new FormUrlEncodedContent(param)).ConfigureAwait(false);
