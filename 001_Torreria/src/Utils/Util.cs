@@ -65,9 +65,9 @@ namespace Torreria.Utils
             return date_today.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
         }
 
-        public static string encode(string ch)
+        public static string encode(string text)
         {
-            return WebUtility.UrlEncode(ch);
+            return WebUtility.UrlEncode(text);
         }
 
     }

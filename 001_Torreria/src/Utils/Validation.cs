@@ -112,10 +112,10 @@ namespace Torreria.Utils
         /// Returns "Valid" unless the value is null or empty; the second argument names the field
         /// in the message.
         /// </summary>
-        public static string validateBlankData(string FieldName, string concatMessgae)
+        public static string validateBlankData(string FieldValue, string concatMessgae)
         {
             String strError = "";
-            if (string.IsNullOrEmpty(FieldName))
+            if (string.IsNullOrEmpty(FieldValue))
             {
                 strError = "Please enter " + concatMessgae + ".";
                 return strError;

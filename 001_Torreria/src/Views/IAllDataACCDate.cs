@@ -7,7 +7,7 @@ namespace Torreria.Views
     /// </summary>
     public interface IAllDataACCDate
     {
-        void onAlldataACCDateSuccess(AllData message);
+        void onAlldataACCDateSuccess(AllData allData);
 
         void onAlldataACCDateFailure(string message);
     }
