@@ -17,8 +17,7 @@ namespace Torreria.Utils
 
         /// <summary>
         /// The prayer-portal server that every address below starts with. The TORRERIA_SERVER
-        /// environment variable points it at another server (the API stand-in on this machine);
-        /// it must end with a slash.
+        /// environment variable points it at another server; it must end with a slash.
         /// </summary>
         public static string SERVER_URL => Environment.GetEnvironmentVariable("TORRERIA_SERVER") ?? "https://pt.prayerportal.example/";
 
