@@ -14,7 +14,7 @@ namespace torvano.Pages
         private Grid gridLayout;
         private NavigationDetailsView navigationDetailsView;
         private StackLayout mainView;
-        private FormsControls.CustomTimePicker datePickerTradeLicenseExpirationDate;
+        private FormsControls.CustomTimePicker prayerTimePicker;
 
         /// <summary>
         /// Builds the page in code; styles are registered in Resources before controls use them.
@@ -267,20 +267,20 @@ namespace torvano.Pages
             timeText.VerticalTextAlignment = TextAlignment.Center;
             timeGrid.Children.Add(timeText);
 
-            datePickerTradeLicenseExpirationDate = new FormsControls.CustomTimePicker
+            prayerTimePicker = new FormsControls.CustomTimePicker
             {
                 Margin = new Thickness(20, 0),
                 TextColor = Color.Transparent
             };
-            Grid.SetColumn(datePickerTradeLicenseExpirationDate, 0);
-            Grid.SetColumnSpan(datePickerTradeLicenseExpirationDate, 2);
-            datePickerTradeLicenseExpirationDate.SetDynamicResource(TimePicker.FontSizeProperty, "FontSize16");
-            datePickerTradeLicenseExpirationDate.SetDynamicResource(TimePicker.FontFamilyProperty, "Medium");
-            datePickerTradeLicenseExpirationDate.BackgroundColor = Color.Transparent;
-            datePickerTradeLicenseExpirationDate.SetBinding(TimePicker.TimeProperty, new Binding("Prayertime"));
-            datePickerTradeLicenseExpirationDate.IsVisible = false;
-            datePickerTradeLicenseExpirationDate.SetDynamicResource(FormsControls.CustomTimePicker.PlaceholderColorProperty, "black");
-            timeGrid.Children.Add(datePickerTradeLicenseExpirationDate);
+            Grid.SetColumn(prayerTimePicker, 0);
+            Grid.SetColumnSpan(prayerTimePicker, 2);
+            prayerTimePicker.SetDynamicResource(TimePicker.FontSizeProperty, "FontSize16");
+            prayerTimePicker.SetDynamicResource(TimePicker.FontFamilyProperty, "Medium");
+            prayerTimePicker.BackgroundColor = Color.Transparent;
+            prayerTimePicker.SetBinding(TimePicker.TimeProperty, new Binding("Prayertime"));
+            prayerTimePicker.IsVisible = false;
+            prayerTimePicker.SetDynamicResource(FormsControls.CustomTimePicker.PlaceholderColorProperty, "black");
+            timeGrid.Children.Add(prayerTimePicker);
 
             timeView.Children.Add(timeGrid);
             timeStack.Children.Add(timeView);

@@ -119,7 +119,7 @@ namespace torvano.Pages
         {
             // Focusing the picker opens its native dialog, so tapping the surrounding area works
             // like tapping the picker itself.
-            datePickerTradeLicenseExpirationDate.Focus();
+            prayerTimePicker.Focus();
         }
 
         protected override void OnAppearing()
