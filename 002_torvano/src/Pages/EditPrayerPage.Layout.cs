@@ -13,9 +13,9 @@ namespace torvano.Pages
     {
         private Grid gridLayout;
         private NavigationDetailsView navigationDetailsView;
-        private TimePicker accidentTimePicker;
+        private TimePicker prayerTimePicker;
         private Stepper _stepper;
-        private Label timePicker;
+        private Label durationLabel;
 
         /// <summary>
         /// Builds the page in code; Resources is assigned before cards use it, since styles are
@@ -81,10 +81,10 @@ namespace torvano.Pages
             navigationDetailsView.BackgroundColor = Color.Transparent;
             gridLayout.Children.Add(navigationDetailsView);
 
-            accidentTimePicker = new TimePicker { StyleId = "accidentTimePicker" };
-            accidentTimePicker.SetBinding(TimePicker.TimeProperty, "ClaimTime");
-            accidentTimePicker.IsVisible = false;
-            gridLayout.Children.Add(accidentTimePicker);
+            prayerTimePicker = new TimePicker { StyleId = "prayerTimePicker" };
+            prayerTimePicker.SetBinding(TimePicker.TimeProperty, "ClaimTime");
+            prayerTimePicker.IsVisible = false;
+            gridLayout.Children.Add(prayerTimePicker);
 
             var scrollView = new ScrollView { VerticalScrollBarVisibility = ScrollBarVisibility.Never };
             Grid.SetRow(scrollView, 1);
@@ -187,11 +187,11 @@ namespace torvano.Pages
             _stepper.HorizontalOptions = LayoutOptions.Center;
             durationGrid.Children.Add(_stepper);
 
-            timePicker = new Label { StyleId = "timePicker", BindingContext = _stepper };
-            timePicker.SetBinding(Label.TextProperty, "Value");
-            Grid.SetColumn(timePicker, 1);
-            ApplyValueLabelResources(timePicker);
-            durationGrid.Children.Add(timePicker);
+            durationLabel = new Label { StyleId = "durationLabel", BindingContext = _stepper };
+            durationLabel.SetBinding(Label.TextProperty, "Value");
+            Grid.SetColumn(durationLabel, 1);
+            ApplyValueLabelResources(durationLabel);
+            durationGrid.Children.Add(durationLabel);
 
             var minutesLabel = new Label();
             minutesLabel.SetBinding(Label.TextProperty, new Binding(".", source: AppResources.LocalizationResources.Minutes));

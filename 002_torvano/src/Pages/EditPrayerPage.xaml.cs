@@ -35,9 +35,9 @@ namespace torvano.Pages
                 var grid = sender as Grid;
                 var Model = grid.BindingContext as AdhansModel;
                 // Selection is exclusive: every row is cleared before the tapped one is marked.
-                foreach (var milkModel in viewModel.ListData)
+                foreach (var adhan in viewModel.ListData)
                 {
-                    milkModel.IsSelected = false;
+                    adhan.IsSelected = false;
                 }
                 Model.IsSelected = true;
                 // This runs after the flags are set, so it sees the new selection.
@@ -66,9 +66,9 @@ namespace torvano.Pages
                 {
                     // There is one shared player, so all other rows are cleared first to keep at
                     // most one row marked as playing.
-                    foreach (var milkModel in viewModel.ListData)
+                    foreach (var adhan in viewModel.ListData)
                     {
-                        milkModel.IsPlayAudio = false;
+                        adhan.IsPlayAudio = false;
                     }
                     Model.IsPlayAudio = true;
                     player.Load(Model.AudioFile);
@@ -91,9 +91,9 @@ namespace torvano.Pages
         {
             try
             {
-                foreach (var milkModel in viewModel.ListData)
+                foreach (var adhan in viewModel.ListData)
                 {
-                    milkModel.IsPlayAudio = false;
+                    adhan.IsPlayAudio = false;
                 }
             }
             catch (Exception xe)
@@ -118,12 +118,12 @@ namespace torvano.Pages
                 // only ever set to true here, never back to false.
                 if (IkamaMinutes > 0)
                 {
-                    timePicker.Text = IkamaMinutes.ToString();
+                    durationLabel.Text = IkamaMinutes.ToString();
                     isIkamaEnable = true;
                 }
                 else
                 {
-                    timePicker.Text = "--";
+                    durationLabel.Text = "--";
                 }
             }
             catch (Exception xe)
