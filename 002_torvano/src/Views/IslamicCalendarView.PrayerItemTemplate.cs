@@ -4,7 +4,7 @@ namespace torvano.Views
 {
     public partial class IslamicCalendarView : ContentView
     {
-        private sealed partial class af
+        private sealed partial class PrayerItemTemplate
         {
             /// <summary>
             /// Builds a fresh view tree on every call, so each item gets its own controls. The

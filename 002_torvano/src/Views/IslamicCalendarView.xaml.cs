@@ -12,9 +12,9 @@ namespace torvano.Views
         public IslamicCalendarView()
         {
             InitializeComponent();
-            // The month header and the prayer cards are built in code (CreateHeaderSectionView, af).
+            // The month header and the prayer cards are built in code (CreateHeaderSectionView, PrayerItemTemplate).
             calendar.HeaderSectionTemplate = new DataTemplate(CreateHeaderSectionView);
-            listView.FlowColumnTemplate = new DataTemplate(() => new af().LoadDataTemplate());
+            listView.FlowColumnTemplate = new DataTemplate(() => new PrayerItemTemplate().LoadDataTemplate());
             // Runs once per construction, so every new instance of this view records a screen
             // visit.
             CommonUtils.AnalyticsSetCurrentScreen(AppResources.LocalizationResources.islamiccalendar, this.GetType().Name);
