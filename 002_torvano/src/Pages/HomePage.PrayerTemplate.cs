@@ -27,8 +27,8 @@ namespace torvano.Pages
 
                 var tapGestureRecognizer = new TapGestureRecognizer();
                 // The handler is attached on the outer layout, so a tap anywhere on the tile, icon
-                // and labels included, raises WeatherData_Tapped.
-                tapGestureRecognizer.Tapped += WeatherData_Tapped;
+                // and labels included, raises PrayerTile_Tapped.
+                tapGestureRecognizer.Tapped += PrayerTile_Tapped;
                 stackLayout.GestureRecognizers.Add(tapGestureRecognizer);
 
                 StackLayout stackLayoutImageLabel = new StackLayout

@@ -150,7 +150,7 @@ namespace torvano.Pages
             CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
         }
 
-        private async void WeatherData_Tapped(object sender, EventArgs e)
+        private async void PrayerTile_Tapped(object sender, EventArgs e)
         {
             try
             {

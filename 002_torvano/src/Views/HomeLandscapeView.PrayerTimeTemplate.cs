@@ -29,9 +29,9 @@ namespace torvano.Views
                 container.SetBinding(AutomationProperties.NameProperty, "AutomationPropertyNameMain");
 
                 var tapGesture = new TapGestureRecognizer();
-                // WeatherData_Tapped is wired for every entry, so all entries open the same
-                // weather details.
-                tapGesture.Tapped += WeatherData_Tapped;
+                // PrayerTile_Tapped is wired for every entry, so all entries open the same
+                // prayer page.
+                tapGesture.Tapped += PrayerTile_Tapped;
                 container.GestureRecognizers.Add(tapGesture);
 
                 var content = new StackLayout

@@ -56,11 +56,11 @@ namespace torvano.Views
         }
 
         /// <summary>
-        /// Raises the weather data tapped event.
+        /// Raises the prayer tile tapped event.
         /// </summary>
         /// <param name="sender">Sender.</param>
         /// <param name="e">Event arguments.</param>
-        async void WeatherData_Tapped(object sender, EventArgs e)
+        async void PrayerTile_Tapped(object sender, EventArgs e)
         {
             try
             {
