@@ -120,7 +120,7 @@ namespace Torreria.Tests
             TestDevice.Until(phone, () => Regex.IsMatch(phone.Screen(), @"\n\d+ [\w ]+ 14\d\d \|") && phone.Screen().Contains("So remember Me")
                 && !string.IsNullOrEmpty(vm.MosqueName) && Settings.LocalNotificationList.Any());
             var screen = phone.Screen();
-            var next = Assert.Single(vm.WeatherData, p => p.IsNextPrayer);
+            var next = Assert.Single(vm.Prayers, p => p.IsNextPrayer);
             Assert.Contains("Dubai\n" + next.PrayerType + "\n" + next.PrayerTime + "\n", screen);
             Assert.Matches(@"\n\d+ [\w ]+ 14\d\d \| " + DateTime.Now.ToString("dd MMMM yyyy") + "\n", screen);
             Assert.Matches(@"Fajr \| \d\d:\d\d\n", screen);
@@ -146,7 +146,7 @@ namespace Torreria.Tests
                 phone.Tap(LocalizationResources.home);
                 Assert.Matches(@"Fajr \| \d:\d\d AM\n", phone.Screen());
                 vm = (HomeViewModel)((MainMasterPage)((NavigationPage)Xamarin.Forms.Application.Current.MainPage).CurrentPage).Detail.BindingContext;
-                Assert.True(vm.WeatherData.Single(p => p.IsNextPrayer).PrayerDateTime > DateTime.Now.AddMinutes(-1));
+                Assert.True(vm.Prayers.Single(p => p.IsNextPrayer).PrayerDateTime > DateTime.Now.AddMinutes(-1));
                 // A device on the Hijri calendar still asks for the day by its Gregorian date.
                 CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
                 phone.Menu();

@@ -286,21 +286,21 @@ namespace torvano.Pages
 
             detailsLayout.Children.Add(dateRow);
 
-            var weatherScroll = new ScrollView
+            var prayerScroll = new ScrollView
             {
                 HorizontalScrollBarVisibility = ScrollBarVisibility.Never,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
                 Orientation = ScrollOrientation.Horizontal
             };
 
-            var weatherList = new BindableStackLayout();
-            weatherList.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, 7));
-            weatherList.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
-            weatherList.SetBinding(BindableStackLayout.ItemsSourceProperty, "WeatherData");
-            weatherList.SetValue(StackLayout.SpacingProperty, 0d);
-            weatherList.SetValue(BindableStackLayout.ItemDataTemplateProperty, LoadDataTemplate());
-            weatherScroll.Content = weatherList;
-            detailsLayout.Children.Add(weatherScroll);
+            var prayerList = new BindableStackLayout();
+            prayerList.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0, 7));
+            prayerList.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
+            prayerList.SetBinding(BindableStackLayout.ItemsSourceProperty, "Prayers");
+            prayerList.SetValue(StackLayout.SpacingProperty, 0d);
+            prayerList.SetValue(BindableStackLayout.ItemDataTemplateProperty, LoadDataTemplate());
+            prayerScroll.Content = prayerList;
+            detailsLayout.Children.Add(prayerScroll);
 
             var separator = new BoxView
             {

@@ -69,8 +69,8 @@ namespace torvano.Pages
         {
             try
             {
-                // The search page receives the same WeatherData the view model holds.
-                await NavigationServices.OpenPage(new SearchPage(MasterPage,viewModel.WeatherData));
+                // The search page receives the same Prayers the view model holds.
+                await NavigationServices.OpenPage(new SearchPage(MasterPage,viewModel.Prayers));
             }
             catch (Exception ex)
             {
@@ -154,8 +154,8 @@ namespace torvano.Pages
         {
             try
             {
-                // ToList passes the prayer page a snapshot of WeatherData taken at tap time.
-                await NavigationServices.OpenPage(new PrayerPage(viewModel.WeatherData.ToList()));
+                // ToList passes the prayer page a snapshot of Prayers taken at tap time.
+                await NavigationServices.OpenPage(new PrayerPage(viewModel.Prayers.ToList()));
             }
             catch (Exception ex)
             {

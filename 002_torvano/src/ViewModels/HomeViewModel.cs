@@ -28,11 +28,11 @@ namespace torvano.ViewModels
     public class HomeViewModel : BaseViewModel, Torreria.Views.IHome, Torreria.Views.IIslamicCalendar,
                                  Torreria.Views.ICityPick, Torreria.Views.IMosque, Torreria.Views.ILocation
     {
-        ObservableCollection<Prayer> _weatherData;
+        ObservableCollection<Prayer> _prayers;
         string _city, _time, _remainingTime, _quoteOfDay, _name, _date;
         public ICommand TimeCommand { get; private set; }
         public ICommand QiblaCommand { get; private set; }
-        public ICommand WeatherCommand { get; private set; }
+        public ICommand PrayersCommand { get; private set; }
         public ICommand CityCommand { get; private set; }
         public ICommand QuoteCommand { get; private set; }
         public ICommand SearchCommand { get; set; }
@@ -59,7 +59,7 @@ namespace torvano.ViewModels
         {
             TimeCommand = new Command(TapOnTime);
             QiblaCommand = new Command(TapOnQibla);
-            WeatherCommand = new Command(TapOnWeather);
+            PrayersCommand = new Command(TapOnPrayers);
             CityCommand = new Command(TapOnCity);
             QuoteCommand = new Command(TapOnQuotes);
             MosqueCommand = new Command(TapOnMosque);
@@ -211,11 +211,11 @@ namespace torvano.ViewModels
                 ex.LogException();
             }
         }
-        private async void TapOnWeather(object obj)
+        private async void TapOnPrayers(object obj)
         {
             try
             {
-                await NavigationServices.OpenPage(new PrayerPage(WeatherData.ToList()));
+                await NavigationServices.OpenPage(new PrayerPage(Prayers.ToList()));
             }
             catch (Exception ex)
             {
@@ -462,7 +462,7 @@ namespace torvano.ViewModels
                         }
                     }
                 }
-                WeatherData = new ObservableCollection<Prayer>(PrayerList);
+                Prayers = new ObservableCollection<Prayer>(PrayerList);
                 Date = GlobalSettings.Language == Models.AppLanguage.English ? SelectedDate.ToString("dd MMMM yyyy") : SelectedDate.ToString("dd MMMM yyyy", new CultureInfo("ar-AE"));
                 if (NextPrayerModel != null)
                 {
@@ -586,7 +586,7 @@ namespace torvano.ViewModels
                     NextPrayerType = NextPrayerModel.PrayerType;
                     RemainingDateTime = NextPrayerModel.PrayerDateTime;
                 }
-                WeatherData = new ObservableCollection<Prayer>(PrayerList);
+                Prayers = new ObservableCollection<Prayer>(PrayerList);
                 Date = GlobalSettings.Language == Models.AppLanguage.English ? SelectedDate.ToString("dd MMMM yyyy") : SelectedDate.ToString("dd MMMM yyyy", new CultureInfo("ar-AE"));
             }
             catch (Exception ex)
@@ -787,13 +787,13 @@ namespace torvano.ViewModels
                 OnPropertyChanged("NextPrayerType");
             }
         }
-        public ObservableCollection<Prayer> WeatherData
+        public ObservableCollection<Prayer> Prayers
         {
-            get { return _weatherData; }
+            get { return _prayers; }
             set
             {
-                _weatherData = value;
-                OnPropertyChanged("WeatherData");
+                _prayers = value;
+                OnPropertyChanged("Prayers");
             }
         }
         bool _isVisibleRemainingTime;

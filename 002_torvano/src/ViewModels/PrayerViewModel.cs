@@ -11,7 +11,7 @@ namespace torvano.ViewModels
     public class PrayerViewModel : BaseViewModel
     {
         List<Prayer> prayersList;
-        ObservableCollection<Prayer> _weatherData;
+        ObservableCollection<Prayer> _prayers;
 
         /// <summary>
         /// Copies the saved iqama choices onto today's prayers by PrayerTypeId; a prayer with no
@@ -106,7 +106,7 @@ namespace torvano.ViewModels
                     prayersList.Add(jumuah);
                 }
 
-                WeatherData = new ObservableCollection<Prayer>(prayersList);
+                Prayers = new ObservableCollection<Prayer>(prayersList);
             }
             catch (Exception ex)
             {
@@ -114,12 +114,12 @@ namespace torvano.ViewModels
             }
         }
 
-        public ObservableCollection<Prayer> WeatherData
+        public ObservableCollection<Prayer> Prayers
         {
-            get => _weatherData;
+            get => _prayers;
             set
             {
-                _weatherData = value;
+                _prayers = value;
                 OnPropertyChanged();
             }
         }

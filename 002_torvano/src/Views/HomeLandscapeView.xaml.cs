@@ -70,7 +70,7 @@ namespace torvano.Views
                 var viewModel = ParentBindingContext as HomePage;
                 await NavigationServices.OpenPage(
                     new PrayerPage(
-                        (viewModel.BindingContext as HomeViewModel).WeatherData.ToList())
+                        (viewModel.BindingContext as HomeViewModel).Prayers.ToList())
                     , true);
             }
             catch (Exception ex)
