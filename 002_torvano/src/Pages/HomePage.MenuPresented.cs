@@ -14,13 +14,13 @@ namespace torvano.Pages
     public partial class HomePage : BaseMasterDetailPage
     {
         /// <summary>
-        /// Handles the side menu's presented state changing; obj is not read, only args decides the
-        /// corner shape.
+        /// Handles the side menu's presented state changing; sender is not read, only isPresented
+        /// decides the corner shape.
         /// </summary>
-        private void OnMenuPresentedChanged(string obj, bool args)
+        private void OnMenuPresentedChanged(string sender, bool isPresented)
         {
             // Rounded 30 while the menu is open, square 0 once closed.
-            mainPageContent.CornerRadius = args ? 30 : 0;
+            mainPageContent.CornerRadius = isPresented ? 30 : 0;
         }
     }
 }
