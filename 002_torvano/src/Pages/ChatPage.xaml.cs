@@ -22,10 +22,10 @@ namespace torvano.Pages
             // Removing any earlier handler first keeps repeated page creation from stacking
             // several corner-radius handlers.
             MessagingCenter.Unsubscribe<string, bool>("Frame", "UpdateFrameCorner");
-            MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (obj, args) =>
+            MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (sender, isPresented) =>
             {
                 // True rounds the frame corners to 30, false squares them.
-                mainPageContent.CornerRadius = args ? 30 : 0;
+                mainPageContent.CornerRadius = isPresented ? 30 : 0;
             });
 
             // Applies the current orientation once, since the event below only fires on later

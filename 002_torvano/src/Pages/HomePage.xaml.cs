@@ -46,10 +46,10 @@ namespace torvano.Pages
                 // message, so only this page's lambda resizes the corner when the message arrives.
                 MessagingCenter.Unsubscribe<string, bool>("Frame", "UpdateFrameCorner");
 
-                MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (obj, args) =>
+                MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (sender, isPresented) =>
                 {
                     // True rounds the content frame to a radius of 30, false makes it square.
-                    mainPageContent.CornerRadius = (float)(args ? 30 : 0);
+                    mainPageContent.CornerRadius = (float)(isPresented ? 30 : 0);
                 });
                 navView.RightCommand = new Command(TapOnSearch);
                 headerView.FlowDirection = FlowDirection.LeftToRight;

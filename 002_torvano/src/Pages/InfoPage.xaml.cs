@@ -17,10 +17,10 @@ namespace torvano.Pages
 			// MessagingCenter keys subscriptions per subscriber type, here string, not this page,
 			// so removing first keeps a second InfoPage from adding a duplicate handler.
 			MessagingCenter.Unsubscribe<string, bool>("Frame", "UpdateFrameCorner");
-            MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (obj, args) =>
+            MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (sender, isPresented) =>
             {
                 // True gives the content frame 30-unit rounded corners, false squares them.
-                mainPageContent.CornerRadius = args ? 30 : 0;
+                mainPageContent.CornerRadius = isPresented ? 30 : 0;
             });
             // Applies the icon for the current orientation at construction, since the event fires
             // only on later changes.

@@ -19,7 +19,7 @@ namespace torvano.Pages
             // so only this page's frame reacts.
             MessagingCenter.Unsubscribe<string, bool>("Frame", "UpdateFrameCorner");
             // True (menu open) rounds the corners to 30; false squares them.
-            MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (obj, args) => mainPageContent.CornerRadius = args ? 30 : 0);
+            MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (sender, isPresented) => mainPageContent.CornerRadius = isPresented ? 30 : 0);
             // Orientation events fire only on change, so the starting icon is set here.
             ChangeUI(CrossDeviceOrientation.Current.CurrentOrientation);
             CrossDeviceOrientation.Current.OrientationChanged += Current_OrientationChanged;

@@ -23,11 +23,11 @@ namespace torvano.Pages
             // Unsubscribe first so creating the page again does not stack a second handler for the
             // same message.
             MessagingCenter.Unsubscribe<string, bool>("Frame", "UpdateFrameCorner");
-            MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (obj, args) =>
+            MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (sender, isPresented) =>
             {
                 // True rounds the page frame to 30 while the side menu is open; false squares it
                 // again.
-                if (args)
+                if (isPresented)
                 {
                     mainPageContent.CornerRadius = 30;
                 }

@@ -30,8 +30,8 @@ namespace torvano.Pages
 			// Unsubscribing first keeps a single handler per message even when this page is built
 			// more than once.
 			MessagingCenter.Unsubscribe<string, bool>("Frame", "UpdateFrameCorner");
-			MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (obj, args) => {
-				mainPageContent.CornerRadius = args ? 30 : 0;
+			MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (sender, isPresented) => {
+				mainPageContent.CornerRadius = isPresented ? 30 : 0;
 			});
 
 			ChangeUI(CrossDeviceOrientation.Current.CurrentOrientation);

@@ -24,9 +24,9 @@ namespace torvano.Pages
             // frame reacts, instead of every constructed page stacking its own handler under the
             // same "Frame" subscriber.
             MessagingCenter.Unsubscribe<String, Boolean>("Frame", "UpdateFrameCorner");
-            MessagingCenter.Subscribe<String, Boolean>("Frame", "UpdateFrameCorner", (obj, args) =>
+            MessagingCenter.Subscribe<String, Boolean>("Frame", "UpdateFrameCorner", (sender, isPresented) =>
             {
-                mainPageContent.CornerRadius = args ? 30 : 0;
+                mainPageContent.CornerRadius = isPresented ? 30 : 0;
             });
 
             // The orientation event only fires on later changes, so the current orientation is

@@ -38,10 +38,10 @@ namespace torvano.Pages
                 // Unsubscribing before subscribing keeps a re-created page from stacking a second
                 // handler for the same "Frame" message.
                 MessagingCenter.Unsubscribe<string, bool>("Frame", "UpdateFrameCorner");
-                MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (obj, args) =>
+                MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (sender, isPresented) =>
                 {
                     // A true value rounds the content corners to 30, and false squares them.
-                    mainPageContent.CornerRadius = args ? 30 : 0;
+                    mainPageContent.CornerRadius = isPresented ? 30 : 0;
                 });
 
                 ChangeUI(CrossDeviceOrientation.Current.CurrentOrientation);

@@ -34,10 +34,10 @@ namespace torvano.Pages
             // Unsubscribing first leaves only this page's handler registered, so a page built
             // again does not stack extra handlers on the same message.
             MessagingCenter.Unsubscribe<string, bool>("Frame", "UpdateFrameCorner");
-            MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (obj, args) =>
+            MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (sender, isPresented) =>
             {
                 // True rounds the outer frame's corners to 30. False makes them square.
-                if (args)
+                if (isPresented)
                 {
                     mainPageContent.CornerRadius = 30;
                 }
