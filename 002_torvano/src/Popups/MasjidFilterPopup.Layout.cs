@@ -12,7 +12,7 @@ namespace torvano.Popups
     {
         private Controls.CustomSlider slider;
         private Controls.Label lblMaximumKM;
-        private MasjidFilterPopup ComingSoonPopupView;
+        private MasjidFilterPopup masjidFilterPopup;
 
         /// <summary>
         /// Builds the popup in code rather than XAML. The bound paths (MinimumKM, SliderValue,
@@ -238,7 +238,7 @@ namespace torvano.Popups
             card.SetValue(Controls.RoundedCornerView.RoundedCornerRadiusProperty, 15d);
             card.Children.Add(cardLayout);
 
-            ComingSoonPopupView = this;
+            masjidFilterPopup = this;
 
             Content = new StackLayout
             {

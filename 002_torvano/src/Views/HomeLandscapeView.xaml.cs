@@ -67,10 +67,10 @@ namespace torvano.Views
                 // ParentBindingContext is expected to hold the HomePage. If it holds anything
                 // else, the cast yields null and the next access throws, which the catch below
                 // only logs.
-                var viewModel = ParentBindingContext as HomePage;
+                var homePage = ParentBindingContext as HomePage;
                 await NavigationServices.OpenPage(
                     new PrayerPage(
-                        (viewModel.BindingContext as HomeViewModel).Prayers.ToList())
+                        (homePage.BindingContext as HomeViewModel).Prayers.ToList())
                     , true);
             }
             catch (Exception ex)
@@ -136,8 +136,8 @@ namespace torvano.Views
         {
             try
             {
-                var viewModel = ParentBindingContext as HomePage;
-                var homeViewModel = (viewModel.BindingContext as HomeViewModel);
+                var homePage = ParentBindingContext as HomePage;
+                var homeViewModel = (homePage.BindingContext as HomeViewModel);
                 // Flips the shared open flag on the home view model before the layout changes, so
                 // the branch below and the Home shortcut in Hadle_Tapped_Menu both read the new
                 // state. Calling this twice in a row returns the fan to closed.
@@ -300,9 +300,9 @@ namespace torvano.Views
         {
             try
             {
-                var viewModel = ParentBindingContext as HomePage;
-                var homeViewModel = (viewModel.BindingContext as HomeViewModel);
-                var _masterPage = (viewModel.MasterPage as MainMasterPage);
+                var homePage = ParentBindingContext as HomePage;
+                var homeViewModel = (homePage.BindingContext as HomeViewModel);
+                var _masterPage = (homePage.MasterPage as MainMasterPage);
 
                 var title = (sender as StackLayout).ClassId;
 
