@@ -59,14 +59,14 @@ namespace torvano.Pages
                     ListData = listSource,
                     TitleText = LocalizationResources.selectPrayerType
                 };
-                settings.Search += ((obj) =>
+                settings.Search += ((pickedName) =>
                         {
                             try
                             {
                                 // A name that matches nothing leaves SelectedPrayerType null. With
                                 // duplicate names, the first matching entry wins. A null
                                 // PrayerTypeName throws here, and the error is only logged.
-                                viewModel.SelectedPrayerType = viewModel.PrayerTypeList.FirstOrDefault(x => x.PrayerTypeName.Equals(obj));
+                                viewModel.SelectedPrayerType = viewModel.PrayerTypeList.FirstOrDefault(x => x.PrayerTypeName.Equals(pickedName));
                             }
                             catch (Exception ex)
                             {

@@ -40,8 +40,8 @@ namespace torvano.Pages
 
                 // A non-AllAppsModel item gives null here, and the resulting exception is only
                 // logged below.
-                var obj = (e.Item as AllAppsModel);
-                DependencyService.Get<IOpenApp>(DependencyFetchTarget.GlobalInstance).OpenExternalApp(obj.AppUrl);
+                var app = (e.Item as AllAppsModel);
+                DependencyService.Get<IOpenApp>(DependencyFetchTarget.GlobalInstance).OpenExternalApp(app.AppUrl);
 
 
             }

@@ -53,14 +53,14 @@ namespace torvano.Pages
                 };
                 // Despite its name, this callback receives the picked item's text, not a search
                 // query, and maps it back to a branch by exact, case-sensitive title match.
-                pickerDialogueSettings.Search += (obj) =>
+                pickerDialogueSettings.Search += (pickedTitle) =>
                 {
                     try
                     {
                         // FirstOrDefault gives null when no title matches the picked text; the
                         // dereference below then throws and the handler's catch only logs it,
                         // leaving row visibility as it was.
-                        this.viewModel.SelectedContactUsModel = viewModel.ContactUsModelList.FirstOrDefault(x => x.Title.Equals(obj));
+                        this.viewModel.SelectedContactUsModel = viewModel.ContactUsModelList.FirstOrDefault(x => x.Title.Equals(pickedTitle));
 
                         // An e-mail, phone or fax row is shown only when the branch has a
                         // non-empty value for it; null and "" both hide the row.

@@ -64,20 +64,20 @@ namespace torvano.Popups
             {
                 // A new filter object is built from the view model, so the caller gets a snapshot
                 // rather than the object passed in.
-                var obj = new FindMasjidFilter();
-                obj.KM = _viewModel.Maximum;
-                obj.All = _viewModel.AllViewSelected;
-                obj.SpecialNeeds = _viewModel.SpecialNeedsViewSelected;
-                obj.Jummah = _viewModel.JummahViewSelected;
-                obj.Time = _viewModel.TimeViewSelected;
-                obj.Woman = _viewModel.WomanViewSelected;
-                obj.MosqueType = _viewModel.Jamatime;
+                var filter = new FindMasjidFilter();
+                filter.KM = _viewModel.Maximum;
+                filter.All = _viewModel.AllViewSelected;
+                filter.SpecialNeeds = _viewModel.SpecialNeedsViewSelected;
+                filter.Jummah = _viewModel.JummahViewSelected;
+                filter.Time = _viewModel.TimeViewSelected;
+                filter.Woman = _viewModel.WomanViewSelected;
+                filter.MosqueType = _viewModel.Jamatime;
 
                 // With no subscriber, saving only closes the popup. If a subscriber throws, the
                 // close is skipped and the popup stays open.
                 if (DoneAction != null)
                 {
-                    DoneAction(obj);
+                    DoneAction(filter);
                 }
                 await NavigationServices.ClosePopupPage(true);
             }

@@ -84,13 +84,13 @@ namespace torvano.ViewModels
                             IsLastPage = true;
                         }
 
-                        foreach (var obj in notificationModel)
+                        foreach (var notification in notificationModel)
                         {
 
 
-                            obj.DisPlayTitle = $"{obj.Title} ({obj.Duration}{LocalizationResources.days})";
+                            notification.DisPlayTitle = $"{notification.Title} ({notification.Duration}{LocalizationResources.days})";
 
-                            string hijridate = obj.HijriDate;
+                            string hijridate = notification.HijriDate;
                             // HijriDate must be day/month/year; fewer parts throw, and the catch
                             // below drops the page.
                             string[] dateArr = hijridate.Split('/');
@@ -99,12 +99,12 @@ namespace torvano.ViewModels
                             string years = dateArr[2];
 
                             var month = CommonUtils.Higrimonthtoletter(months);
-                            obj.EventHijriDate = $"{ dates} { month} {years}";
+                            notification.EventHijriDate = $"{ dates} { month} {years}";
 
                             // An unparsable GeorgianDate leaves DateTime.MinValue, shown as "01
                             // January 0001".
-                            DateTime.TryParse(obj.GeorgianDate, out var EventDateTime);
-                            obj.EventGregorianDate = EventDateTime.ToString("dd MMMM yyyy");
+                            DateTime.TryParse(notification.GeorgianDate, out var EventDateTime);
+                            notification.EventGregorianDate = EventDateTime.ToString("dd MMMM yyyy");
                         }
 
                         notificationsList.AddRange(notificationModel);

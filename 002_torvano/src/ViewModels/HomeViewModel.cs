@@ -470,8 +470,8 @@ namespace torvano.ViewModels
                     // Both operands are times on today's date at minute resolution, so the
                     // difference is whole minutes. Example: next prayer 15:30 at 13:05:40 gives
                     // 02:25.
-                    var ttt = DateTime.ParseExact(NextPrayerModel.PrayerTime, calendarFormat, provider) - DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider);
-                    RemainingTime = string.Format("{0}:{1}", ttt.Hours.ToString("D2"), ttt.Minutes.ToString("D2"));
+                    var remaining = DateTime.ParseExact(NextPrayerModel.PrayerTime, calendarFormat, provider) - DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider);
+                    RemainingTime = string.Format("{0}:{1}", remaining.Hours.ToString("D2"), remaining.Minutes.ToString("D2"));
 
                     NextPrayerType = NextPrayerModel.PrayerType;
                     RemainingDateTime = NextPrayerModel.PrayerDateTime;
@@ -581,8 +581,8 @@ namespace torvano.ViewModels
                     // PrayerDateTime is tomorrow's date plus the prayer time, so across midnight
                     // the span is over a day. Example: Fajr 04:40 tomorrow at 22:10 today gives
                     // 6:30; Hours wraps at 24 and Days is not shown.
-                    var ttt = NextPrayerModel.PrayerDateTime - DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider);
-                    RemainingTime = string.Format("{0}:{1}", ttt.Hours.ToString("D2"), ttt.Minutes.ToString("D2"));
+                    var remaining = NextPrayerModel.PrayerDateTime - DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider);
+                    RemainingTime = string.Format("{0}:{1}", remaining.Hours.ToString("D2"), remaining.Minutes.ToString("D2"));
                     NextPrayerType = NextPrayerModel.PrayerType;
                     RemainingDateTime = NextPrayerModel.PrayerDateTime;
                 }
