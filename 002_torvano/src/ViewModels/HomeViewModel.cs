@@ -109,13 +109,13 @@ namespace torvano.ViewModels
                 }
 
             });
-            // The tick only queues to() on the UI thread; the loop keeps running until the token
-            // source is cancelled.
+            // The tick only queues UpdateRemainingTime() on the UI thread; the loop keeps running
+            // until the token source is cancelled.
             QueuePeriodicTask(TimeSpan.FromSeconds(1), async token =>
             {
                 try
                 {
-                    Device.BeginInvokeOnMainThread(to);
+                    Device.BeginInvokeOnMainThread(UpdateRemainingTime);
                 }
                 catch (Exception ex)
                 {
@@ -911,14 +911,14 @@ namespace torvano.ViewModels
         }
         #endregion ILocationDetection
         #region CountDown
-        void to()
+        void UpdateRemainingTime()
         {
             // RemainingDateTime is set only when a next prayer is found. When it holds the default
             // value, ts is negative and BindData runs on every tick, once a second.
             TimeSpan ts = RemainingDateTime - DateTime.Now;
             // Once the countdown reaches or passes zero, the list is rebuilt so the next prayer is
-            // chosen again and the highlight moves. BindData runs on the UI thread here because to
-            // is queued through BeginInvokeOnMainThread.
+            // chosen again and the highlight moves. BindData runs on the UI thread here because
+            // UpdateRemainingTime is queued through BeginInvokeOnMainThread.
             if (ts.TotalMinutes <= 0)
             {
                 BindData();
