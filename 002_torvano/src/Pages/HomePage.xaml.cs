@@ -49,7 +49,7 @@ namespace torvano.Pages
                 MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (sender, isPresented) =>
                 {
                     // True rounds the content frame to a radius of 30, false makes it square.
-                    mainPageContent.CornerRadius = (float)(isPresented ? 30 : 0);
+                    mainPageContent.CornerRadius = isPresented ? 30 : 0;
                 });
                 navView.RightCommand = new Command(TapOnSearch);
                 headerView.FlowDirection = FlowDirection.LeftToRight;

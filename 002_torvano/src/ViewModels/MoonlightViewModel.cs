@@ -512,7 +512,7 @@ namespace torvano.ViewModels
 
                     // Maps progress to a frame index; for example 150 of 600 minutes gives 12.
                     // Values outside 0 to 48 are passed through unclamped.
-                    var currentTimeInt = Convert.ToInt16(((double)(currenttime / secondbetweenTime)) * 48);
+                    var currentTimeInt = Convert.ToInt16(currenttime / secondbetweenTime * 48);
                     _moonlightPage.PerformMoonAnimation(currentTimeInt);
 
                 }

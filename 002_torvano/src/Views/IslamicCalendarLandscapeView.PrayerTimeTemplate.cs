@@ -48,8 +48,7 @@ namespace torvano.Views
             // item needs Image, AutomationPropertyName, PrayerTime and PrayerType properties, and
             // a missing one leaves that field empty.
             icon.SetBinding(Image.SourceProperty, new Binding("Image"));
-            // The property is a nullable bool, so the value is cast to bool? to match its type.
-            icon.SetValue(AutomationProperties.IsInAccessibleTreeProperty, (bool?)true);
+            icon.SetValue(AutomationProperties.IsInAccessibleTreeProperty, true);
             icon.SetBinding(AutomationProperties.NameProperty, new Binding("AutomationPropertyName"));
             // Tint colours the icon from the theme, so the image source should be a single-colour
             // glyph.

@@ -35,7 +35,7 @@ namespace torvano.Views
                 // card.
                 roundedCornerView.SetValue(FormsEssentials.Controls.RoundedCornerView.ShadowTypeProperty, FormsEssentials.Controls.ShadowType.Bottom);
                 roundedCornerView.Margin = new Thickness(8d);
-                roundedCornerView.SetValue(AutomationProperties.IsInAccessibleTreeProperty, (bool?)true);
+                roundedCornerView.SetValue(AutomationProperties.IsInAccessibleTreeProperty, true);
                 // The card's accessible name comes from the bound item's
                 // AutomationPropertyNameMain, while the icon below reads AutomationPropertyName,
                 // so the two can be announced separately.
@@ -53,7 +53,7 @@ namespace torvano.Views
                 image.HeightRequest = 30d;
                 image.WidthRequest = 30d;
                 image.SetBinding(Image.SourceProperty, "Image");
-                image.SetValue(AutomationProperties.IsInAccessibleTreeProperty, (bool?)true);
+                image.SetValue(AutomationProperties.IsInAccessibleTreeProperty, true);
                 image.SetBinding(AutomationProperties.NameProperty, "AutomationPropertyName");
                 // The tint recolours the bound icon to the theme colour, so supplied images should
                 // suit tinting.
