@@ -24,14 +24,6 @@ namespace torvano.Pages
 
             BindingContext = viewModel = new ContactUsViewModel();
 
-
-            FormsEssentials.Controls.CustomPin pin = new FormsEssentials.Controls.CustomPin
-            {
-                Type = Xamarin.Forms.Maps.PinType.Place,
-                Position = new Xamarin.Forms.Maps.Position(Convert.ToDouble("25.289987"), Convert.ToDouble("55.354882")),
-                Label = "Dubai"
-            };
-
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace torvano.Pages
         {
             // The factory runs once per realised item, so every tile gets its own controls and its
             // own tap recognizer; bindings resolve against that item's BindingContext.
-            DataTemplate mainDataTemplate = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 StackLayout stackLayout = new StackLayout
                 {
@@ -93,7 +93,6 @@ namespace torvano.Pages
                 stackLayout.Children.Add(boxView);
                 return stackLayout;
             });
-            return mainDataTemplate;
         }
     }
 }

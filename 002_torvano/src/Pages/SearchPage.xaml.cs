@@ -68,8 +68,7 @@ namespace torvano.Pages
 					// This search entry's title differs from its side-menu entry, so the menu is
 					// matched on the mosques title instead.
 					_masterPage.ChangePage(new NearestMasjedPage());
-					string strTagert = LocalizationResources.mosques;
-					UpdateSideMenuData(strTagert);
+					UpdateSideMenuData(LocalizationResources.mosques);
 				}
 
 				else if (title.Equals(LocalizationResources.notification))

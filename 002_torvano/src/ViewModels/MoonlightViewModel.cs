@@ -476,7 +476,6 @@ namespace torvano.ViewModels
                     DateTime hoursForward = moonStarttime.AddSeconds(9000);
                     string dateForward = CommonUtils.ToConvertDateToString(hoursForward, "dd");
                     string calaulatefajarhourForward = CommonUtils.ToConvertDateToString(hoursForward, "HH:mm");
-                    string startTime = CommonUtils.ToConvertDateToString(moonStarttime, "HH:mm");
                     // The mirror case for an end time pushed past midnight, detected as day "02".
                     if (dateForward == "02")
                     {
@@ -579,8 +578,7 @@ namespace torvano.ViewModels
                 count2++;
             }
             double total2 = endhour + endminut + endtseconds;
-            double minute = (total1 - total2) / 60;
-            return minute;
+            return (total1 - total2) / 60;
         }
 
         private async void ReloadWeekList()
@@ -663,7 +661,6 @@ namespace torvano.ViewModels
                         Percentage = arrayMoonDataList[selectedIndex].MoonPercentage + "%";
                         Description = LocalizationResources.moon;
                         var sunDate = CommonUtils.ToGetDateFormat(arrayMoonDataList[selectedIndex].MoonGDate, "MM/dd/yyyy");
-                        string strDate = CommonUtils.ToConvertDateToString(sunDate, "dd MMMM yyyy");
                         Name = arrayMoonDataList[selectedIndex].MoonName;
 
                         UpdateHijriDate(arrayMoonDataList[selectedIndex].HijriDate);
