@@ -37,7 +37,7 @@ namespace torvano
                 // Language value 0 gives left-to-right; any other value gives right-to-left. This
                 // is set before the main page and fonts are chosen, so both see the saved
                 // direction.
-                FormsConstants.AppFlowDirection = Settings.SelectedLanguage.Language == 0 ? FlowDirection.LeftToRight : FlowDirection.RightToLeft;
+                FormsConstants.AppFlowDirection = Settings.SelectedLanguage.Language == AppLanguage.English ? FlowDirection.LeftToRight : FlowDirection.RightToLeft;
             }
             if (Device.RuntimePlatform == "Android")
                 DependencyService.Get<FormsEssentials.DependencyServices.ICommonUtils>().StatusbarColor(Color.FromHex(Current.Resources["themeColor"].ToString()));

@@ -597,7 +597,7 @@ namespace torvano.ViewModels
             get 
             {
                 // Any language other than 0 gets the Arabic placeholder.
-                if (Helpers.Settings.SelectedLanguage.Language != 0)
+                if (Helpers.Settings.SelectedLanguage.Language != Models.AppLanguage.English)
                     return "س س: دد: ث ث";
                 else
                     return "h:mm tt";

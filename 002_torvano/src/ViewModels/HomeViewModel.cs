@@ -344,7 +344,7 @@ namespace torvano.ViewModels
                 Prayer NextPrayerModel = null;
                 foreach (Prayer model in PrayerList)
                 {
-                    if (model.PrayerTypeId == 1)
+                    if (model.PrayerTypeId == (int)PrayerEnums.Fajr)
                     {
                         model.Image = "ic_fajr";
                         model.AutomationPropertyName = "Fajr";
@@ -371,7 +371,7 @@ namespace torvano.ViewModels
                         {
                         }
                     }
-                    else if (model.PrayerTypeId == 3)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Dhuhr)
                     {
                         model.Image = "ic_duhr";
                         model.AutomationPropertyName = "Duhr";
@@ -384,7 +384,7 @@ namespace torvano.ViewModels
                         {
                         }
                     }
-                    else if (model.PrayerTypeId == 4)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Asr)
                     {
                         model.Image = "ic_asr";
                         model.AutomationPropertyName = "Asr";
@@ -398,7 +398,7 @@ namespace torvano.ViewModels
                         {
                         }
                     }
-                    else if (model.PrayerTypeId == 5)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Maghrib)
                     {
                         model.Image = "ic_maghrib";
                         model.AutomationPropertyName = "Maghrib";
@@ -411,7 +411,7 @@ namespace torvano.ViewModels
                         {
                         }
                     }
-                    else if (model.PrayerTypeId == 6)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Isha)
                     {
                         model.Image = "ic_isha";
                         model.AutomationPropertyName = "Isha";
@@ -508,7 +508,7 @@ namespace torvano.ViewModels
                 List<Prayer> PrayerList = DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", CultureInfo.InvariantCulture) == (SelectedDate.Date.AddDays(1))).ToList();
                 foreach (Prayer model in PrayerList)
                 {
-                    if (model.PrayerTypeId == 1)
+                    if (model.PrayerTypeId == (int)PrayerEnums.Fajr)
                     {
                         model.Image = "ic_fajr";
                         model.PrayerType = LocalizationResources.fajr;
@@ -520,25 +520,25 @@ namespace torvano.ViewModels
                         model.AutomationPropertyName = "Sunrise";
                         model.PrayerType = LocalizationResources.sunrise;
                     }
-                    else if (model.PrayerTypeId == 3)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Dhuhr)
                     {
                         model.Image = "ic_duhr";
                         model.PrayerType = LocalizationResources.duhr;
                         model.AutomationPropertyName = "Duhr";
                     }
-                    else if (model.PrayerTypeId == 4)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Asr)
                     {
                         model.Image = "ic_asr";
                         model.AutomationPropertyName = "Asr";
                         model.PrayerType = LocalizationResources.asr;
                     }
-                    else if (model.PrayerTypeId == 5)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Maghrib)
                     {
                         model.Image = "ic_maghrib";
                         model.AutomationPropertyName = "Maghrib";
                         model.PrayerType = LocalizationResources.maghrib;
                     }
-                    else if (model.PrayerTypeId == 6)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Isha)
                     {
                         model.Image = "ic_isha";
                         model.AutomationPropertyName = "Isha";

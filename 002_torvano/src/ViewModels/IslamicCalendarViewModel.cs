@@ -202,7 +202,7 @@ namespace torvano.ViewModels
 
                     foreach (var item in prayerList)
                     {
-                        if (item.PrayerTypeId == 1)
+                        if (item.PrayerTypeId == (int)PrayerEnums.Fajr)
                         {
                             item.Image = "ic_fajr";
                             item.PrayerType = AppResources.LocalizationResources.fajr;
@@ -214,25 +214,25 @@ namespace torvano.ViewModels
                             item.PrayerType = AppResources.LocalizationResources.sunrise;
                             item.AutomationPropertyName = "Sunrise";
                         }
-                        else if (item.PrayerTypeId == 3)
+                        else if (item.PrayerTypeId == (int)PrayerEnums.Dhuhr)
                         {
                             item.Image = "ic_duhr";
                             item.PrayerType = AppResources.LocalizationResources.duhr;
                             item.AutomationPropertyName = "Duhr";
                         }
-                        else if (item.PrayerTypeId == 4)
+                        else if (item.PrayerTypeId == (int)PrayerEnums.Asr)
                         {
                             item.Image = "ic_asr";
                             item.PrayerType = AppResources.LocalizationResources.asr;
                             item.AutomationPropertyName = "Asr";
                         }
-                        else if (item.PrayerTypeId == 5)
+                        else if (item.PrayerTypeId == (int)PrayerEnums.Maghrib)
                         {
                             item.Image = "ic_maghrib";
                             item.PrayerType = AppResources.LocalizationResources.maghrib;
                             item.AutomationPropertyName = "Maghrib";
                         }
-                        else if (item.PrayerTypeId == 6)
+                        else if (item.PrayerTypeId == (int)PrayerEnums.Isha)
                         {
                             item.Image = "ic_isha";
                             item.PrayerType = AppResources.LocalizationResources.isha;
