@@ -32,9 +32,9 @@ namespace torvano.Pages
                 {
                     // This expects the detail's content to be a GradientContentView whose content
                     // is a Frame.
-                    var mainPageContent = ((BaseMasterDetailPage)Detail).Content as GradientContentView;
-                    var gradientContentView = mainPageContent.Content;
-                    var safeGridView = gradientContentView as Frame;
+                    var gradientContentView = ((BaseMasterDetailPage)Detail).Content as GradientContentView;
+                    var mainPageContent = gradientContentView.Content;
+                    var safeGridView = mainPageContent as Frame;
 
                     if (Device.RuntimePlatform == Device.iOS)
                     {

@@ -34,11 +34,11 @@ namespace torvano.Views
                 if (e.Item == null)
                     return;
 
-                var selection = sender as ListView;
+                var lstView = sender as ListView;
                 // Clearing the selection removes the row highlight so the same event can be tapped
                 // again.
-                if (selection != null)
-                    selection.SelectedItem = null;
+                if (lstView != null)
+                    lstView.SelectedItem = null;
 
 
                 await NavigationServices.OpenPage(new NotificationPage(e.Item as Notification, LocalizationResources._event), true);
