@@ -70,19 +70,19 @@ namespace torvano.Pages
                 label.SetBinding(FormsEssentials.Controls.Label.TextProperty, new Binding("PrayerType"));
                 stackLayoutImageLabel.Children.Add(label);
 
-                FormsEssentials.Controls.Label labelCo = new FormsEssentials.Controls.Label
+                FormsEssentials.Controls.Label timeLabel = new FormsEssentials.Controls.Label
                 {
                     HorizontalTextAlignment = TextAlignment.Center,
                     FontAttributes = FontAttributes.None,
                     VerticalTextAlignment = TextAlignment.Center,
                 };
-                labelCo.SetDynamicResource(Label.FontSizeProperty, "FontSize16");
-                labelCo.SetDynamicResource(Label.FontFamilyProperty, "Heavy");
+                timeLabel.SetDynamicResource(Label.FontSizeProperty, "FontSize16");
+                timeLabel.SetDynamicResource(Label.FontFamilyProperty, "Heavy");
 
-                labelCo.SetBinding(Label.TextColorProperty, new Binding("CellColor"));
-                labelCo.SetBinding(Label.TextProperty, new Binding("PrayerTime"));
+                timeLabel.SetBinding(Label.TextColorProperty, new Binding("CellColor"));
+                timeLabel.SetBinding(Label.TextProperty, new Binding("PrayerTime"));
 
-                stackLayoutImageLabel.Children.Add(labelCo);
+                stackLayoutImageLabel.Children.Add(timeLabel);
 
                 stackLayout.Children.Add(stackLayoutImageLabel);
                 // A 1-unit-wide box pushed to the end and stretched vertically draws the thin
