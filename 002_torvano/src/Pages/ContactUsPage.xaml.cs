@@ -24,14 +24,6 @@ namespace torvano.Pages
 
             BindingContext = viewModel = new ContactUsViewModel();
 
-
-            FormsEssentials.Controls.CustomPin pin = new FormsEssentials.Controls.CustomPin
-            {
-                Type = Xamarin.Forms.Maps.PinType.Place,
-                Position = new Xamarin.Forms.Maps.Position(Convert.ToDouble("25.289987"), Convert.ToDouble("55.354882")),
-                Label = "Dubai"
-            };
-
         }
 
         /// <summary>
@@ -53,14 +45,14 @@ namespace torvano.Pages
                 };
                 // Despite its name, this callback receives the picked item's text, not a search
                 // query, and maps it back to a branch by exact, case-sensitive title match.
-                pickerDialogueSettings.Search += (obj) =>
+                pickerDialogueSettings.Search += (pickedTitle) =>
                 {
                     try
                     {
                         // FirstOrDefault gives null when no title matches the picked text; the
                         // dereference below then throws and the handler's catch only logs it,
                         // leaving row visibility as it was.
-                        this.viewModel.SelectedContactUsModel = viewModel.ContactUsModelList.FirstOrDefault(x => x.Title.Equals(obj));
+                        this.viewModel.SelectedContactUsModel = viewModel.ContactUsModelList.FirstOrDefault(x => x.Title.Equals(pickedTitle));
 
                         // An e-mail, phone or fax row is shown only when the branch has a
                         // non-empty value for it; null and "" both hide the row.

@@ -46,10 +46,10 @@ namespace torvano.Pages
                 // message, so only this page's lambda resizes the corner when the message arrives.
                 MessagingCenter.Unsubscribe<string, bool>("Frame", "UpdateFrameCorner");
 
-                MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (obj, args) =>
+                MessagingCenter.Subscribe<string, bool>("Frame", "UpdateFrameCorner", (sender, isPresented) =>
                 {
                     // True rounds the content frame to a radius of 30, false makes it square.
-                    mainPageContent.CornerRadius = (float)(args ? 30 : 0);
+                    mainPageContent.CornerRadius = isPresented ? 30 : 0;
                 });
                 navView.RightCommand = new Command(TapOnSearch);
                 headerView.FlowDirection = FlowDirection.LeftToRight;
@@ -69,8 +69,8 @@ namespace torvano.Pages
         {
             try
             {
-                // The search page receives the same WeatherData the view model holds.
-                await NavigationServices.OpenPage(new SearchPage(MasterPage,viewModel.WeatherData));
+                // The search page receives the same Prayers the view model holds.
+                await NavigationServices.OpenPage(new SearchPage(MasterPage,viewModel.Prayers));
             }
             catch (Exception ex)
             {
@@ -150,12 +150,12 @@ namespace torvano.Pages
             CrossDeviceOrientation.Current.OrientationChanged -= Current_OrientationChanged;
         }
 
-        private async void WeatherData_Tapped(object sender, EventArgs e)
+        private async void PrayerTile_Tapped(object sender, EventArgs e)
         {
             try
             {
-                // ToList passes the prayer page a snapshot of WeatherData taken at tap time.
-                await NavigationServices.OpenPage(new PrayerPage(viewModel.WeatherData.ToList()));
+                // ToList passes the prayer page a snapshot of Prayers taken at tap time.
+                await NavigationServices.OpenPage(new PrayerPage(viewModel.Prayers.ToList()));
             }
             catch (Exception ex)
             {

@@ -28,11 +28,11 @@ namespace torvano.ViewModels
     public class HomeViewModel : BaseViewModel, Torreria.Views.IHome, Torreria.Views.IIslamicCalendar,
                                  Torreria.Views.ICityPick, Torreria.Views.IMosque, Torreria.Views.ILocation
     {
-        ObservableCollection<Prayer> _weatherData;
+        ObservableCollection<Prayer> _prayers;
         string _city, _time, _remainingTime, _quoteOfDay, _name, _date;
         public ICommand TimeCommand { get; private set; }
         public ICommand QiblaCommand { get; private set; }
-        public ICommand WeatherCommand { get; private set; }
+        public ICommand PrayersCommand { get; private set; }
         public ICommand CityCommand { get; private set; }
         public ICommand QuoteCommand { get; private set; }
         public ICommand SearchCommand { get; set; }
@@ -59,7 +59,7 @@ namespace torvano.ViewModels
         {
             TimeCommand = new Command(TapOnTime);
             QiblaCommand = new Command(TapOnQibla);
-            WeatherCommand = new Command(TapOnWeather);
+            PrayersCommand = new Command(TapOnPrayers);
             CityCommand = new Command(TapOnCity);
             QuoteCommand = new Command(TapOnQuotes);
             MosqueCommand = new Command(TapOnMosque);
@@ -109,13 +109,13 @@ namespace torvano.ViewModels
                 }
 
             });
-            // The tick only queues to() on the UI thread; the loop keeps running until the token
-            // source is cancelled.
+            // The tick only queues UpdateRemainingTime() on the UI thread; the loop keeps running
+            // until the token source is cancelled.
             QueuePeriodicTask(TimeSpan.FromSeconds(1), async token =>
             {
                 try
                 {
-                    Device.BeginInvokeOnMainThread(to);
+                    Device.BeginInvokeOnMainThread(UpdateRemainingTime);
                 }
                 catch (Exception ex)
                 {
@@ -211,11 +211,11 @@ namespace torvano.ViewModels
                 ex.LogException();
             }
         }
-        private async void TapOnWeather(object obj)
+        private async void TapOnPrayers(object obj)
         {
             try
             {
-                await NavigationServices.OpenPage(new PrayerPage(WeatherData.ToList()));
+                await NavigationServices.OpenPage(new PrayerPage(Prayers.ToList()));
             }
             catch (Exception ex)
             {
@@ -344,7 +344,7 @@ namespace torvano.ViewModels
                 Prayer NextPrayerModel = null;
                 foreach (Prayer model in PrayerList)
                 {
-                    if (model.PrayerTypeId == 1)
+                    if (model.PrayerTypeId == (int)PrayerEnums.Fajr)
                     {
                         model.Image = "ic_fajr";
                         model.AutomationPropertyName = "Fajr";
@@ -371,7 +371,7 @@ namespace torvano.ViewModels
                         {
                         }
                     }
-                    else if (model.PrayerTypeId == 3)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Dhuhr)
                     {
                         model.Image = "ic_duhr";
                         model.AutomationPropertyName = "Duhr";
@@ -384,7 +384,7 @@ namespace torvano.ViewModels
                         {
                         }
                     }
-                    else if (model.PrayerTypeId == 4)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Asr)
                     {
                         model.Image = "ic_asr";
                         model.AutomationPropertyName = "Asr";
@@ -398,7 +398,7 @@ namespace torvano.ViewModels
                         {
                         }
                     }
-                    else if (model.PrayerTypeId == 5)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Maghrib)
                     {
                         model.Image = "ic_maghrib";
                         model.AutomationPropertyName = "Maghrib";
@@ -411,7 +411,7 @@ namespace torvano.ViewModels
                         {
                         }
                     }
-                    else if (model.PrayerTypeId == 6)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Isha)
                     {
                         model.Image = "ic_isha";
                         model.AutomationPropertyName = "Isha";
@@ -462,7 +462,7 @@ namespace torvano.ViewModels
                         }
                     }
                 }
-                WeatherData = new ObservableCollection<Prayer>(PrayerList);
+                Prayers = new ObservableCollection<Prayer>(PrayerList);
                 Date = GlobalSettings.Language == Models.AppLanguage.English ? SelectedDate.ToString("dd MMMM yyyy") : SelectedDate.ToString("dd MMMM yyyy", new CultureInfo("ar-AE"));
                 if (NextPrayerModel != null)
                 {
@@ -470,8 +470,8 @@ namespace torvano.ViewModels
                     // Both operands are times on today's date at minute resolution, so the
                     // difference is whole minutes. Example: next prayer 15:30 at 13:05:40 gives
                     // 02:25.
-                    var ttt = DateTime.ParseExact(NextPrayerModel.PrayerTime, calendarFormat, provider) - DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider);
-                    RemainingTime = string.Format("{0}:{1}", ttt.Hours.ToString("D2"), ttt.Minutes.ToString("D2"));
+                    var remaining = DateTime.ParseExact(NextPrayerModel.PrayerTime, calendarFormat, provider) - DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider);
+                    RemainingTime = string.Format("{0}:{1}", remaining.Hours.ToString("D2"), remaining.Minutes.ToString("D2"));
 
                     NextPrayerType = NextPrayerModel.PrayerType;
                     RemainingDateTime = NextPrayerModel.PrayerDateTime;
@@ -508,7 +508,7 @@ namespace torvano.ViewModels
                 List<Prayer> PrayerList = DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", CultureInfo.InvariantCulture) == (SelectedDate.Date.AddDays(1))).ToList();
                 foreach (Prayer model in PrayerList)
                 {
-                    if (model.PrayerTypeId == 1)
+                    if (model.PrayerTypeId == (int)PrayerEnums.Fajr)
                     {
                         model.Image = "ic_fajr";
                         model.PrayerType = LocalizationResources.fajr;
@@ -520,25 +520,25 @@ namespace torvano.ViewModels
                         model.AutomationPropertyName = "Sunrise";
                         model.PrayerType = LocalizationResources.sunrise;
                     }
-                    else if (model.PrayerTypeId == 3)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Dhuhr)
                     {
                         model.Image = "ic_duhr";
                         model.PrayerType = LocalizationResources.duhr;
                         model.AutomationPropertyName = "Duhr";
                     }
-                    else if (model.PrayerTypeId == 4)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Asr)
                     {
                         model.Image = "ic_asr";
                         model.AutomationPropertyName = "Asr";
                         model.PrayerType = LocalizationResources.asr;
                     }
-                    else if (model.PrayerTypeId == 5)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Maghrib)
                     {
                         model.Image = "ic_maghrib";
                         model.AutomationPropertyName = "Maghrib";
                         model.PrayerType = LocalizationResources.maghrib;
                     }
-                    else if (model.PrayerTypeId == 6)
+                    else if (model.PrayerTypeId == (int)PrayerEnums.Isha)
                     {
                         model.Image = "ic_isha";
                         model.AutomationPropertyName = "Isha";
@@ -581,12 +581,12 @@ namespace torvano.ViewModels
                     // PrayerDateTime is tomorrow's date plus the prayer time, so across midnight
                     // the span is over a day. Example: Fajr 04:40 tomorrow at 22:10 today gives
                     // 6:30; Hours wraps at 24 and Days is not shown.
-                    var ttt = NextPrayerModel.PrayerDateTime - DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider);
-                    RemainingTime = string.Format("{0}:{1}", ttt.Hours.ToString("D2"), ttt.Minutes.ToString("D2"));
+                    var remaining = NextPrayerModel.PrayerDateTime - DateTime.Parse(DateTime.Now.ToString(calendarFormat, provider), provider);
+                    RemainingTime = string.Format("{0}:{1}", remaining.Hours.ToString("D2"), remaining.Minutes.ToString("D2"));
                     NextPrayerType = NextPrayerModel.PrayerType;
                     RemainingDateTime = NextPrayerModel.PrayerDateTime;
                 }
-                WeatherData = new ObservableCollection<Prayer>(PrayerList);
+                Prayers = new ObservableCollection<Prayer>(PrayerList);
                 Date = GlobalSettings.Language == Models.AppLanguage.English ? SelectedDate.ToString("dd MMMM yyyy") : SelectedDate.ToString("dd MMMM yyyy", new CultureInfo("ar-AE"));
             }
             catch (Exception ex)
@@ -787,13 +787,13 @@ namespace torvano.ViewModels
                 OnPropertyChanged("NextPrayerType");
             }
         }
-        public ObservableCollection<Prayer> WeatherData
+        public ObservableCollection<Prayer> Prayers
         {
-            get { return _weatherData; }
+            get { return _prayers; }
             set
             {
-                _weatherData = value;
-                OnPropertyChanged("WeatherData");
+                _prayers = value;
+                OnPropertyChanged("Prayers");
             }
         }
         bool _isVisibleRemainingTime;
@@ -911,14 +911,14 @@ namespace torvano.ViewModels
         }
         #endregion ILocationDetection
         #region CountDown
-        void to()
+        void UpdateRemainingTime()
         {
             // RemainingDateTime is set only when a next prayer is found. When it holds the default
             // value, ts is negative and BindData runs on every tick, once a second.
             TimeSpan ts = RemainingDateTime - DateTime.Now;
             // Once the countdown reaches or passes zero, the list is rebuilt so the next prayer is
-            // chosen again and the highlight moves. BindData runs on the UI thread here because to
-            // is queued through BeginInvokeOnMainThread.
+            // chosen again and the highlight moves. BindData runs on the UI thread here because
+            // UpdateRemainingTime is queued through BeginInvokeOnMainThread.
             if (ts.TotalMinutes <= 0)
             {
                 BindData();

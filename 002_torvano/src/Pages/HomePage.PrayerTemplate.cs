@@ -9,7 +9,7 @@ namespace torvano.Pages
         {
             // The factory runs once per realised item, so every tile gets its own controls and its
             // own tap recognizer; bindings resolve against that item's BindingContext.
-            DataTemplate mainDataTemplate = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 StackLayout stackLayout = new StackLayout
                 {
@@ -27,8 +27,8 @@ namespace torvano.Pages
 
                 var tapGestureRecognizer = new TapGestureRecognizer();
                 // The handler is attached on the outer layout, so a tap anywhere on the tile, icon
-                // and labels included, raises WeatherData_Tapped.
-                tapGestureRecognizer.Tapped += WeatherData_Tapped;
+                // and labels included, raises PrayerTile_Tapped.
+                tapGestureRecognizer.Tapped += PrayerTile_Tapped;
                 stackLayout.GestureRecognizers.Add(tapGestureRecognizer);
 
                 StackLayout stackLayoutImageLabel = new StackLayout
@@ -70,19 +70,19 @@ namespace torvano.Pages
                 label.SetBinding(FormsEssentials.Controls.Label.TextProperty, new Binding("PrayerType"));
                 stackLayoutImageLabel.Children.Add(label);
 
-                FormsEssentials.Controls.Label labelCo = new FormsEssentials.Controls.Label
+                FormsEssentials.Controls.Label timeLabel = new FormsEssentials.Controls.Label
                 {
                     HorizontalTextAlignment = TextAlignment.Center,
                     FontAttributes = FontAttributes.None,
                     VerticalTextAlignment = TextAlignment.Center,
                 };
-                labelCo.SetDynamicResource(Label.FontSizeProperty, "FontSize16");
-                labelCo.SetDynamicResource(Label.FontFamilyProperty, "Heavy");
+                timeLabel.SetDynamicResource(Label.FontSizeProperty, "FontSize16");
+                timeLabel.SetDynamicResource(Label.FontFamilyProperty, "Heavy");
 
-                labelCo.SetBinding(Label.TextColorProperty, new Binding("CellColor"));
-                labelCo.SetBinding(Label.TextProperty, new Binding("PrayerTime"));
+                timeLabel.SetBinding(Label.TextColorProperty, new Binding("CellColor"));
+                timeLabel.SetBinding(Label.TextProperty, new Binding("PrayerTime"));
 
-                stackLayoutImageLabel.Children.Add(labelCo);
+                stackLayoutImageLabel.Children.Add(timeLabel);
 
                 stackLayout.Children.Add(stackLayoutImageLabel);
                 // A 1-unit-wide box pushed to the end and stretched vertically draws the thin
@@ -93,7 +93,6 @@ namespace torvano.Pages
                 stackLayout.Children.Add(boxView);
                 return stackLayout;
             });
-            return mainDataTemplate;
         }
     }
 }
