@@ -285,7 +285,7 @@ namespace Torreria.Droid.Src.Activities
             // Set up tap listener.
             mGestureDetector = new GestureDetector(
                this,
-               new SimpleTapGestureDetector2 { SingleTapUpHandler = (arg) => { onSingleTap(arg); return true; }, DownHandler = (arg) => { return true; } });
+               new SimpleTapGestureDetector { SingleTapUpHandler = (arg) => { onSingleTap(arg); return true; }, DownHandler = (arg) => { return true; } });
 
             mSurfaceView.SetOnTouchListener(this);
 
