@@ -45,7 +45,6 @@ using Torreria.Models;
 using Xamarin.Essentials;
 using Application = Android.App.Application;
 using Square.Picasso;
-using Android.Graphics;
 using Color = Android.Graphics.Color;
 using Bitmap = Android.Graphics.Bitmap;
 using Location = Android.Locations.Location;
