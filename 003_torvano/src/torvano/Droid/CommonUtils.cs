@@ -63,10 +63,10 @@ namespace torvano.Droid
         /// Maps an image file name, including ".png", to a drawable id. Matching is case-sensitive
         /// ("waxingGibbous", "waningGibbous"). Unknown or null names fall back to firstquarter.
         /// </summary>
-        public static int update_moon_image(string date)
+        public static int update_moon_image(string imageName)
         {
             int img = Resource.Drawable.firstquarter;
-            switch (date)
+            switch (imageName)
             {
                 case "waxingcrescent1.png":
                     img = Resource.Drawable.waxingcrescent1;
@@ -219,9 +219,9 @@ namespace torvano.Droid
             System.Globalization.CultureInfo English = new System.Globalization.CultureInfo("en-US");
             try
             {
-                DateTime ii = DateTime.ParseExact(hijriDate, dateFormats, arabic.DateTimeFormat, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
-                Android.Util.Log.Error("===>", ii.ToString("MM-dd-yyyy", English.DateTimeFormat));
-                return ii.ToString("MM-dd-yyyy", English.DateTimeFormat);
+                DateTime date = DateTime.ParseExact(hijriDate, dateFormats, arabic.DateTimeFormat, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
+                Android.Util.Log.Error("===>", date.ToString("MM-dd-yyyy", English.DateTimeFormat));
+                return date.ToString("MM-dd-yyyy", English.DateTimeFormat);
             }
             catch (System.Exception exception)
             {
