@@ -35,11 +35,11 @@ namespace Torreria.Droid.Src.Widgets
            base(context, attrs, defStyle)
         {
 
-            TypedArray a = context.ObtainStyledAttributes(attrs, torvano.Droid.Resource.Styleable.TorreriaTextView);
+            TypedArray styledAttributes = context.ObtainStyledAttributes(attrs, torvano.Droid.Resource.Styleable.TorreriaTextView);
 
             setFontSizeAgain(context);
             // The styled attributes must be recycled once read so the pooled array can be reused.
-            a.Recycle();
+            styledAttributes.Recycle();
         }
 
         private void setFontSizeAgain(Context context)
