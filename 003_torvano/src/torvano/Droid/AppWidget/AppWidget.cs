@@ -200,8 +200,8 @@ namespace torvano.Droid.AppWidget
                     var dbName = "SQLiteEx.db3";
                     // Must be the same path the app writes to, or the widget reads an empty or
                     // missing database.
-                    var docsFolder = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, dbName);
-                    using var sqLiteConnection = new SQLiteConnection(docsFolder, SQLiteOpenFlags.ReadOnly, true);
+                    var dbPath = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, dbName);
+                    using var sqLiteConnection = new SQLiteConnection(dbPath, SQLiteOpenFlags.ReadOnly, true);
                     var sqlMananger = new SqlManager<Prayer>(sqLiteConnection);
                     List<Prayer> Prayers = null;
                     List<Prayer> NextDayPrayers = null;
