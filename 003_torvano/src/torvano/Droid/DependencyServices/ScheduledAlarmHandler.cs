@@ -48,8 +48,8 @@ namespace torvano.Droid.DependencyServices
 
             // The current time is truncated to whole minutes. An alarm more than 10 minutes past
             // its FinalDateTime is dropped, so a late-delivered alarm never fires an old adhan.
-            var notificationNew = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, 0);
-            if (DateTime.Compare(notificationNew.AddMinutes(-10), notification.FinalDateTime) > 0)
+            var now = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, 0);
+            if (DateTime.Compare(now.AddMinutes(-10), notification.FinalDateTime) > 0)
             {
                 return;
             }
