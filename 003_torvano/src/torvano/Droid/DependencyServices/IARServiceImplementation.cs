@@ -20,7 +20,7 @@ namespace torvano.Droid.DependencyServices
         {
             try
             {
-                MaybeEnableArButton(typeof(AugmentedrealityQuibla));
+                OpenIfArSupported(typeof(AugmentedrealityQuibla));
             }
             catch (Exception ex)
             {
@@ -30,7 +30,7 @@ namespace torvano.Droid.DependencyServices
         /// <summary>
         /// async void: exceptions after the first await are not caught by the callers' try blocks.
         /// </summary>
-        private async void MaybeEnableArButton(Type activity)
+        private async void OpenIfArSupported(Type activity)
         {
             ArCoreApk.Availability availability = ArCoreApk.Instance.CheckAvailability(global::Android.App.Application.Context);
             // A transient result means ARCore is still checking; a recheck is scheduled one second
@@ -38,13 +38,13 @@ namespace torvano.Droid.DependencyServices
             if (availability.IsTransient)
             {
                 var handler = new global::Android.OS.Handler();
-                Action action = new Action(() => { MaybeEnableArButton(activity); });
+                Action action = new Action(() => { OpenIfArSupported(activity); });
                 handler.PostDelayed(action, 1000);
                 return;
             }
             if (availability.IsSupported)
             {
-                OpenExternalApp(activity);
+                StartArActivity(activity);
 
             }
             else
@@ -64,7 +64,7 @@ namespace torvano.Droid.DependencyServices
         /// Starts the given activity only if the ARCore package is installed and enabled; otherwise
         /// it offers the store page.
         /// </summary>
-        public void OpenExternalApp(Type activity)
+        public void StartArActivity(Type activity)
         {
             var packageManager = CrossCurrentActivity.Current.Activity.PackageManager;
             string urlapp = "com.google.ar.core";
@@ -104,7 +104,7 @@ namespace torvano.Droid.DependencyServices
         {
             try
             {
-                MaybeEnableArButton(typeof(AugmentedRealityMoonActivity));
+                OpenIfArSupported(typeof(AugmentedRealityMoonActivity));
             }
             catch (Exception ex)
             {
