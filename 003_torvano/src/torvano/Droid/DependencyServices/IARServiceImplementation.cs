@@ -67,13 +67,13 @@ namespace torvano.Droid.DependencyServices
         public void StartArActivity(Type activity)
         {
             var packageManager = CrossCurrentActivity.Current.Activity.PackageManager;
-            string urlapp = "com.google.ar.core";
+            string arCorePackage = "com.google.ar.core";
             bool appInstalled = false;
             try
             {
                 // NameNotFoundException means the package is absent, which counts the same as
                 // disabled.
-                appInstalled = packageManager.GetApplicationInfo(urlapp, 0).Enabled;
+                appInstalled = packageManager.GetApplicationInfo(arCorePackage, 0).Enabled;
             }
             catch (PackageManager.NameNotFoundException)
             {
@@ -91,10 +91,10 @@ namespace torvano.Droid.DependencyServices
                 alert.SetCancelable(false);
                 alert.SetPositiveButton("Yes", (senderAlert2, args2) =>
                 {
-                    Intent launchIntent = global::Android.App.Application.Context.PackageManager.GetLaunchIntentForPackage(urlapp);
+                    Intent launchIntent = global::Android.App.Application.Context.PackageManager.GetLaunchIntentForPackage(arCorePackage);
                     launchIntent = new Intent(Intent.ActionView);
                     launchIntent.AddFlags(ActivityFlags.NewTask);
-                    launchIntent.SetData(Android.Net.Uri.Parse("market://details?id=" + urlapp));
+                    launchIntent.SetData(Android.Net.Uri.Parse("market://details?id=" + arCorePackage));
                     CrossCurrentActivity.Current.Activity.StartActivity(launchIntent);
                 });
                 alert.Create().Show();
