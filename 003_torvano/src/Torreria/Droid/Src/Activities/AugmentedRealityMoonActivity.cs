@@ -141,7 +141,7 @@ namespace Torreria.Droid.Src.Activities
         /// Elapsed time in milliseconds, counted up in steps of 1000 by the timer. The fallback
         /// logic compares it against 10000.
         /// </summary>
-        private int secs;
+        private int elapsedMillis;
         private System.Timers.Timer timer;
         private LocationManager locationManager;
         /// <summary>
@@ -856,11 +856,11 @@ namespace Torreria.Droid.Src.Activities
 
         private void OnTimedEvent(object sender, ElapsedEventArgs e)
         {
-            secs += 1000;
-            Android.Util.Log.Error("OnTimedEvent", " Second N° " + (secs/1000));
+            elapsedMillis += 1000;
+            Android.Util.Log.Error("OnTimedEvent", " Second N° " + (elapsedMillis/1000));
             // After ten ticks (10 × 1000 ms) the timer is disposed. If no 3D model was placed, the
             // 2D image is shown instead.
-            if (secs >= 10000)
+            if (elapsedMillis >= 10000)
             {
                 ((System.ComponentModel.Component)timer).Dispose();
                 timer = null;
@@ -1001,7 +1001,7 @@ namespace Torreria.Droid.Src.Activities
                     _view.Invalidate();//Hide Arrow
                     _viewleft.Visibility = ViewStates.Invisible;
                     _viewleft.Invalidate();//Hide Arrow left
-                    if (secs >= 10000 && !is3DDrawed)
+                    if (elapsedMillis >= 10000 && !is3DDrawed)
                     {
                         _img_kiblah.Visibility = ViewStates.Visible;
                         _img_kiblah.Invalidate();
@@ -1017,7 +1017,7 @@ namespace Torreria.Droid.Src.Activities
                     _viewleft.ClearAnimation();
                     _viewleft.Visibility = ViewStates.Visible;
                     _viewleft.Invalidate();
-                    if (secs >= 10000 && !is3DDrawed)
+                    if (elapsedMillis >= 10000 && !is3DDrawed)
                     {
                         _img_kiblah.ClearAnimation();
                       _img_kiblah.Visibility = ViewStates.Invisible;
@@ -1033,14 +1033,14 @@ namespace Torreria.Droid.Src.Activities
                     _view.Invalidate();//Show Arrow
                     _viewleft.Visibility = ViewStates.Invisible;//Hide ArrowLeft
                     _viewleft.Invalidate();
-                    if (secs >= 10000 && !is3DDrawed) {
+                    if (elapsedMillis >= 10000 && !is3DDrawed) {
                         _img_kiblah.ClearAnimation();
                         _img_kiblah.Visibility = ViewStates.Invisible;
                         _img_kiblah.Invalidate();
                         is2DDrawed = true;
                         return;
                     }
-                }else if (secs >= 10000 && !is3DDrawed)
+                }else if (elapsedMillis >= 10000 && !is3DDrawed)
                 {
                     _img_kiblah.ClearAnimation();
                     _img_kiblah.Visibility = ViewStates.Invisible;

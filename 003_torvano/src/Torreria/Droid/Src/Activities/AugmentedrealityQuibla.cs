@@ -94,7 +94,7 @@ namespace Torreria.Droid.Src.Activities
         float x1;
         float y1;
         bool isLocationDetected;
-        int secs;
+        int elapsedMillis;
         System.Timers.Timer timer;
 
         LocationManager locationManager;
@@ -718,13 +718,13 @@ namespace Torreria.Droid.Src.Activities
         /// </summary>
         private void OnTimedEvent(object sender, ElapsedEventArgs e)
         {
-            // secs counts milliseconds, 1000 per tick. After ten ticks it reaches 10000 and the
-            // timer is disposed. secs is never reset, so a timer started by a later OnResume stops
-            // on its first tick.
-            secs += 1000;
-            Log.Error("OnTimedEvent", " Second N° " + (secs / 1000));
+            // elapsedMillis counts milliseconds, 1000 per tick. After ten ticks it reaches 10000
+            // and the timer is disposed. elapsedMillis is never reset, so a timer started by a later
+            // OnResume stops on its first tick.
+            elapsedMillis += 1000;
+            Log.Error("OnTimedEvent", " Second N° " + (elapsedMillis / 1000));
 
-            if (secs >= 10000)
+            if (elapsedMillis >= 10000)
             {
                 timer.Dispose();
                 timer = null;
@@ -895,7 +895,7 @@ namespace Torreria.Droid.Src.Activities
 
                             // The 2D arrow is only touched once the ten-second timer has run out
                             // and no 3D pointer was placed.
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -916,7 +916,7 @@ namespace Torreria.Droid.Src.Activities
 
                             _viewleft.Visibility = ViewStates.Visible;
                             _viewleft.Invalidate();
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -935,7 +935,7 @@ namespace Torreria.Droid.Src.Activities
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
 
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -948,7 +948,7 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else
                         {
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -969,7 +969,7 @@ namespace Torreria.Droid.Src.Activities
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
 
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -989,7 +989,7 @@ namespace Torreria.Droid.Src.Activities
                             _viewleft.Visibility = ViewStates.Visible;
                             _viewleft.Invalidate();
 
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -1008,7 +1008,7 @@ namespace Torreria.Droid.Src.Activities
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
 
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -1021,7 +1021,7 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else
                         {
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
