@@ -868,12 +868,12 @@ namespace Torreria.Droid.Src.Activities
                 this.hideLoadingMessage();
                 if (!is3DDrawed)
                 {
-                    RunOnUiThread(Action);
+                    RunOnUiThread(ShowMoonImage);
                 }
             }
         }
 
-        private void Action()
+        private void ShowMoonImage()
         {
             _img_kiblah.Visibility = ViewStates.Visible;
             _img_kiblah.Invalidate();
