@@ -596,14 +596,14 @@ namespace Torreria.Droid.Src.Activities
 
 
                 // Create tmporary list if detected planes
-                List<Google.AR.Core.Plane> sortedPlanesTemp = new List<Google.AR.Core.Plane>();
+                List<Google.AR.Core.Plane> allPlanes = new List<Google.AR.Core.Plane>();
 
                 // Returns planes in every tracking state. Only tracking ones are used below.
                 foreach (Google.AR.Core.Plane pPlane in mSession.GetAllTrackables(Java.Lang.Class.FromType(typeof(Plane))))
 
                 {
 
-                    sortedPlanesTemp.Add(pPlane);
+                    allPlanes.Add(pPlane);
                 }
 
                 // temp array for holding the calculation result
@@ -618,7 +618,7 @@ namespace Torreria.Droid.Src.Activities
                 x1 = mSurfaceView.Width / 2f;
                 y1 = mSurfaceView.Height / 2f;
 
-                foreach (Plane plane in sortedPlanesTemp)
+                foreach (Plane plane in allPlanes)
                 {
                     if (plane.TrackingState == TrackingState.Tracking)
                     {
