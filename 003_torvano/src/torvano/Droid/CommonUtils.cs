@@ -181,11 +181,11 @@ namespace torvano.Droid
             // The input must match the pattern exactly, e.g. "2020-05-01T10:00:00.000Z". Otherwise
             // Parse throws, and nothing here catches it. The quoted Z is matched only as a letter, so
             // the time is read in UTC, which the Z stands for.
-            Java.Util.Date fTime = ((Java.Text.DateFormat)new SimpleDateFormat("yyyy-MM-dd'T'HH:mm:ss.SSS'Z'") { TimeZone = Java.Util.TimeZone.GetTimeZone("UTC") }).Parse(strDate);
+            Java.Util.Date fTime = new SimpleDateFormat("yyyy-MM-dd'T'HH:mm:ss.SSS'Z'") { TimeZone = Java.Util.TimeZone.GetTimeZone("UTC") }.Parse(strDate);
             long newDateMills = new Java.Util.Date(JavaSystem.CurrentTimeMillis()).Time - fTime.Time;
             long diff = TimeUnit.Milliseconds.ToSeconds(newDateMills);
 
-            string fNewdate = ((Java.Text.DateFormat)new SimpleDateFormat("MMM dd 'at' hh:mm a")).Format(fTime);
+            string fNewdate = new SimpleDateFormat("MMM dd 'at' hh:mm a").Format(fTime);
             // More than 86400 s (one day) shows an absolute date like "May 01 at 10:00 AM".
             // Integer division truncates, so 5399 s gives "1h ago" and exactly 3600 s gives "60m
             // ago".
@@ -235,7 +235,7 @@ namespace torvano.Droid
         {
             // Locale.English keeps ASCII digits whatever the device locale. The pattern matches
             // convertStringToDate, so the two round-trip.
-            return ((Java.Text.DateFormat)new SimpleDateFormat("MM-dd-yyyy", Java.Util.Locale.English)).Format(day);
+            return new SimpleDateFormat("MM-dd-yyyy", Java.Util.Locale.English).Format(day);
         }
 
         public static string getDay(Java.Util.Date date)
@@ -247,7 +247,7 @@ namespace torvano.Droid
         public static string getDayNumber(Java.Util.Date date)
         {
             // Android's DateFormat leaves "u" as a letter; SimpleDateFormat gives Monday 1 to Sunday 7.
-            return ((Java.Text.DateFormat)new SimpleDateFormat("u", Java.Util.Locale.English)).Format(date);
+            return new SimpleDateFormat("u", Java.Util.Locale.English).Format(date);
         }
 
         public static Java.Util.Date convertStringToDate(string strdate)
@@ -258,7 +258,7 @@ namespace torvano.Droid
             Java.Util.Date convertedDate = null;
             try
             {
-                convertedDate = ((Java.Text.DateFormat)dateFormatter).Parse(strdate);
+                convertedDate = dateFormatter.Parse(strdate);
             }
             catch (Java.Text.ParseException e)
             {

@@ -142,7 +142,7 @@ namespace torvano.Droid.AppWidget
                     List<Prayer> NextDayPrayers = null;
                     // PGDate must be exactly MM/dd/yyyy; a row in any other format throws and
                     // leaves all times unset.
-                    Prayers = ((FormsEssentials.DataManager<Prayer>)FormsEssentials.DataManager<Prayer>.Instance).GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == DateTime.Now.Date).ToList();
+                    Prayers = FormsEssentials.DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == DateTime.Now.Date).ToList();
                     if (Prayers != null && Prayers.Count > 0)
                     {
                         // PrayerTypeId 6 is the night prayer; after its time has passed the next
@@ -153,7 +153,7 @@ namespace torvano.Droid.AppWidget
                         {
                             //try with next date
                             NextDayPrayers = new List<Prayer>();
-                            NextDayPrayers = ((FormsEssentials.DataManager<Prayer>)FormsEssentials.DataManager<Prayer>.Instance).GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == DateTime.Now.Date.AddDays(1)).ToList();
+                            NextDayPrayers = FormsEssentials.DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == DateTime.Now.Date.AddDays(1)).ToList();
                             // If no rows exist for tomorrow, today's times stay on screen.
                             if (NextDayPrayers != null && NextDayPrayers.Count > 0)
                             {

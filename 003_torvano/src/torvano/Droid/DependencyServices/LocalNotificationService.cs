@@ -140,7 +140,7 @@ namespace torvano.Droid.DependencyServices
             {
                 var intent = CreateIntent(newPrayerId);
 
-                var pendingIntent = PendingIntent.GetBroadcast(Application.Context, Convert.ToInt32(notification.Id), intent, PendingIntentFlags.Immutable);
+                var pendingIntent = PendingIntent.GetBroadcast(Application.Context, notification.Id, intent, PendingIntentFlags.Immutable);
 
                 GetAlarmManager().Cancel(pendingIntent);
 
@@ -169,7 +169,7 @@ namespace torvano.Droid.DependencyServices
             {
                 var intent = CreateIntent(prayerTimeId);
 
-                var pendingIntent = PendingIntent.GetBroadcast(Application.Context, Convert.ToInt32(notification.Id), intent, PendingIntentFlags.Immutable);
+                var pendingIntent = PendingIntent.GetBroadcast(Application.Context, notification.Id, intent, PendingIntentFlags.Immutable);
 
                 GetAlarmManager().Cancel(pendingIntent);
 

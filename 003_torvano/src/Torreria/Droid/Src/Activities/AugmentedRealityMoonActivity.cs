@@ -862,7 +862,7 @@ namespace Torreria.Droid.Src.Activities
             // 2D image is shown instead.
             if (elapsedMillis >= 10000)
             {
-                ((System.ComponentModel.Component)timer).Dispose();
+                timer.Dispose();
                 timer = null;
                 Android.Util.Log.Error("OnTimedEvent", " End Timer ");
                 this.hideLoadingMessage();
@@ -1090,7 +1090,7 @@ namespace Torreria.Droid.Src.Activities
         {
             // The controller callback may arrive off the UI thread, so view changes are posted.
             // The loader is closed first.
-            RunOnUiThread((Action)(() => {
+            RunOnUiThread(() => {
                 this.DismissLoader();
                 // Null or empty moon data leaves the labels and image as they were. Only the first
                 // entry is shown.
@@ -1106,15 +1106,15 @@ namespace Torreria.Droid.Src.Activities
                     Picasso.With(this).Load(resID).Into(_img_kiblah);
 
                 }
-            }));
+            });
         }
 
         public void onPrayerGraphFailure(string message)
         {
-            RunOnUiThread((Action)(() => {
+            RunOnUiThread(() => {
                 this.DismissLoader();
                 ShowError(message);
-            }));
+            });
         }
 
         #endregion
