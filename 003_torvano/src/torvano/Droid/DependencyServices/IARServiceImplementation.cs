@@ -38,8 +38,7 @@ namespace torvano.Droid.DependencyServices
             if (availability.IsTransient)
             {
                 var handler = new global::Android.OS.Handler();
-                Action action = new Action(() => { OpenIfArSupported(activity); });
-                handler.PostDelayed(action, 1000);
+                handler.PostDelayed(() => { OpenIfArSupported(activity); }, 1000);
                 return;
             }
             if (availability.IsSupported)

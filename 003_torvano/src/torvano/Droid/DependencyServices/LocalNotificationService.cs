@@ -188,8 +188,7 @@ namespace torvano.Droid.DependencyServices
 
         public static Intent GetLauncherActivity()
         {
-            var packageName = Application.Context.PackageName;
-            return Application.Context.PackageManager.GetLaunchIntentForPackage(packageName);
+            return Application.Context.PackageManager.GetLaunchIntentForPackage(Application.Context.PackageName);
         }
 
         private Intent CreateIntent(int id)
@@ -203,8 +202,7 @@ namespace torvano.Droid.DependencyServices
 
         private AlarmManager GetAlarmManager()
         {
-            var alarmManager = Application.Context.GetSystemService(Context.AlarmService) as AlarmManager;
-            return alarmManager;
+            return Application.Context.GetSystemService(Context.AlarmService) as AlarmManager;
         }
 
         private string SerializeNotification(Prayer notification)

@@ -186,8 +186,7 @@ namespace Torreria.Droid.Src.Activities
                 if (ActivityCompat.ShouldShowRequestPermissionRationale(this, Manifest.Permission.Camera))
                 {
                     Android.Util.Log.Info("error", "Displaying camera permission rationale to provide additional context.");
-                    var requiredPermissions = new string[] { Manifest.Permission.Camera };
-                    ActivityCompat.RequestPermissions(this, requiredPermissions, 10);
+                    ActivityCompat.RequestPermissions(this, new string[] { Manifest.Permission.Camera }, 10);
                     this.Finish();
                     return;
                 }
@@ -531,8 +530,7 @@ namespace Torreria.Droid.Src.Activities
                 if (ActivityCompat.ShouldShowRequestPermissionRationale(this, Manifest.Permission.Camera))
 
                 {
-                    var requiredPermissions = new string[] { Manifest.Permission.Camera };
-                    ActivityCompat.RequestPermissions(this, requiredPermissions, 10);
+                    ActivityCompat.RequestPermissions(this, new string[] { Manifest.Permission.Camera }, 10);
                     return;
                 }
                 else
@@ -616,8 +614,7 @@ namespace Torreria.Droid.Src.Activities
 
                 // Degrees east of true north, from -180 to 180. A bearing of -30 means 30° west of
                 // north.
-                float bearingToKiblah = location.BearingTo(kiblahLocation);
-                direction = bearingToKiblah;
+                direction = location.BearingTo(kiblahLocation);
 
                 Log.Debug(TAG, "Current location = " + location + ".");
                 Log.Debug(TAG, "Kiblah direction = " + direction + ".");
@@ -1063,9 +1060,7 @@ namespace Torreria.Droid.Src.Activities
             kiblahLocation.Latitude = kiblahLatitude;
             kiblahLocation.Longitude = kiblahLongitude;
 
-            float bearingToKiblah = location.BearingTo(kiblahLocation);
-
-            direction = bearingToKiblah;
+            direction = location.BearingTo(kiblahLocation);
 
             Log.Debug(TAG, "current location = " + location + ".");
             isLocationDetected = true;
@@ -1100,10 +1095,9 @@ namespace Torreria.Droid.Src.Activities
                     mMoonList.AddRange(prayerGraph.MoonData);
                     waxingmoon.Text = GetString(Resource.String.txt_Waxing) + " " + mMoonList[0].MoonName;
                     lightingmoon.Text = GetString(Resource.String.txt_Lightning) + " " + mMoonList[0].MoonPercentage + "%";
-                    int resID = CommonUtils.update_moon_image(mMoonList[0].MoonImage);
                     // The resource id from update_moon_image is loaded into the fallback image
                     // view.
-                    Picasso.With(this).Load(resID).Into(_img_kiblah);
+                    Picasso.With(this).Load(CommonUtils.update_moon_image(mMoonList[0].MoonImage)).Into(_img_kiblah);
 
                 }
             });

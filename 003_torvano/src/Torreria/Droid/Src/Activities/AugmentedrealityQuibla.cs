@@ -140,8 +140,7 @@ namespace Torreria.Droid.Src.Activities
                 if (ActivityCompat.ShouldShowRequestPermissionRationale(this, Android.Manifest.Permission.Camera))
                 {
                     Log.Info("error", "Displaying camera permission rationale to provide additional context.");
-                    string[] stringsParams = new string[1] { Android.Manifest.Permission.Camera };
-                    ActivityCompat.RequestPermissions(this, stringsParams, 10);
+                    ActivityCompat.RequestPermissions(this, new string[1] { Android.Manifest.Permission.Camera }, 10);
                     Finish();
                 }
                 else
@@ -386,8 +385,7 @@ namespace Torreria.Droid.Src.Activities
             {
                 if (ActivityCompat.ShouldShowRequestPermissionRationale(this, Android.Manifest.Permission.Camera))
                 {
-                    string[] stringsParams = new string[1] { Android.Manifest.Permission.Camera };
-                    ActivityCompat.RequestPermissions(this, stringsParams, 10);
+                    ActivityCompat.RequestPermissions(this, new string[1] { Android.Manifest.Permission.Camera }, 10);
                 }
                 else
                 {
@@ -465,8 +463,7 @@ namespace Torreria.Droid.Src.Activities
                     pDestLocation.Longitude = kiblahLongitude;
                     // The same bearing calculation as OnLocationChanged, applied to the cached fix
                     // so the needle can work before a new fix arrives.
-                    float bearing = pLastLocation.BearingTo(pDestLocation);
-                    direction = bearing;
+                    direction = pLastLocation.BearingTo(pDestLocation);
                     Log.Debug(TAG, "Current location = " + pLastLocation + ".");
                     Log.Debug(TAG, "Kiblah direction = " + direction + ".");
                     isLocationDetected = true;
@@ -1118,8 +1115,7 @@ namespace Torreria.Droid.Src.Activities
             pDestLocation.Longitude = kiblahLongitude;
             // BearingTo gives the initial bearing in degrees east of true north, which is negative
             // for westward targets.
-            float bearing = location.BearingTo(pDestLocation);
-            direction = bearing;
+            direction = location.BearingTo(pDestLocation);
 
 
             Log.Debug(TAG, "current location = " + location + ".");
