@@ -90,8 +90,7 @@ namespace torvano.Droid.DependencyServices
                 alert.SetCancelable(false);
                 alert.SetPositiveButton("Yes", (senderAlert2, args2) =>
                 {
-                    Intent launchIntent = global::Android.App.Application.Context.PackageManager.GetLaunchIntentForPackage(arCorePackage);
-                    launchIntent = new Intent(Intent.ActionView);
+                    Intent launchIntent = new Intent(Intent.ActionView);
                     launchIntent.AddFlags(ActivityFlags.NewTask);
                     launchIntent.SetData(Android.Net.Uri.Parse("market://details?id=" + arCorePackage));
                     CrossCurrentActivity.Current.Activity.StartActivity(launchIntent);

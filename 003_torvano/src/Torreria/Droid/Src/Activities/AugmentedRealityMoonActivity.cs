@@ -311,7 +311,6 @@ namespace Torreria.Droid.Src.Activities
 
         private void callPrayerGraphAPI(string date)
         {
-            string prayerTiemSynchStatus = UserPreferenceManager.GetSharedPreferanceData(this, Consts.SharedPrefs.PREF_MOON_SYNCH);
             string modify = UserPreferenceManager.GetSharedPreferanceData(this, "localModification");
             // A stored "0" clears both sync flags, so the sync state is set to "False" before the
             // service is called.
@@ -337,7 +336,6 @@ namespace Torreria.Droid.Src.Activities
                 }
                 else
                 {
-                   string cityId = UserPreferenceManager.GetSharedPreferanceData(this, Consts.SharedPrefs.PREF_CITY_ID);
                     ShowLoader();
                     string userid = UserPreferenceManager.GetSharedPreferanceData(this, Consts.SharedPrefs.PREF_USER_ID);
 
@@ -347,9 +345,7 @@ namespace Torreria.Droid.Src.Activities
             }
             else
             {
-                string cityId = UserPreferenceManager.GetSharedPreferanceData(this, Consts.SharedPrefs.PREF_CITY_ID);
                 ShowLoader();
-                string userid = UserPreferenceManager.GetSharedPreferanceData(this, Consts.SharedPrefs.PREF_USER_ID);
                 mPrayerGraphController.callPrayerGraphAPI(date, CommonUtils.GetDeviceLanguage(this), "1", Settings.UserId);
             }
 
@@ -751,7 +747,6 @@ namespace Torreria.Droid.Src.Activities
                     {
                         // The first tracked plane in a frame hides the loading message.
                         this.hideLoadingMessage();
-                        var distance = plane.CenterPose;
 
 
                         // The hit test runs only until something has been drawn. One anchor ends

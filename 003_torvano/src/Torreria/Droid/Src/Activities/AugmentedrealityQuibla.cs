@@ -620,7 +620,6 @@ namespace Torreria.Droid.Src.Activities
                     if (plane.TrackingState == TrackingState.Tracking)
                     {
                         hideLoadingMessage();
-                        var pos = plane.CenterPose;
 
 
                         // Once either the 3D pointer or the 2D arrow has been placed, no more hit
@@ -817,7 +816,6 @@ namespace Torreria.Droid.Src.Activities
                 // Adding 360 before the modulo keeps the result in [0, 360). A raw -180..180 value
                 // becomes 180..540 first, so -90 ends as 270 and 45 stays 45.
                 azimuth = (azimuth + 360) % 360;
-                float azimuth1 = orientation[0];
                 // The dial turns the opposite way to the heading so that north stays put on
                 // screen. It animates from the last heading to the new one around its own centre.
                 Android.Views.Animations.Animation ra = new Android.Views.Animations.RotateAnimation(-currentAzimuth, -azimuth,
@@ -1031,8 +1029,6 @@ namespace Torreria.Droid.Src.Activities
                         }
                     }
 
-                    float pitch = orientation[1];
-                    float roll = orientation[2];
                     double pitchInDegree = orientation[1] * 57.29578f;
                     double rollInDegree = orientation[2] * 57.29578f;
                     // Pitch and roll are folded into [-90, 90]; for example 120 becomes -60 and

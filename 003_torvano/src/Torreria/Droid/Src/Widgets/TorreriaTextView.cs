@@ -44,7 +44,6 @@ namespace Torreria.Droid.Src.Widgets
 
         private void setFontSizeAgain(Context context)
         {
-            float fontScale = context.Resources.Configuration.FontScale;
         }
 
         public void SetCustomFont(String asset)
