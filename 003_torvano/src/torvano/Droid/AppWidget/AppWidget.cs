@@ -152,13 +152,10 @@ namespace torvano.Droid.AppWidget
                         if (DateTime.Now > ishaaprayer)
                         {
                             //try with next date
-                            NextDayPrayers = new List<Prayer>();
                             NextDayPrayers = FormsEssentials.DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == DateTime.Now.Date.AddDays(1)).ToList();
                             // If no rows exist for tomorrow, today's times stay on screen.
                             if (NextDayPrayers != null && NextDayPrayers.Count > 0)
                             {
-                                Prayers = null;
-                                Prayers = new List<Prayer>();
                                 Prayers = NextDayPrayers;
                             }
                         }
@@ -213,12 +210,9 @@ namespace torvano.Droid.AppWidget
                         if (DateTime.Now > ishaaprayer)
                         {
                             //try with next date
-                            NextDayPrayers = new List<Prayer>();
                             NextDayPrayers = sqlMananger.Get().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == DateTime.Now.Date.AddDays(1)).ToList();
                             if (NextDayPrayers != null && NextDayPrayers.Count > 0)
                             {
-                                Prayers = null;
-                                Prayers = new List<Prayer>();
                                 Prayers = NextDayPrayers;
                             }
                         }
