@@ -621,7 +621,7 @@ namespace Torreria.Droid.Src.Activities
 
         void StartRequestingLocationUpdates()
         {
-            locationManager.RequestLocationUpdates("gps", 0, 1, this);
+            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 0, 1, this);
         }
 
 

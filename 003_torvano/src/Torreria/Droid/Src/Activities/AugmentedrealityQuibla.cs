@@ -426,7 +426,7 @@ namespace Torreria.Droid.Src.Activities
 
             // Updates come from "gps" with no minimum time or distance, so every fix is delivered.
             // The provider chosen above is only logged.
-            locationManager.RequestLocationUpdates("gps", 0, 0, this);
+            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 0, 0, this);
             Log.Debug(TAG, "RequestLocationUpdates DONE ");
         }
 
@@ -478,7 +478,7 @@ namespace Torreria.Droid.Src.Activities
         {
             // Minimum interval 0 ms and minimum distance 1 m, so a new fix is delivered only after
             // moving at least one metre.
-            locationManager.RequestLocationUpdates("gps", 0, 1, this);
+            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 0, 1, this);
         }
 
         public void OnSurfaceCreated(Javax.Microedition.Khronos.Opengles.IGL10 gl, Javax.Microedition.Khronos.Egl.EGLConfig config)
