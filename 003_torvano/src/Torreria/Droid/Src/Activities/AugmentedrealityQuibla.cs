@@ -810,9 +810,9 @@ namespace Torreria.Droid.Src.Activities
             {
                 float[] orientation = new float[3];
                 SensorManager.GetOrientation(R, orientation);
-                // GetOrientation gives azimuth in radians from -π to π. The constant is degrees
+                // GetOrientation gives azimuth in radians from -π to π. QiblaMath.RTD is degrees
                 // per radian (180/π), so -1.5708 becomes -90 and the next line maps it to 270.
-                azimuth = (float)(orientation[0] * 57.29577951308232);
+                azimuth = (float)(orientation[0] * QiblaMath.RTD);
                 // Adding 360 before the modulo keeps the result in [0, 360). A raw -180..180 value
                 // becomes 180..540 first, so -90 ends as 270 and 45 stays 45.
                 azimuth = (azimuth + 360) % 360;
