@@ -19,7 +19,7 @@ namespace torvano.Droid.AppWidget
 {
     [BroadcastReceiver(Label = "@string/app_name")]
     [IntentFilter(new string[] {
-                    "android.appwidget.action.APPWIDGET_UPDATE"
+                    AppWidgetManager.ActionAppwidgetUpdate
     })]
     [MetaData("android.appwidget.provider",
                   Resource = "@xml/appwidgetprovider")]
@@ -62,7 +62,7 @@ namespace torvano.Droid.AppWidget
                 var alarm = (AlarmManager)context.GetSystemService(Context.AlarmService);
 
                 var intent = new Intent(context, typeof(AlarmReceiver));
-                intent.SetAction("ae.gov.torreria.PrayerTimings.WIDGET_WAKEUP");
+                intent.SetAction(WidgetConsts.ActionWakeup);
                 // CancelCurrent replaces any earlier pending broadcast, so repeated OnUpdate calls
                 // leave a single alarm instead of stacking them.
                 var pendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.CancelCurrent);
@@ -318,7 +318,7 @@ namespace torvano.Droid.AppWidget
                 widgetTimer.Enabled = false;
             }
             var intent = new Intent(context, typeof(AlarmReceiver));
-            intent.SetAction("ae.gov.torreria.PrayerTimings.WIDGET_WAKEUP");
+            intent.SetAction(WidgetConsts.ActionWakeup);
             ((AlarmManager)context.GetSystemService(Context.AlarmService)).Cancel(PendingIntent.GetBroadcast(context, 0, intent, 0));
             base.OnDisabled(context);
         }
@@ -339,14 +339,14 @@ namespace torvano.Droid.AppWidget
 
 
     [BroadcastReceiver]
-    [IntentFilter(new string[] { "ae.gov.torreria.PrayerTimings.WIDGET_WAKEUP" })]
+    [IntentFilter(new string[] { WidgetConsts.ActionWakeup })]
     public class AlarmReceiver : BroadcastReceiver
     {
         // Triggers an update only when no timer exists in this process, e.g. after the process was
         // restarted and the static was reset.
         public override void OnReceive(Context context, Intent intent)
         {
-            if (intent.Action.Equals("ae.gov.torreria.PrayerTimings.WIDGET_WAKEUP"))
+            if (intent.Action.Equals(WidgetConsts.ActionWakeup))
             {
                 if (AppWidget.widgetTimer == null)
                 {
