@@ -106,7 +106,7 @@ namespace torvano.Droid.DependencyServices
             var intent = CreateIntent(newPrayerId);
 
             var serializedPrayer = SerializeNotification(prayerTimeModel);
-            intent.PutExtra("LocalNotification", serializedPrayer);
+            intent.PutExtra(ScheduledAlarmHandler.LocalNotificationKey, serializedPrayer);
             // Random six-digit request code in 100000..999998. It is stored with the prayer id
             // because cancelling needs the same request code and intent, and two alarms can draw
             // the same code.
