@@ -40,10 +40,10 @@ namespace torvano.Droid.AppWidget
             try
             {
                 _context = context;
-                var me = new ComponentName(context, Java.Lang.Class.FromType(typeof(AppWidget)).Name
+                var widgetComponent = new ComponentName(context, Java.Lang.Class.FromType(typeof(AppWidget)).Name
                 );
                 // Update the widget
-                appWidgetManager.UpdateAppWidget(me, BuildRemoteViews(context, appWidgetIds));
+                appWidgetManager.UpdateAppWidget(widgetComponent, BuildRemoteViews(context, appWidgetIds));
 
                 // If the widget timer has not been created yet, create it and register an
                 // event handler that gets triggered at each timer interval.
@@ -90,13 +90,13 @@ namespace torvano.Droid.AppWidget
                 var manager = AppWidgetManager.GetInstance(Android.App.Application.Context);
 
 
-                var me = new ComponentName(_context, Java.Lang.Class.FromType(typeof(AppWidget)).Name
+                var widgetComponent = new ComponentName(_context, Java.Lang.Class.FromType(typeof(AppWidget)).Name
                );
                 // Get the widget ids
-                var widgetIds = manager.GetAppWidgetIds(me);
+                var widgetIds = manager.GetAppWidgetIds(widgetComponent);
 
                 // Update the widget
-                manager.UpdateAppWidget(me, BuildRemoteViews(_context, widgetIds));
+                manager.UpdateAppWidget(widgetComponent, BuildRemoteViews(_context, widgetIds));
             });
         }
 
