@@ -95,7 +95,7 @@ namespace Torreria.Droid.Src.Activities
         private List<MoonData> mMoonList = new List<MoonData>();
        
         private ImageView main_image_dial;
-        private ImageView _view;
+        private ImageView _viewright;
         private ImageView _viewleft;
         private ImageView _img_kiblah;
         /// <summary>
@@ -267,7 +267,7 @@ namespace Torreria.Droid.Src.Activities
             rootLayout = FindViewById<View>(Resource.Id.main_layout);
             mSurfaceView = FindViewById<GLSurfaceView>(Resource.Id.surfaceview);
             main_image_dial = FindViewById<ImageView>(Resource.Id.main_image_dial);
-            _view = FindViewById<ImageView>(Resource.Id.view);
+            _viewright = FindViewById<ImageView>(Resource.Id.view);
             _viewleft = FindViewById<ImageView>(Resource.Id.view_left);
             _img_kiblah = FindViewById<ImageView>(Resource.Id.img_kiblah);
             
@@ -989,8 +989,8 @@ namespace Torreria.Droid.Src.Activities
                 // no 3D model, the fallback image is shown here.
                 if(azimuth >= 45 && azimuth <=250)
                 {
-                    _view.Visibility = ViewStates.Invisible;
-                    _view.Invalidate();//Hide Arrow
+                    _viewright.Visibility = ViewStates.Invisible;
+                    _viewright.Invalidate();//Hide Arrow
                     _viewleft.Visibility = ViewStates.Invisible;
                     _viewleft.Invalidate();//Hide Arrow left
                     if (elapsedMillis >= 10000 && !is3DDrawed)
@@ -1002,8 +1002,8 @@ namespace Torreria.Droid.Src.Activities
                     }
                 }else if (azimuth < 45)
                 {
-                    _view.Visibility = ViewStates.Invisible;
-                    _view.Invalidate();//Hide Arrow
+                    _viewright.Visibility = ViewStates.Invisible;
+                    _viewright.Invalidate();//Hide Arrow
                     _viewleft.Visibility = ViewStates.Invisible;
                     _viewleft.Invalidate();//Hide ArrowLeft
                     _viewleft.ClearAnimation();
@@ -1020,9 +1020,9 @@ namespace Torreria.Droid.Src.Activities
                     }
                 }else if (azimuth > 250)
                 {
-                    _view.ClearAnimation();
-                    _view.Visibility = ViewStates.Visible;
-                    _view.Invalidate();//Show Arrow
+                    _viewright.ClearAnimation();
+                    _viewright.Visibility = ViewStates.Visible;
+                    _viewright.Invalidate();//Show Arrow
                     _viewleft.Visibility = ViewStates.Invisible;//Hide ArrowLeft
                     _viewleft.Invalidate();
                     if (elapsedMillis >= 10000 && !is3DDrawed) {

@@ -75,7 +75,7 @@ namespace Torreria.Droid.Src.Activities
 
         ImageView _needle;
         ImageView main_image_dial;
-        ImageView _view;
+        ImageView _viewright;
         ImageView _viewleft;
         ImageView _img_kiblah;
         ImageView _img_back;
@@ -196,7 +196,7 @@ namespace Torreria.Droid.Src.Activities
 
             main_image_dial = FindViewById<ImageView>(Resource.Id.imageViewCompass);
             _needle = FindViewById<ImageView>(Resource.Id.imageViewNeedle);
-            _view = FindViewById<ImageView>(Resource.Id.viewyaw);
+            _viewright = FindViewById<ImageView>(Resource.Id.viewyaw);
             _viewleft = FindViewById<ImageView>(Resource.Id.viewyawleft);
             _img_kiblah = FindViewById<ImageView>(Resource.Id.img_kiblah);
             _img_back = FindViewById<ImageView>(Resource.Id.img_back);
@@ -883,8 +883,8 @@ namespace Torreria.Droid.Src.Activities
                     {
                         if (facing >= 220 && facing <= 280)
                         {
-                            _view.Visibility = ViewStates.Invisible;
-                            _view.Invalidate();
+                            _viewright.Visibility = ViewStates.Invisible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
 
@@ -902,8 +902,8 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else if (facing < 220)
                         {
-                            _view.Visibility = ViewStates.Invisible;
-                            _view.Invalidate();
+                            _viewright.Visibility = ViewStates.Invisible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
                             _viewleft.ClearAnimation();
@@ -924,9 +924,9 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else if (facing > 280)
                         {
-                            _view.ClearAnimation();
-                            _view.Visibility = ViewStates.Visible;
-                            _view.Invalidate();
+                            _viewright.ClearAnimation();
+                            _viewright.Visibility = ViewStates.Visible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
 
@@ -959,8 +959,8 @@ namespace Torreria.Droid.Src.Activities
                     {
                         if (facing >= 90 && facing <= 180)
                         {
-                            _view.Visibility = ViewStates.Invisible;
-                            _view.Invalidate();
+                            _viewright.Visibility = ViewStates.Invisible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
 
@@ -976,8 +976,8 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else if (facing < 90)
                         {
-                            _view.Visibility = ViewStates.Invisible;
-                            _view.Invalidate();
+                            _viewright.Visibility = ViewStates.Invisible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
                             _viewleft.ClearAnimation();
@@ -997,9 +997,9 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else if (facing > 180)
                         {
-                            _view.ClearAnimation();
-                            _view.Visibility = ViewStates.Visible;
-                            _view.Invalidate();
+                            _viewright.ClearAnimation();
+                            _viewright.Visibility = ViewStates.Visible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
 
