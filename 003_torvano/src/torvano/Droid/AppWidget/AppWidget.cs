@@ -19,7 +19,7 @@ namespace torvano.Droid.AppWidget
 {
     [BroadcastReceiver(Label = "@string/app_name")]
     [IntentFilter(new string[] {
-                    "android.appwidget.action.APPWIDGET_UPDATE"
+                    AppWidgetManager.ActionAppwidgetUpdate
     })]
     [MetaData("android.appwidget.provider",
                   Resource = "@xml/appwidgetprovider")]
@@ -40,10 +40,10 @@ namespace torvano.Droid.AppWidget
             try
             {
                 _context = context;
-                var me = new ComponentName(context, Java.Lang.Class.FromType(typeof(AppWidget)).Name
+                var widgetComponent = new ComponentName(context, Java.Lang.Class.FromType(typeof(AppWidget)).Name
                 );
                 // Update the widget
-                appWidgetManager.UpdateAppWidget(me, BuildRemoteViews(context, appWidgetIds));
+                appWidgetManager.UpdateAppWidget(widgetComponent, BuildRemoteViews(context, appWidgetIds));
 
                 // If the widget timer has not been created yet, create it and register an
                 // event handler that gets triggered at each timer interval.
@@ -62,7 +62,7 @@ namespace torvano.Droid.AppWidget
                 var alarm = (AlarmManager)context.GetSystemService(Context.AlarmService);
 
                 var intent = new Intent(context, typeof(AlarmReceiver));
-                intent.SetAction("ae.gov.torreria.PrayerTimings.WIDGET_WAKEUP");
+                intent.SetAction(WidgetConsts.ActionWakeup);
                 // CancelCurrent replaces any earlier pending broadcast, so repeated OnUpdate calls
                 // leave a single alarm instead of stacking them.
                 var pendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.CancelCurrent);
@@ -90,13 +90,13 @@ namespace torvano.Droid.AppWidget
                 var manager = AppWidgetManager.GetInstance(Android.App.Application.Context);
 
 
-                var me = new ComponentName(_context, Java.Lang.Class.FromType(typeof(AppWidget)).Name
+                var widgetComponent = new ComponentName(_context, Java.Lang.Class.FromType(typeof(AppWidget)).Name
                );
                 // Get the widget ids
-                var widgetIds = manager.GetAppWidgetIds(me);
+                var widgetIds = manager.GetAppWidgetIds(widgetComponent);
 
                 // Update the widget
-                manager.UpdateAppWidget(me, BuildRemoteViews(_context, widgetIds));
+                manager.UpdateAppWidget(widgetComponent, BuildRemoteViews(_context, widgetIds));
             });
         }
 
@@ -142,7 +142,7 @@ namespace torvano.Droid.AppWidget
                     List<Prayer> NextDayPrayers = null;
                     // PGDate must be exactly MM/dd/yyyy; a row in any other format throws and
                     // leaves all times unset.
-                    Prayers = ((FormsEssentials.DataManager<Prayer>)FormsEssentials.DataManager<Prayer>.Instance).GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == DateTime.Now.Date).ToList();
+                    Prayers = FormsEssentials.DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == DateTime.Now.Date).ToList();
                     if (Prayers != null && Prayers.Count > 0)
                     {
                         // PrayerTypeId 6 is the night prayer; after its time has passed the next
@@ -152,13 +152,10 @@ namespace torvano.Droid.AppWidget
                         if (DateTime.Now > ishaaprayer)
                         {
                             //try with next date
-                            NextDayPrayers = new List<Prayer>();
-                            NextDayPrayers = ((FormsEssentials.DataManager<Prayer>)FormsEssentials.DataManager<Prayer>.Instance).GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == DateTime.Now.Date.AddDays(1)).ToList();
+                            NextDayPrayers = FormsEssentials.DataManager<Prayer>.Instance.GetAll().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == DateTime.Now.Date.AddDays(1)).ToList();
                             // If no rows exist for tomorrow, today's times stay on screen.
                             if (NextDayPrayers != null && NextDayPrayers.Count > 0)
                             {
-                                Prayers = null;
-                                Prayers = new List<Prayer>();
                                 Prayers = NextDayPrayers;
                             }
                         }
@@ -200,8 +197,8 @@ namespace torvano.Droid.AppWidget
                     var dbName = "SQLiteEx.db3";
                     // Must be the same path the app writes to, or the widget reads an empty or
                     // missing database.
-                    var docsFolder = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, dbName);
-                    using var sqLiteConnection = new SQLiteConnection(docsFolder, SQLiteOpenFlags.ReadOnly, true);
+                    var dbPath = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, dbName);
+                    using var sqLiteConnection = new SQLiteConnection(dbPath, SQLiteOpenFlags.ReadOnly, true);
                     var sqlMananger = new SqlManager<Prayer>(sqLiteConnection);
                     List<Prayer> Prayers = null;
                     List<Prayer> NextDayPrayers = null;
@@ -213,12 +210,9 @@ namespace torvano.Droid.AppWidget
                         if (DateTime.Now > ishaaprayer)
                         {
                             //try with next date
-                            NextDayPrayers = new List<Prayer>();
                             NextDayPrayers = sqlMananger.Get().Where(x => DateTime.ParseExact(x.PGDate, "MM/dd/yyyy", null) == DateTime.Now.Date.AddDays(1)).ToList();
                             if (NextDayPrayers != null && NextDayPrayers.Count > 0)
                             {
-                                Prayers = null;
-                                Prayers = new List<Prayer>();
                                 Prayers = NextDayPrayers;
                             }
                         }
@@ -324,7 +318,7 @@ namespace torvano.Droid.AppWidget
                 widgetTimer.Enabled = false;
             }
             var intent = new Intent(context, typeof(AlarmReceiver));
-            intent.SetAction("ae.gov.torreria.PrayerTimings.WIDGET_WAKEUP");
+            intent.SetAction(WidgetConsts.ActionWakeup);
             ((AlarmManager)context.GetSystemService(Context.AlarmService)).Cancel(PendingIntent.GetBroadcast(context, 0, intent, 0));
             base.OnDisabled(context);
         }
@@ -345,14 +339,14 @@ namespace torvano.Droid.AppWidget
 
 
     [BroadcastReceiver]
-    [IntentFilter(new string[] { "ae.gov.torreria.PrayerTimings.WIDGET_WAKEUP" })]
+    [IntentFilter(new string[] { WidgetConsts.ActionWakeup })]
     public class AlarmReceiver : BroadcastReceiver
     {
         // Triggers an update only when no timer exists in this process, e.g. after the process was
         // restarted and the static was reset.
         public override void OnReceive(Context context, Intent intent)
         {
-            if (intent.Action.Equals("ae.gov.torreria.PrayerTimings.WIDGET_WAKEUP"))
+            if (intent.Action.Equals(WidgetConsts.ActionWakeup))
             {
                 if (AppWidget.widgetTimer == null)
                 {

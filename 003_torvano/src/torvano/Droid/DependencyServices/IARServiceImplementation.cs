@@ -20,7 +20,7 @@ namespace torvano.Droid.DependencyServices
         {
             try
             {
-                MaybeEnableArButton(typeof(AugmentedrealityQuibla));
+                OpenIfArSupported(typeof(AugmentedrealityQuibla));
             }
             catch (Exception ex)
             {
@@ -30,7 +30,7 @@ namespace torvano.Droid.DependencyServices
         /// <summary>
         /// async void: exceptions after the first await are not caught by the callers' try blocks.
         /// </summary>
-        private async void MaybeEnableArButton(Type activity)
+        private async void OpenIfArSupported(Type activity)
         {
             ArCoreApk.Availability availability = ArCoreApk.Instance.CheckAvailability(global::Android.App.Application.Context);
             // A transient result means ARCore is still checking; a recheck is scheduled one second
@@ -38,13 +38,12 @@ namespace torvano.Droid.DependencyServices
             if (availability.IsTransient)
             {
                 var handler = new global::Android.OS.Handler();
-                Action action = new Action(() => { MaybeEnableArButton(activity); });
-                handler.PostDelayed(action, 1000);
+                handler.PostDelayed(() => { OpenIfArSupported(activity); }, 1000);
                 return;
             }
             if (availability.IsSupported)
             {
-                OpenExternalApp(activity);
+                StartArActivity(activity);
 
             }
             else
@@ -64,16 +63,16 @@ namespace torvano.Droid.DependencyServices
         /// Starts the given activity only if the ARCore package is installed and enabled; otherwise
         /// it offers the store page.
         /// </summary>
-        public void OpenExternalApp(Type activity)
+        public void StartArActivity(Type activity)
         {
             var packageManager = CrossCurrentActivity.Current.Activity.PackageManager;
-            string urlapp = "com.google.ar.core";
+            string arCorePackage = "com.google.ar.core";
             bool appInstalled = false;
             try
             {
                 // NameNotFoundException means the package is absent, which counts the same as
                 // disabled.
-                appInstalled = packageManager.GetApplicationInfo(urlapp, 0).Enabled;
+                appInstalled = packageManager.GetApplicationInfo(arCorePackage, 0).Enabled;
             }
             catch (PackageManager.NameNotFoundException)
             {
@@ -91,10 +90,9 @@ namespace torvano.Droid.DependencyServices
                 alert.SetCancelable(false);
                 alert.SetPositiveButton("Yes", (senderAlert2, args2) =>
                 {
-                    Intent launchIntent = global::Android.App.Application.Context.PackageManager.GetLaunchIntentForPackage(urlapp);
-                    launchIntent = new Intent(Intent.ActionView);
+                    Intent launchIntent = new Intent(Intent.ActionView);
                     launchIntent.AddFlags(ActivityFlags.NewTask);
-                    launchIntent.SetData(Android.Net.Uri.Parse("market://details?id=" + urlapp));
+                    launchIntent.SetData(Android.Net.Uri.Parse("market://details?id=" + arCorePackage));
                     CrossCurrentActivity.Current.Activity.StartActivity(launchIntent);
                 });
                 alert.Create().Show();
@@ -104,7 +102,7 @@ namespace torvano.Droid.DependencyServices
         {
             try
             {
-                MaybeEnableArButton(typeof(AugmentedRealityMoonActivity));
+                OpenIfArSupported(typeof(AugmentedRealityMoonActivity));
             }
             catch (Exception ex)
             {

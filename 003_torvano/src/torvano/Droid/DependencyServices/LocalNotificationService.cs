@@ -106,7 +106,7 @@ namespace torvano.Droid.DependencyServices
             var intent = CreateIntent(newPrayerId);
 
             var serializedPrayer = SerializeNotification(prayerTimeModel);
-            intent.PutExtra("LocalNotification", serializedPrayer);
+            intent.PutExtra(ScheduledAlarmHandler.LocalNotificationKey, serializedPrayer);
             // Random six-digit request code in 100000..999998. It is stored with the prayer id
             // because cancelling needs the same request code and intent, and two alarms can draw
             // the same code.
@@ -140,7 +140,7 @@ namespace torvano.Droid.DependencyServices
             {
                 var intent = CreateIntent(newPrayerId);
 
-                var pendingIntent = PendingIntent.GetBroadcast(Application.Context, Convert.ToInt32(notification.Id), intent, PendingIntentFlags.Immutable);
+                var pendingIntent = PendingIntent.GetBroadcast(Application.Context, notification.Id, intent, PendingIntentFlags.Immutable);
 
                 GetAlarmManager().Cancel(pendingIntent);
 
@@ -169,7 +169,7 @@ namespace torvano.Droid.DependencyServices
             {
                 var intent = CreateIntent(prayerTimeId);
 
-                var pendingIntent = PendingIntent.GetBroadcast(Application.Context, Convert.ToInt32(notification.Id), intent, PendingIntentFlags.Immutable);
+                var pendingIntent = PendingIntent.GetBroadcast(Application.Context, notification.Id, intent, PendingIntentFlags.Immutable);
 
                 GetAlarmManager().Cancel(pendingIntent);
 
@@ -188,8 +188,7 @@ namespace torvano.Droid.DependencyServices
 
         public static Intent GetLauncherActivity()
         {
-            var packageName = Application.Context.PackageName;
-            return Application.Context.PackageManager.GetLaunchIntentForPackage(packageName);
+            return Application.Context.PackageManager.GetLaunchIntentForPackage(Application.Context.PackageName);
         }
 
         private Intent CreateIntent(int id)
@@ -203,8 +202,7 @@ namespace torvano.Droid.DependencyServices
 
         private AlarmManager GetAlarmManager()
         {
-            var alarmManager = Application.Context.GetSystemService(Context.AlarmService) as AlarmManager;
-            return alarmManager;
+            return Application.Context.GetSystemService(Context.AlarmService) as AlarmManager;
         }
 
         private string SerializeNotification(Prayer notification)

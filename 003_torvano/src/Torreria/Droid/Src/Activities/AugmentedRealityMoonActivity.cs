@@ -45,7 +45,6 @@ using Torreria.Models;
 using Xamarin.Essentials;
 using Application = Android.App.Application;
 using Square.Picasso;
-using Android.Graphics;
 using Color = Android.Graphics.Color;
 using Bitmap = Android.Graphics.Bitmap;
 using Location = Android.Locations.Location;
@@ -96,7 +95,7 @@ namespace Torreria.Droid.Src.Activities
         private List<MoonData> mMoonList = new List<MoonData>();
        
         private ImageView main_image_dial;
-        private ImageView _view;
+        private ImageView _viewright;
         private ImageView _viewleft;
         private ImageView _img_kiblah;
         /// <summary>
@@ -142,7 +141,7 @@ namespace Torreria.Droid.Src.Activities
         /// Elapsed time in milliseconds, counted up in steps of 1000 by the timer. The fallback
         /// logic compares it against 10000.
         /// </summary>
-        private int secs;
+        private int elapsedMillis;
         private System.Timers.Timer timer;
         private LocationManager locationManager;
         /// <summary>
@@ -187,8 +186,7 @@ namespace Torreria.Droid.Src.Activities
                 if (ActivityCompat.ShouldShowRequestPermissionRationale(this, Manifest.Permission.Camera))
                 {
                     Android.Util.Log.Info("error", "Displaying camera permission rationale to provide additional context.");
-                    var requiredPermissions = new string[] { Manifest.Permission.Camera };
-                    ActivityCompat.RequestPermissions(this, requiredPermissions, 10);
+                    ActivityCompat.RequestPermissions(this, new string[] { Manifest.Permission.Camera }, 10);
                     this.Finish();
                     return;
                 }
@@ -269,7 +267,7 @@ namespace Torreria.Droid.Src.Activities
             rootLayout = FindViewById<View>(Resource.Id.main_layout);
             mSurfaceView = FindViewById<GLSurfaceView>(Resource.Id.surfaceview);
             main_image_dial = FindViewById<ImageView>(Resource.Id.main_image_dial);
-            _view = FindViewById<ImageView>(Resource.Id.view);
+            _viewright = FindViewById<ImageView>(Resource.Id.view);
             _viewleft = FindViewById<ImageView>(Resource.Id.view_left);
             _img_kiblah = FindViewById<ImageView>(Resource.Id.img_kiblah);
             
@@ -285,7 +283,7 @@ namespace Torreria.Droid.Src.Activities
             // Set up tap listener.
             mGestureDetector = new GestureDetector(
                this,
-               new SimpleTapGestureDetector2 { SingleTapUpHandler = (arg) => { onSingleTap(arg); return true; }, DownHandler = (arg) => { return true; } });
+               new SimpleTapGestureDetector { SingleTapUpHandler = (arg) => { onSingleTap(arg); return true; }, DownHandler = (arg) => { return true; } });
 
             mSurfaceView.SetOnTouchListener(this);
 
@@ -313,7 +311,6 @@ namespace Torreria.Droid.Src.Activities
 
         private void callPrayerGraphAPI(string date)
         {
-            string prayerTiemSynchStatus = UserPreferenceManager.GetSharedPreferanceData(this, Consts.SharedPrefs.PREF_MOON_SYNCH);
             string modify = UserPreferenceManager.GetSharedPreferanceData(this, "localModification");
             // A stored "0" clears both sync flags, so the sync state is set to "False" before the
             // service is called.
@@ -339,7 +336,6 @@ namespace Torreria.Droid.Src.Activities
                 }
                 else
                 {
-                   string cityId = UserPreferenceManager.GetSharedPreferanceData(this, Consts.SharedPrefs.PREF_CITY_ID);
                     ShowLoader();
                     string userid = UserPreferenceManager.GetSharedPreferanceData(this, Consts.SharedPrefs.PREF_USER_ID);
 
@@ -349,9 +345,7 @@ namespace Torreria.Droid.Src.Activities
             }
             else
             {
-                string cityId = UserPreferenceManager.GetSharedPreferanceData(this, Consts.SharedPrefs.PREF_CITY_ID);
                 ShowLoader();
-                string userid = UserPreferenceManager.GetSharedPreferanceData(this, Consts.SharedPrefs.PREF_USER_ID);
                 mPrayerGraphController.callPrayerGraphAPI(date, CommonUtils.GetDeviceLanguage(this), "1", Settings.UserId);
             }
 
@@ -532,8 +526,7 @@ namespace Torreria.Droid.Src.Activities
                 if (ActivityCompat.ShouldShowRequestPermissionRationale(this, Manifest.Permission.Camera))
 
                 {
-                    var requiredPermissions = new string[] { Manifest.Permission.Camera };
-                    ActivityCompat.RequestPermissions(this, requiredPermissions, 10);
+                    ActivityCompat.RequestPermissions(this, new string[] { Manifest.Permission.Camera }, 10);
                     return;
                 }
                 else
@@ -617,8 +610,7 @@ namespace Torreria.Droid.Src.Activities
 
                 // Degrees east of true north, from -180 to 180. A bearing of -30 means 30° west of
                 // north.
-                float bearingToKiblah = location.BearingTo(kiblahLocation);
-                direction = bearingToKiblah;
+                direction = location.BearingTo(kiblahLocation);
 
                 Log.Debug(TAG, "Current location = " + location + ".");
                 Log.Debug(TAG, "Kiblah direction = " + direction + ".");
@@ -629,7 +621,7 @@ namespace Torreria.Droid.Src.Activities
 
         void StartRequestingLocationUpdates()
         {
-            locationManager.RequestLocationUpdates("gps", 0, 1, this);
+            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 0, 1, this);
         }
 
 
@@ -755,7 +747,6 @@ namespace Torreria.Droid.Src.Activities
                     {
                         // The first tracked plane in a frame hides the loading message.
                         this.hideLoadingMessage();
-                        var distance = plane.CenterPose;
 
 
                         // The hit test runs only until something has been drawn. One anchor ends
@@ -857,24 +848,24 @@ namespace Torreria.Droid.Src.Activities
 
         private void OnTimedEvent(object sender, ElapsedEventArgs e)
         {
-            secs += 1000;
-            Android.Util.Log.Error("OnTimedEvent", " Second N° " + (secs/1000));
+            elapsedMillis += 1000;
+            Android.Util.Log.Error("OnTimedEvent", " Second N° " + (elapsedMillis/1000));
             // After ten ticks (10 × 1000 ms) the timer is disposed. If no 3D model was placed, the
             // 2D image is shown instead.
-            if (secs >= 10000)
+            if (elapsedMillis >= 10000)
             {
-                ((System.ComponentModel.Component)timer).Dispose();
+                timer.Dispose();
                 timer = null;
                 Android.Util.Log.Error("OnTimedEvent", " End Timer ");
                 this.hideLoadingMessage();
                 if (!is3DDrawed)
                 {
-                    RunOnUiThread(Action);
+                    RunOnUiThread(ShowMoonImage);
                 }
             }
         }
 
-        private void Action()
+        private void ShowMoonImage()
         {
             _img_kiblah.Visibility = ViewStates.Visible;
             _img_kiblah.Invalidate();
@@ -998,11 +989,11 @@ namespace Torreria.Droid.Src.Activities
                 // no 3D model, the fallback image is shown here.
                 if(azimuth >= 45 && azimuth <=250)
                 {
-                    _view.Visibility = ViewStates.Invisible;
-                    _view.Invalidate();//Hide Arrow
+                    _viewright.Visibility = ViewStates.Invisible;
+                    _viewright.Invalidate();//Hide Arrow
                     _viewleft.Visibility = ViewStates.Invisible;
                     _viewleft.Invalidate();//Hide Arrow left
-                    if (secs >= 10000 && !is3DDrawed)
+                    if (elapsedMillis >= 10000 && !is3DDrawed)
                     {
                         _img_kiblah.Visibility = ViewStates.Visible;
                         _img_kiblah.Invalidate();
@@ -1011,14 +1002,14 @@ namespace Torreria.Droid.Src.Activities
                     }
                 }else if (azimuth < 45)
                 {
-                    _view.Visibility = ViewStates.Invisible;
-                    _view.Invalidate();//Hide Arrow
+                    _viewright.Visibility = ViewStates.Invisible;
+                    _viewright.Invalidate();//Hide Arrow
                     _viewleft.Visibility = ViewStates.Invisible;
                     _viewleft.Invalidate();//Hide ArrowLeft
                     _viewleft.ClearAnimation();
                     _viewleft.Visibility = ViewStates.Visible;
                     _viewleft.Invalidate();
-                    if (secs >= 10000 && !is3DDrawed)
+                    if (elapsedMillis >= 10000 && !is3DDrawed)
                     {
                         _img_kiblah.ClearAnimation();
                       _img_kiblah.Visibility = ViewStates.Invisible;
@@ -1029,19 +1020,19 @@ namespace Torreria.Droid.Src.Activities
                     }
                 }else if (azimuth > 250)
                 {
-                    _view.ClearAnimation();
-                    _view.Visibility = ViewStates.Visible;
-                    _view.Invalidate();//Show Arrow
+                    _viewright.ClearAnimation();
+                    _viewright.Visibility = ViewStates.Visible;
+                    _viewright.Invalidate();//Show Arrow
                     _viewleft.Visibility = ViewStates.Invisible;//Hide ArrowLeft
                     _viewleft.Invalidate();
-                    if (secs >= 10000 && !is3DDrawed) {
+                    if (elapsedMillis >= 10000 && !is3DDrawed) {
                         _img_kiblah.ClearAnimation();
                         _img_kiblah.Visibility = ViewStates.Invisible;
                         _img_kiblah.Invalidate();
                         is2DDrawed = true;
                         return;
                     }
-                }else if (secs >= 10000 && !is3DDrawed)
+                }else if (elapsedMillis >= 10000 && !is3DDrawed)
                 {
                     _img_kiblah.ClearAnimation();
                     _img_kiblah.Visibility = ViewStates.Invisible;
@@ -1064,9 +1055,7 @@ namespace Torreria.Droid.Src.Activities
             kiblahLocation.Latitude = kiblahLatitude;
             kiblahLocation.Longitude = kiblahLongitude;
 
-            float bearingToKiblah = location.BearingTo(kiblahLocation);
-
-            direction = bearingToKiblah;
+            direction = location.BearingTo(kiblahLocation);
 
             Log.Debug(TAG, "current location = " + location + ".");
             isLocationDetected = true;
@@ -1091,7 +1080,7 @@ namespace Torreria.Droid.Src.Activities
         {
             // The controller callback may arrive off the UI thread, so view changes are posted.
             // The loader is closed first.
-            RunOnUiThread((Action)(() => {
+            RunOnUiThread(() => {
                 this.DismissLoader();
                 // Null or empty moon data leaves the labels and image as they were. Only the first
                 // entry is shown.
@@ -1101,21 +1090,20 @@ namespace Torreria.Droid.Src.Activities
                     mMoonList.AddRange(prayerGraph.MoonData);
                     waxingmoon.Text = GetString(Resource.String.txt_Waxing) + " " + mMoonList[0].MoonName;
                     lightingmoon.Text = GetString(Resource.String.txt_Lightning) + " " + mMoonList[0].MoonPercentage + "%";
-                    int resID = CommonUtils.update_moon_image(mMoonList[0].MoonImage);
                     // The resource id from update_moon_image is loaded into the fallback image
                     // view.
-                    Picasso.With(this).Load(resID).Into(_img_kiblah);
+                    Picasso.With(this).Load(CommonUtils.update_moon_image(mMoonList[0].MoonImage)).Into(_img_kiblah);
 
                 }
-            }));
+            });
         }
 
         public void onPrayerGraphFailure(string message)
         {
-            RunOnUiThread((Action)(() => {
+            RunOnUiThread(() => {
                 this.DismissLoader();
                 ShowError(message);
-            }));
+            });
         }
 
         #endregion

@@ -75,7 +75,7 @@ namespace Torreria.Droid.Src.Activities
 
         ImageView _needle;
         ImageView main_image_dial;
-        ImageView _view;
+        ImageView _viewright;
         ImageView _viewleft;
         ImageView _img_kiblah;
         ImageView _img_back;
@@ -94,7 +94,7 @@ namespace Torreria.Droid.Src.Activities
         float x1;
         float y1;
         bool isLocationDetected;
-        int secs;
+        int elapsedMillis;
         System.Timers.Timer timer;
 
         LocationManager locationManager;
@@ -140,8 +140,7 @@ namespace Torreria.Droid.Src.Activities
                 if (ActivityCompat.ShouldShowRequestPermissionRationale(this, Android.Manifest.Permission.Camera))
                 {
                     Log.Info("error", "Displaying camera permission rationale to provide additional context.");
-                    string[] stringsParams = new string[1] { Android.Manifest.Permission.Camera };
-                    ActivityCompat.RequestPermissions(this, stringsParams, 10);
+                    ActivityCompat.RequestPermissions(this, new string[1] { Android.Manifest.Permission.Camera }, 10);
                     Finish();
                 }
                 else
@@ -197,7 +196,7 @@ namespace Torreria.Droid.Src.Activities
 
             main_image_dial = FindViewById<ImageView>(Resource.Id.imageViewCompass);
             _needle = FindViewById<ImageView>(Resource.Id.imageViewNeedle);
-            _view = FindViewById<ImageView>(Resource.Id.viewyaw);
+            _viewright = FindViewById<ImageView>(Resource.Id.viewyaw);
             _viewleft = FindViewById<ImageView>(Resource.Id.viewyawleft);
             _img_kiblah = FindViewById<ImageView>(Resource.Id.img_kiblah);
             _img_back = FindViewById<ImageView>(Resource.Id.img_back);
@@ -386,8 +385,7 @@ namespace Torreria.Droid.Src.Activities
             {
                 if (ActivityCompat.ShouldShowRequestPermissionRationale(this, Android.Manifest.Permission.Camera))
                 {
-                    string[] stringsParams = new string[1] { Android.Manifest.Permission.Camera };
-                    ActivityCompat.RequestPermissions(this, stringsParams, 10);
+                    ActivityCompat.RequestPermissions(this, new string[1] { Android.Manifest.Permission.Camera }, 10);
                 }
                 else
                 {
@@ -428,7 +426,7 @@ namespace Torreria.Droid.Src.Activities
 
             // Updates come from "gps" with no minimum time or distance, so every fix is delivered.
             // The provider chosen above is only logged.
-            locationManager.RequestLocationUpdates("gps", 0, 0, this);
+            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 0, 0, this);
             Log.Debug(TAG, "RequestLocationUpdates DONE ");
         }
 
@@ -465,8 +463,7 @@ namespace Torreria.Droid.Src.Activities
                     pDestLocation.Longitude = kiblahLongitude;
                     // The same bearing calculation as OnLocationChanged, applied to the cached fix
                     // so the needle can work before a new fix arrives.
-                    float bearing = pLastLocation.BearingTo(pDestLocation);
-                    direction = bearing;
+                    direction = pLastLocation.BearingTo(pDestLocation);
                     Log.Debug(TAG, "Current location = " + pLastLocation + ".");
                     Log.Debug(TAG, "Kiblah direction = " + direction + ".");
                     isLocationDetected = true;
@@ -481,7 +478,7 @@ namespace Torreria.Droid.Src.Activities
         {
             // Minimum interval 0 ms and minimum distance 1 m, so a new fix is delivered only after
             // moving at least one metre.
-            locationManager.RequestLocationUpdates("gps", 0, 1, this);
+            locationManager.RequestLocationUpdates(LocationManager.GpsProvider, 0, 1, this);
         }
 
         public void OnSurfaceCreated(Javax.Microedition.Khronos.Opengles.IGL10 gl, Javax.Microedition.Khronos.Egl.EGLConfig config)
@@ -596,14 +593,14 @@ namespace Torreria.Droid.Src.Activities
 
 
                 // Create tmporary list if detected planes
-                List<Google.AR.Core.Plane> sortedPlanesTemp = new List<Google.AR.Core.Plane>();
+                List<Google.AR.Core.Plane> allPlanes = new List<Google.AR.Core.Plane>();
 
                 // Returns planes in every tracking state. Only tracking ones are used below.
                 foreach (Google.AR.Core.Plane pPlane in mSession.GetAllTrackables(Java.Lang.Class.FromType(typeof(Plane))))
 
                 {
 
-                    sortedPlanesTemp.Add(pPlane);
+                    allPlanes.Add(pPlane);
                 }
 
                 // temp array for holding the calculation result
@@ -618,12 +615,11 @@ namespace Torreria.Droid.Src.Activities
                 x1 = mSurfaceView.Width / 2f;
                 y1 = mSurfaceView.Height / 2f;
 
-                foreach (Plane plane in sortedPlanesTemp)
+                foreach (Plane plane in allPlanes)
                 {
                     if (plane.TrackingState == TrackingState.Tracking)
                     {
                         hideLoadingMessage();
-                        var pos = plane.CenterPose;
 
 
                         // Once either the 3D pointer or the 2D arrow has been placed, no more hit
@@ -718,13 +714,13 @@ namespace Torreria.Droid.Src.Activities
         /// </summary>
         private void OnTimedEvent(object sender, ElapsedEventArgs e)
         {
-            // secs counts milliseconds, 1000 per tick. After ten ticks it reaches 10000 and the
-            // timer is disposed. secs is never reset, so a timer started by a later OnResume stops
-            // on its first tick.
-            secs += 1000;
-            Log.Error("OnTimedEvent", " Second N° " + (secs / 1000));
+            // elapsedMillis counts milliseconds, 1000 per tick. After ten ticks it reaches 10000
+            // and the timer is disposed. elapsedMillis is never reset, so a timer started by a later
+            // OnResume stops on its first tick.
+            elapsedMillis += 1000;
+            Log.Error("OnTimedEvent", " Second N° " + (elapsedMillis / 1000));
 
-            if (secs >= 10000)
+            if (elapsedMillis >= 10000)
             {
                 timer.Dispose();
                 timer = null;
@@ -814,13 +810,12 @@ namespace Torreria.Droid.Src.Activities
             {
                 float[] orientation = new float[3];
                 SensorManager.GetOrientation(R, orientation);
-                // GetOrientation gives azimuth in radians from -π to π. The constant is degrees
+                // GetOrientation gives azimuth in radians from -π to π. QiblaMath.RTD is degrees
                 // per radian (180/π), so -1.5708 becomes -90 and the next line maps it to 270.
-                azimuth = (float)(orientation[0] * 57.29577951308232);
+                azimuth = (float)(orientation[0] * QiblaMath.RTD);
                 // Adding 360 before the modulo keeps the result in [0, 360). A raw -180..180 value
                 // becomes 180..540 first, so -90 ends as 270 and 45 stays 45.
                 azimuth = (azimuth + 360) % 360;
-                float azimuth1 = orientation[0];
                 // The dial turns the opposite way to the heading so that north stays put on
                 // screen. It animates from the last heading to the new one around its own centre.
                 Android.Views.Animations.Animation ra = new Android.Views.Animations.RotateAnimation(-currentAzimuth, -azimuth,
@@ -888,14 +883,14 @@ namespace Torreria.Droid.Src.Activities
                     {
                         if (facing >= 220 && facing <= 280)
                         {
-                            _view.Visibility = ViewStates.Invisible;
-                            _view.Invalidate();
+                            _viewright.Visibility = ViewStates.Invisible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
 
                             // The 2D arrow is only touched once the ten-second timer has run out
                             // and no 3D pointer was placed.
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -907,8 +902,8 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else if (facing < 220)
                         {
-                            _view.Visibility = ViewStates.Invisible;
-                            _view.Invalidate();
+                            _viewright.Visibility = ViewStates.Invisible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
                             _viewleft.ClearAnimation();
@@ -916,7 +911,7 @@ namespace Torreria.Droid.Src.Activities
 
                             _viewleft.Visibility = ViewStates.Visible;
                             _viewleft.Invalidate();
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -929,13 +924,13 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else if (facing > 280)
                         {
-                            _view.ClearAnimation();
-                            _view.Visibility = ViewStates.Visible;
-                            _view.Invalidate();
+                            _viewright.ClearAnimation();
+                            _viewright.Visibility = ViewStates.Visible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
 
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -948,7 +943,7 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else
                         {
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -964,12 +959,12 @@ namespace Torreria.Droid.Src.Activities
                     {
                         if (facing >= 90 && facing <= 180)
                         {
-                            _view.Visibility = ViewStates.Invisible;
-                            _view.Invalidate();
+                            _viewright.Visibility = ViewStates.Invisible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
 
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -981,15 +976,15 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else if (facing < 90)
                         {
-                            _view.Visibility = ViewStates.Invisible;
-                            _view.Invalidate();
+                            _viewright.Visibility = ViewStates.Invisible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
                             _viewleft.ClearAnimation();
                             _viewleft.Visibility = ViewStates.Visible;
                             _viewleft.Invalidate();
 
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -1002,13 +997,13 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else if (facing > 180)
                         {
-                            _view.ClearAnimation();
-                            _view.Visibility = ViewStates.Visible;
-                            _view.Invalidate();
+                            _viewright.ClearAnimation();
+                            _viewright.Visibility = ViewStates.Visible;
+                            _viewright.Invalidate();
                             _viewleft.Visibility = ViewStates.Invisible;
                             _viewleft.Invalidate();
 
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -1021,7 +1016,7 @@ namespace Torreria.Droid.Src.Activities
                         }
                         else
                         {
-                            if ((secs >= 10000))
+                            if ((elapsedMillis >= 10000))
                             {
                                 if (!is3DDrawed)
                                 {
@@ -1034,8 +1029,6 @@ namespace Torreria.Droid.Src.Activities
                         }
                     }
 
-                    float pitch = orientation[1];
-                    float roll = orientation[2];
                     double pitchInDegree = orientation[1] * 57.29578f;
                     double rollInDegree = orientation[2] * 57.29578f;
                     // Pitch and roll are folded into [-90, 90]; for example 120 becomes -60 and
@@ -1118,8 +1111,7 @@ namespace Torreria.Droid.Src.Activities
             pDestLocation.Longitude = kiblahLongitude;
             // BearingTo gives the initial bearing in degrees east of true north, which is negative
             // for westward targets.
-            float bearing = location.BearingTo(pDestLocation);
-            direction = bearing;
+            direction = location.BearingTo(pDestLocation);
 
 
             Log.Debug(TAG, "current location = " + location + ".");
