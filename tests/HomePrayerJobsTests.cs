@@ -117,14 +117,15 @@ namespace Torreria.Tests
             var phone = Launch(new Torreria.Models.City.Location { CityId = 3, CityName = "Dubai" }, new Xamarin.Essentials.Location(25.2, 55.27));
             var vm = (HomeViewModel)((MainMasterPage)((NavigationPage)Xamarin.Forms.Application.Current.MainPage).CurrentPage).Detail.BindingContext;
             // The day, the quote, the nearest mosque and the alarms come by separate web calls.
-            TestDevice.Until(phone, () => Regex.IsMatch(phone.Screen(), @"\n\d+ [\w ]+ 14\d\d \|") && phone.Screen().Contains("So remember Me")
+            TestDevice.Until(phone, () => Regex.IsMatch(phone.Screen(), @"\n\d+ [\w ]+ 14\d\d \|") && Store.Quotes.Any(q => phone.Screen().Contains(q.DescEn))
                 && !string.IsNullOrEmpty(vm.MosqueName) && Settings.LocalNotificationList.Any());
             var screen = phone.Screen();
             var next = Assert.Single(vm.Prayers, p => p.IsNextPrayer);
             Assert.Contains("Dubai\n" + next.PrayerType + "\n" + next.PrayerTime + "\n", screen);
             Assert.Matches(@"\n\d+ [\w ]+ 14\d\d \| " + DateTime.Now.ToString("dd MMMM yyyy") + "\n", screen);
             Assert.Matches(@"Fajr \| \d\d:\d\d\n", screen);
-            Assert.Contains("So remember Me; I will remember you.", screen);
+            // The server's quote of the day changes with the date.
+            Assert.Contains(Store.Quotes, q => screen.Contains(q.DescEn));
             Assert.Contains(vm.MosqueName + " | " + vm.MosqueDistance, screen);
             var left = vm.RemainingTime;
             phone.Wait(1.5);
