@@ -7,7 +7,7 @@ namespace Torreria.Views
     /// </summary>
     public interface IPrayersPDF
     {
-        void onPrayersPDFSuccess(string PrayersPDFModel);
+        void onPrayersPDFSuccess(string fileName);
 
         void onPrayersPDFFailure(string message);
     }

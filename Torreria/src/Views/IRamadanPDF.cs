@@ -7,7 +7,7 @@ namespace Torreria.Views
     /// </summary>
     public interface IRamadanPDF
     {
-        void onRamadanPDFSuccess(string RamadanPDFModel);
+        void onRamadanPDFSuccess(string fileName);
 
         void onRamadanPDFFailure(string message);
     }

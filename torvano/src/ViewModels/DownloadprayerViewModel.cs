@@ -254,7 +254,7 @@ namespace torvano.ViewModels
         }
 
 
-        public void onPrayersPDFSuccess(string PrayersPDFModel)
+        public void onPrayersPDFSuccess(string fileName)
         {
             // The reply may come from a background thread. Property change notifications and the
             // download start are moved to the UI thread.
@@ -267,14 +267,14 @@ namespace torvano.ViewModels
                     // filed under the newer choice.
                     if (date_type == 1)
                     {
-                        HijriPdfUrl = PrayersPDFModel;
+                        HijriPdfUrl = fileName;
                         // The URL is also saved in Settings so OpenDownload has a fallback when
                         // the field is empty.
                         Settings.HijriPdfUrl = HijriPdfUrl;
                     }
                     else
                     {
-                        GregorianPdfUrl = PrayersPDFModel;
+                        GregorianPdfUrl = fileName;
                         Settings.GregorianPdfUrl = GregorianPdfUrl;
                     }
                     OpenDownload();
@@ -305,7 +305,7 @@ namespace torvano.ViewModels
             });
         }
 
-        public void onRamadanPDFSuccess(string RamadanPDFModel)
+        public void onRamadanPDFSuccess(string fileName)
         {
         }
 
