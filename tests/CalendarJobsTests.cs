@@ -198,6 +198,12 @@ namespace Torreria.Tests
                 Assert.Contains(today, screen);
                 Assert.Matches(@"↑ \d\d:\d\d \| ↓ \d\d:\d\d", screen);
                 Assert.StartsWith("Moon/", vm.MoonImage);
+                // Asked for a frame before the day's arc starts, the page shows the first and nothing throws.
+                phone.TakeEvents();
+                ((MoonlightPage)Top()).PerformMoonAnimation(-24);
+                phone.Wait(2.5);
+                Assert.DoesNotContain(phone.TakeEvents(), e => e.StartsWith("error:"));
+                Assert.Same(vm.Images[0], Top().FindByName<Xamarin.Forms.Image>("imgRise").Source);
 
                 phone.Tap("ic_round_back", 2);
                 Assert.Contains(DateTime.Now.AddDays(1).ToString("dd MMM yyyy"), phone.Screen());

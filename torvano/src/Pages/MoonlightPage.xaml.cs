@@ -98,11 +98,16 @@ namespace torvano.Pages
         {
             try
             {
-                // Caps the last frame index at 47, so Images needs at least 48 entries when count
-                // is 47 or more.
+                // Keeps the last frame index within 0 to 47: after the arc ends the last frame shows,
+                // before it starts the first, so Images needs at least 48 entries when count is 47
+                // or more.
                 if (count > 47)
                 {
                     count = 47;
+                }
+                else if (count < 0)
+                {
+                    count = 0;
                 }
 
                 var imgview = CrossDeviceOrientation.Current.CurrentOrientation == DeviceOrientations.Portrait

@@ -510,7 +510,8 @@ namespace torvano.ViewModels
                     }
 
                     // Maps progress to a frame index; for example 150 of 600 minutes gives 12.
-                    // Values outside 0 to 48 are passed through unclamped.
+                    // Values outside 0 to 47 are passed on as they are; PerformMoonAnimation
+                    // keeps the frame within that range.
                     var currentTimeInt = Convert.ToInt16(currenttime / secondbetweenTime * 48);
                     _moonlightPage.PerformMoonAnimation(currentTimeInt);
 
